@@ -13,7 +13,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 using System.Configuration;
 using App_Escritorio.Clases;
-using App_Escritorio.SiteTelratia;
 
 namespace App_Escritorio
 {

@@ -4,7 +4,6 @@ using iTextSharp.text.pdf;
 using System.IO;
 using System.Windows;
 using Microsoft.Win32;
-using App_Escritorio.ServiceReference1;
 using App_Escritorio.Clases;
 using System.Linq;
 using System.Windows.Controls;
@@ -2441,7 +2440,7 @@ namespace App_Escritorio
                                                 {
                                                     if (Persistencia.Lista1B.Count != 0)
                                                     {
-                                                        var seguridad1B = Persistencia.Lista1B[0];
+                                                        seguridad1B = Persistencia.Lista1B[0];
                                                         form.SetField("NOMBRE DE LA EMPRESA", Persistencia.Lista1B[0].NombreEmpresa);
                                                         form.SetField("DIRECCIÓN", Persistencia.Lista1B[0].DireccionEmpresa);
                                                         form.SetField("NOMBRE", seguridad1B.NombresRepresentanteLegal + " " + seguridad1B.ApellidoPaternoRepresentanteLegal);

@@ -1,0 +1,21 @@
+using System;
+
+namespace App_Escritorio.Clases
+{
+    /// <summary>
+    /// Base de las clases de los formularios: HaCambiado se pone en true cuando una propiedad
+    /// recibe un valor distinto del que tenía, y así los formularios saben si hay algo que guardar.
+    /// </summary>
+    [Serializable]
+    public abstract class ClaseFormulario
+    {
+        public bool HaCambiado { get; set; }
+
+        protected void Asignar(ref string campo, string valor)
+        {
+            if (campo == valor) return;
+            campo = valor;
+            HaCambiado = true;
+        }
+    }
+}
