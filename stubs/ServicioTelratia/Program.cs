@@ -1,0 +1,183 @@
+// Stand-in for ServicioTelratia, the maker's lookup web service, which cannot be had here.
+// A small HTTP server on this machine that answers each route the program calls
+// ({protocolo}{direccionIP}/ServicioTelratia.svc/...) in the format its handler parses, by
+// looking the request up in datos.json. ObtenerCoordenadas stands in for a map renderer and
+// returns a plain placeholder image. It listens at the direccionIP of src/App.config (or the
+// address given as the first argument).
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.Json;
+using System.Xml.Linq;
+
+var datos = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "datos.json"))).RootElement;
+var direccion = args.Length > 0 ? args[0] : DireccionDeAppConfig() ?? "localhost:5080";
+var servidor = new HttpListener();
+servidor.Prefixes.Add("http://" + direccion.TrimEnd('/') + "/");
+servidor.Start();
+Console.WriteLine("ServicioTelratia (stand-in) en http://" + direccion);
+while (true)
+{
+    var contexto = servidor.GetContext();
+    var ruta = contexto.Request.Url.AbsolutePath;
+    var marca = "/ServicioTelratia.svc/";
+    var i = ruta.IndexOf(marca, StringComparison.OrdinalIgnoreCase);
+    byte[] respuesta;
+    string tipo = "application/json; charset=utf-8";
+    if (i < 0)
+    {
+        contexto.Response.StatusCode = 404;
+        respuesta = Array.Empty<byte>();
+    }
+    else
+    {
+        var partes = ruta.Substring(i + marca.Length).Split('/', 2);
+        var resto = partes.Length > 1 ? Uri.UnescapeDataString(partes[1]) : "";
+        if (partes[0] == "ObtenerCoordenadas")
+        {
+            respuesta = Imagen();
+            tipo = "image/png";
+        }
+        else
+        {
+            respuesta = Encoding.UTF8.GetBytes(Responder(partes[0], resto));
+        }
+    }
+    contexto.Response.ContentType = tipo;
+    contexto.Response.OutputStream.Write(respuesta, 0, respuesta.Length);
+    contexto.Response.Close();
+}
+
+// The reply of each route, as the service's JSON: a quoted string or an array of strings,
+// with "/" written as "\/". An unknown key gets an empty array (or "" for one value), which
+// the handlers treat as "not found".
+string Responder(string operacion, string resto)
+{
+    switch (operacion)
+    {
+        case "Version": return Texto(datos.GetProperty("version").GetString());
+        case "ObtenerRuc": return Lista(Buscar("empresas", resto));
+        case "PersonaNatural": return Lista(Buscar("personas", resto));
+        case "ConsultaTramite": return Lista(Buscar("tramites", Decodificar(resto)));
+        case "BuscarEstructura": return Lista(Buscar("estructuras", resto));
+        case "MarcaEquipo": return Lista(Equipos().Where(e => e.Tipo == resto).Select(e => e.Marca).Distinct());
+        case "ModeloEquipo": return Lista(Equipos().Where(e => Clave(e.Tipo, e.Marca) == resto).Select(e => e.Modelo).Distinct());
+        case "FrecuenciaEquipo": return Lista(Equipos().Where(e => Clave(e.Tipo, e.Marca, e.Modelo) == resto).Select(e => e.Rango).Distinct());
+        case "PotenciaEquipo": return Lista(Equipos().Where(e => Clave(e.Tipo, e.Marca, e.Modelo) + "/" + e.Rango == resto).Select(e => e.Potencia).Distinct());
+        case "IdentidadEquipo":
+            return Texto(Equipos().Where(e => Clave(e.Tipo, e.Marca, e.Modelo) + "/" + e.Rango + "/" + e.Potencia == resto)
+                .Select(e => e.Codigo).FirstOrDefault() ?? "");
+        default: return Lista(Enumerable.Empty<string>());
+    }
+}
+
+// Brands and models travel as UTF-8 Base64 path segments (which may hold "/").
+string Clave(string tipo, params string[] nombres)
+{
+    return tipo + string.Concat(nombres.Select(n => "/" + Convert.ToBase64String(Encoding.UTF8.GetBytes(n))));
+}
+
+string Decodificar(string base64)
+{
+    try { return Encoding.UTF8.GetString(Convert.FromBase64String(base64)); }
+    catch (FormatException) { return ""; }
+}
+
+string[] Buscar(string tabla, string clave)
+{
+    return datos.GetProperty(tabla).TryGetProperty(clave, out var fila)
+        ? fila.EnumerateArray().Select(x => x.GetString()).ToArray()
+        : Array.Empty<string>();
+}
+
+// One row per catalogue entry, range and power, in the data file's order.
+System.Collections.Generic.IEnumerable<(string Tipo, string Marca, string Modelo, string Rango, string Potencia, string Codigo)> Equipos()
+{
+    foreach (var e in datos.GetProperty("equipos").EnumerateArray())
+        foreach (var rango in e.GetProperty("frecuencias").EnumerateObject())
+            foreach (var potencia in rango.Value.EnumerateObject())
+                yield return (e.GetProperty("tipo").GetString(), e.GetProperty("marca").GetString(),
+                    e.GetProperty("modelo").GetString(), rango.Name, potencia.Name, potencia.Value.GetString());
+}
+
+string Texto(string valor)
+{
+    return "\"" + valor.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("/", "\\/") + "\"";
+}
+
+string Lista(System.Collections.Generic.IEnumerable<string> valores)
+{
+    return "[" + string.Join(",", valores.Select(Texto)) + "]";
+}
+
+// A plain grey 200x120 PNG in place of the map.
+byte[] Imagen()
+{
+    const int ancho = 200, alto = 120;
+    var filas = new MemoryStream();
+    for (var y = 0; y < alto; y++)
+    {
+        filas.WriteByte(0);
+        for (var x = 0; x < ancho * 3; x++) filas.WriteByte(0xD0);
+    }
+    var comprimido = new MemoryStream();
+    using (var z = new ZLibStream(comprimido, CompressionLevel.Optimal, true)) filas.WriteTo(z);
+    var png = new MemoryStream();
+    png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+    var cabecera = new byte[13];
+    EscribirEntero(cabecera, 0, ancho);
+    EscribirEntero(cabecera, 4, alto);
+    cabecera[8] = 8; // bits por canal
+    cabecera[9] = 2; // RGB
+    Bloque(png, "IHDR", cabecera);
+    Bloque(png, "IDAT", comprimido.ToArray());
+    Bloque(png, "IEND", Array.Empty<byte>());
+    return png.ToArray();
+}
+
+void Bloque(Stream destino, string nombre, byte[] contenido)
+{
+    var largo = new byte[4];
+    EscribirEntero(largo, 0, contenido.Length);
+    destino.Write(largo);
+    var tipoYContenido = Encoding.ASCII.GetBytes(nombre).Concat(contenido).ToArray();
+    destino.Write(tipoYContenido);
+    var crc = new byte[4];
+    EscribirEntero(crc, 0, (int)Crc32(tipoYContenido));
+    destino.Write(crc);
+}
+
+void EscribirEntero(byte[] destino, int posicion, int valor)
+{
+    destino[posicion] = (byte)(valor >> 24);
+    destino[posicion + 1] = (byte)(valor >> 16);
+    destino[posicion + 2] = (byte)(valor >> 8);
+    destino[posicion + 3] = (byte)valor;
+}
+
+uint Crc32(byte[] bytes)
+{
+    var crc = 0xFFFFFFFFu;
+    foreach (var b in bytes)
+    {
+        crc ^= b;
+        for (var k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320u : crc >> 1;
+    }
+    return ~crc;
+}
+
+// direccionIP of src/App.config, looked for from the working folder upwards.
+string DireccionDeAppConfig()
+{
+    for (var carpeta = new DirectoryInfo(Directory.GetCurrentDirectory()); carpeta != null; carpeta = carpeta.Parent)
+    {
+        var archivo = Path.Combine(carpeta.FullName, "src", "App.config");
+        if (File.Exists(archivo))
+            return XDocument.Load(archivo).Descendants("add")
+                .Where(a => (string)a.Attribute("key") == "direccionIP").Select(a => (string)a.Attribute("value")).FirstOrDefault();
+    }
+    return null;
+}
