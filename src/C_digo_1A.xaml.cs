@@ -528,7 +528,7 @@ namespace App_Escritorio
             {
                 MessageBox.Show(ex.Source + " " + ex.ToString(), "Error de conexión", MessageBoxButton.OK,
                                 MessageBoxImage.Error);
-                txtRuc.Text = "";
+                txtCodigoSolicitud.Text = "";
             }
 
 

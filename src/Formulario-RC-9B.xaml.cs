@@ -281,6 +281,9 @@ namespace App_Escritorio
         void Guarda()
         {
             _contarPestaña = tbCtrlForma9B.Items.Count;
+            // Every save numbers the fixed stations from the start, as CrearEstructuraVacia does.
+            eqp_id_aux = 1022631;
+            leqNum_aux = 2768860;
 
             // The shared list is emptied before being rebuilt from the tabs; if anything below
             // throws, Persistencia.Circuito9B is left holding only the systems already rebuilt.
@@ -381,7 +384,7 @@ namespace App_Escritorio
 
                         // The LeqNum and Eqp_Id stored for each fixed station come from the
                         // window-wide counters leqNum_aux and eqp_id_aux, not from the labels
-                        // shown on the station, so each save gives every station new numbers.
+                        // shown on the station.
                         var estacion = new ClaseEstacionesFijas_9B(
                             leqNum_aux.ToString(), 
                             estaciones1.txtIndicativo.Text,
@@ -401,9 +404,6 @@ namespace App_Escritorio
 
                         circuito9B.ListaEstacionesFijas9B.Add(estacion);
 
-                        // These counters are never reset, so saving twice in one session numbers
-                        // stations from where the last save stopped; with two stations, a first
-                        // save uses 2768860 and 2768861 and a second save starts at 2768862.
                         leqNum_aux++;
                         eqp_id_aux++;
                     }

@@ -16,6 +16,12 @@ namespace App_Escritorio
 {
     class Pdfs
     {
+        // A station count as the 5A form stores it: "" is none.
+        private static int Cuenta(string numero)
+        {
+            return numero == string.Empty ? 0 : int.Parse(numero);
+        }
+
         public void PdfForm1B()
         {
             if (Persistencia.Lista1B.Count != 0)
@@ -169,9 +175,9 @@ namespace App_Escritorio
                 // Frequency-use codes. Note that Explotación maps to XP here but to EX for the
                 // system type.
                 if (legal1A.TipoUsoFreq == "Privativo") tipoFrecuencia = "PR";
-                if (legal1A.TipoUsoFreq == "Comunitario") tipoFrecuencia = "CO";
+                if (legal1A.TipoUsoFreq == "Compartido") tipoFrecuencia = "CO";
                 if (legal1A.TipoUsoFreq == "Explotación") tipoFrecuencia = "XP";
-                if (legal1A.TipoUsoFreq == "Restringido") tipoFrecuencia = "RE";
+                if (legal1A.TipoUsoFreq == "Reservado") tipoFrecuencia = "RE";
                 if (legal1A.TipoUsoFreq == "Social") tipoFrecuencia = "SO";
                 #endregion
                 #region string Servicios 1A
@@ -667,9 +673,7 @@ namespace App_Escritorio
                         form.SetField($"MODELO_{indice}", frecuencia4.Modelo);
                         form.SetField($"ANCHURA DE BANDA kHz o MHz_{indice}", frecuencia4.AnchodeBanda);
                         form.SetField($"SEPARACION ENTRE Tx Y Rx MHz_{indice}", frecuencia4.Separaciontxrx);
-                        // Modulation always targets the _1 field, so after the loop it holds the
-                        // value of the last entry.
-                        form.SetField("TTIPO DE MODULACION_1", frecuencia4.Modulacion);
+                        form.SetField($"TTIPO DE MODULACION_{indice}", frecuencia4.Modulacion);
                         form.SetField($"VELOCIDAD DE TRANSMISION Kbps_{indice}", frecuencia4.Velocidadtx);
                         form.SetField($"POTENCIA DE SALIDA Watts_{indice}", frecuencia4.Potencia);
                         form.SetField($"RANGO DE OPERACION MHz_{indice}", frecuencia4.RangoOpeeracion);
@@ -733,27 +737,24 @@ namespace App_Escritorio
                             var listaSFMT = Persistencia.Circuitos5A[a].Lista5A[0];
                             int totalEstaciones = 0; string modo = string.Empty;
 
-                            // The total station count depends on the operating mode. Simplex
-                            // leaves repeaters out, while Semiduplex and Fullduplex include them.
+                            // The total station count depends on the operating mode. Símplex
+                            // leaves repeaters out, while Semidúplex and Dúplex include them.
                             // For example, 2 portables, 3 mobiles, 1 fixed and 1 repeater give 6
-                            // for Simplex and 7 for the other modes.
-                            if (listaSFMT.ModoOperacion == "Simplex")
+                            // for Símplex and 7 for the other modes. An empty count is none.
+                            if (listaSFMT.ModoOperacion == "Símplex")
                             {
                                 modo = "SIM";
-                                // int.Parse throws FormatException on an empty or non-numeric
-                                // count. This method does not catch it, so the exception leaves
-                                // the method.
-                                totalEstaciones = int.Parse(listaSFMT.NPortatiles) + int.Parse(listaSFMT.NMoviles) + int.Parse(listaSFMT.NFijas);
+                                totalEstaciones = Cuenta(listaSFMT.NPortatiles) + Cuenta(listaSFMT.NMoviles) + Cuenta(listaSFMT.NFijas);
                             }
-                            if (listaSFMT.ModoOperacion == "Semiduplex")
+                            if (listaSFMT.ModoOperacion == "Semidúplex")
                             {
                                 modo = "SEM";
-                                totalEstaciones = int.Parse(listaSFMT.NPortatiles) + int.Parse(listaSFMT.NMoviles) + int.Parse(listaSFMT.NFijas) + int.Parse(listaSFMT.NRepetidoras);
+                                totalEstaciones = Cuenta(listaSFMT.NPortatiles) + Cuenta(listaSFMT.NMoviles) + Cuenta(listaSFMT.NFijas) + Cuenta(listaSFMT.NRepetidoras);
                             }
-                            if (listaSFMT.ModoOperacion == "Fullduplex")
+                            if (listaSFMT.ModoOperacion == "Dúplex")
                             {
                                 modo = "FULL";
-                                totalEstaciones = int.Parse(listaSFMT.NPortatiles) + int.Parse(listaSFMT.NMoviles) + int.Parse(listaSFMT.NFijas) + int.Parse(listaSFMT.NRepetidoras);
+                                totalEstaciones = Cuenta(listaSFMT.NPortatiles) + Cuenta(listaSFMT.NMoviles) + Cuenta(listaSFMT.NFijas) + Cuenta(listaSFMT.NRepetidoras);
                             }
 
                             //INFORMACION CIRCUITO
@@ -999,8 +1000,8 @@ namespace App_Escritorio
                         for (int i = 0; i < Persistencia.Circuito9B.Count; i++)
                         {
                             // The fixed-station count decides the template layout. Under 13 uses
-                            // the single-page form. 14–31 uses template _2. 32–77 uses _2 plus one
-                            // _3 page. 78–112 uses _2 plus two _3 pages. A count of exactly 13, or
+                            // the single-page form. 13–31 uses template _2. 32–77 uses _2 plus one
+                            // _3 page. 78–112 uses _2 plus two _3 pages. A count
                             // above 112, matches no branch, so that circuit adds no pages.
                             var cantidadEstaciones = Persistencia.Circuito9B[i].ListaEstacionesFijas9B.Count;
                             if (cantidadEstaciones < 13)
@@ -1079,7 +1080,7 @@ namespace App_Escritorio
                                     copy.AddPage(copy.GetImportedPage(selectedBase, count));
                                 }
                             }
-                            else if (cantidadEstaciones > 13 && cantidadEstaciones < 32)
+                            else if (cantidadEstaciones >= 13 && cantidadEstaciones < 32)
                             {
                                 int contador2 = 1;
                                 // A fresh buffer is used for the multi-template branches.
@@ -1911,7 +1912,7 @@ namespace App_Escritorio
                                             form.SetField($"MODELO_{number}", frecuencia4.Modelo);
                                             form.SetField($"ANCHURA DE BANDA kHz o MHz_{number}", frecuencia4.AnchodeBanda);
                                             form.SetField($"SEPARACION ENTRE Tx Y Rx MHz_{number}", frecuencia4.Separaciontxrx);
-                                            form.SetField("TTIPO DE MODULACION_1", frecuencia4.Modulacion);
+                                            form.SetField($"TTIPO DE MODULACION_{number}", frecuencia4.Modulacion);
                                             form.SetField($"VELOCIDAD DE TRANSMISION Kbps_{number}", frecuencia4.Velocidadtx);
                                             form.SetField($"POTENCIA DE SALIDA Watts_{number}", frecuencia4.Potencia);
                                             form.SetField($"RANGO DE OPERACION MHz_{number}", frecuencia4.RangoOpeeracion);
@@ -2014,7 +2015,7 @@ namespace App_Escritorio
                                         {
                                             var cantidadEstacionesFijas = Persistencia.Circuito9B[a].ListaEstacionesFijas9B.Count;
                                             // Uses the same station-count ranges as PdfForm9B. A
-                                            // count of 13, or above 112, adds no pages.
+                                            // count above 112 adds no pages.
                                             if (cantidadEstacionesFijas < 13)
                                             {
                                                 path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Banda_Ancha_9B.pdf";
@@ -2087,7 +2088,7 @@ namespace App_Escritorio
 
                                             //Plantilla 2
 
-                                            else if (cantidadEstacionesFijas > 13 && cantidadEstacionesFijas < 32)
+                                            else if (cantidadEstacionesFijas >= 13 && cantidadEstacionesFijas < 32)
                                             {
                                                 int contador2 = 1;
                                                 ms = new MemoryStream();
@@ -2591,7 +2592,7 @@ namespace App_Escritorio
                                         #region string TipoSistema 1A
                                         // This system-type mapping checks "Privativo", whereas
                                         // PdfForm1A checks "Privado" for the same property.
-                                        if (legal1A.TipoSistema == "Privativo")
+                                        if (legal1A.TipoSistema == "Privado")
                                         {
                                             tipoSistema = "PR";
                                         }
@@ -2603,9 +2604,9 @@ namespace App_Escritorio
                                         var tipoFrecuencia = string.Empty;
                                         #region string TipoFrecuencia 1A
                                         if (legal1A.TipoUsoFreq == "Privativo") tipoFrecuencia = "PR";
-                                        if (legal1A.TipoUsoFreq == "Comunitario") tipoFrecuencia = "CO";
+                                        if (legal1A.TipoUsoFreq == "Compartido") tipoFrecuencia = "CO";
                                         if (legal1A.TipoUsoFreq == "Explotación") tipoFrecuencia = "XP";
-                                        if (legal1A.TipoUsoFreq == "Restringido") tipoFrecuencia = "RE";
+                                        if (legal1A.TipoUsoFreq == "Reservado") tipoFrecuencia = "RE";
                                         if (legal1A.TipoUsoFreq == "Social") tipoFrecuencia = "SO";
                                         #endregion
                                         var servicioConcesionado = string.Empty;
@@ -2906,7 +2907,7 @@ namespace App_Escritorio
                                             form.SetField($"MODELO_{number}", frecuencia4.Modelo);
                                             form.SetField($"ANCHURA DE BANDA kHz o MHz_{number}", frecuencia4.AnchodeBanda);
                                             form.SetField($"SEPARACION ENTRE Tx Y Rx MHz_{number}", frecuencia4.Separaciontxrx);
-                                            form.SetField("TTIPO DE MODULACION_1", frecuencia4.Modulacion);
+                                            form.SetField($"TTIPO DE MODULACION_{number}", frecuencia4.Modulacion);
                                             form.SetField($"VELOCIDAD DE TRANSMISION Kbps_{number}", frecuencia4.Velocidadtx);
                                             form.SetField($"POTENCIA DE SALIDA Watts_{number}", frecuencia4.Potencia);
                                             form.SetField($"RANGO DE OPERACION MHz_{number}", frecuencia4.RangoOpeeracion);
@@ -2945,22 +2946,22 @@ namespace App_Escritorio
                                             var listaSFMT = Persistencia.Circuitos5A[a].Lista5A[0];
                                             int totalEstaciones = 0; string modo = string.Empty;
 
-                                            if (listaSFMT.ModoOperacion == "Simplex")
+                                            if (listaSFMT.ModoOperacion == "Símplex")
                                             {
                                                 modo = "SIM";
                                                 // Uses the same mode-dependent total as PdfForm5A:
-                                                // Simplex leaves repeaters out.
-                                                totalEstaciones = int.Parse(listaSFMT.NPortatiles) + int.Parse(listaSFMT.NMoviles) + int.Parse(listaSFMT.NFijas);
+                                                // Símplex leaves repeaters out.
+                                                totalEstaciones = Cuenta(listaSFMT.NPortatiles) + Cuenta(listaSFMT.NMoviles) + Cuenta(listaSFMT.NFijas);
                                             }
-                                            if (listaSFMT.ModoOperacion == "Semiduplex")
+                                            if (listaSFMT.ModoOperacion == "Semidúplex")
                                             {
                                                 modo = "SEM";
-                                                totalEstaciones = int.Parse(listaSFMT.NPortatiles) + int.Parse(listaSFMT.NMoviles) + int.Parse(listaSFMT.NFijas) + int.Parse(listaSFMT.NRepetidoras);
+                                                totalEstaciones = Cuenta(listaSFMT.NPortatiles) + Cuenta(listaSFMT.NMoviles) + Cuenta(listaSFMT.NFijas) + Cuenta(listaSFMT.NRepetidoras);
                                             }
-                                            if (listaSFMT.ModoOperacion == "Fullduplex")
+                                            if (listaSFMT.ModoOperacion == "Dúplex")
                                             {
                                                 modo = "FULL";
-                                                totalEstaciones = int.Parse(listaSFMT.NPortatiles) + int.Parse(listaSFMT.NMoviles) + int.Parse(listaSFMT.NFijas) + int.Parse(listaSFMT.NRepetidoras);
+                                                totalEstaciones = Cuenta(listaSFMT.NPortatiles) + Cuenta(listaSFMT.NMoviles) + Cuenta(listaSFMT.NFijas) + Cuenta(listaSFMT.NRepetidoras);
                                             }
 
                                             //INFORMACION CIRCUITO

@@ -194,7 +194,7 @@ namespace App_Escritorio
 
                         if (result == true)
                         {
-                            Persistencia.GuardarBinMdba(guardar.FileName);
+                            Persistencia.GuardarBinMovTerr(guardar.FileName);
                             var mtMenu = new MainWindow();
                             mtMenu.Show();
                         }
@@ -238,6 +238,8 @@ namespace App_Escritorio
 
         private void XMLAeronautico_Click(object sender, RoutedEventArgs e)
         {
+            // Fresh id counters, so the Eqp_id they hand out again match the 5A stations from 10431.
+            ayuda = new Funciones();
             var aleatorio = num.Next();
 
             foreach (var c in Persistencia.Circuitos5A)
@@ -325,6 +327,8 @@ namespace App_Escritorio
 
         private void XmlClick(object sender, RoutedEventArgs e)
         {
+            // Fresh id counters, so the Eqp_id they hand out again match the 5A stations from 10431.
+            ayuda = new Funciones();
             var aleatorio = num.Next();
 
             foreach (var c in Persistencia.Circuitos5A)

@@ -435,9 +435,8 @@ namespace App_Escritorio
                 MessageBox.Show(exc.Source + " " + exc.ToString(),
                                 "Error de conexión", MessageBoxButton.OK, MessageBoxImage.Error);
 
-                // This handler also clears txtRuc on failure, even though its request was built
-                // from txtCodigoSolicitud.
-                txtRuc.Text = "";
+                // The request was built from txtCodigoSolicitud, so that is the box cleared.
+                txtCodigoSolicitud.Text = "";
             }
         }
 

@@ -194,17 +194,17 @@ namespace App_Escritorio.Clases
             return Cadena;
         }
 
-        public string ValorEstructura(int i)
+        public string ValorEstructura(Clase_2A estructura)
         {
             string Dato = string.Empty;
 
-            if (Persistencia.Lista2A[i].TipoEstructura == "Mástil")
+            if (estructura.TipoEstructura == "Mástil")
                 Dato = "M";
-            else if (Persistencia.Lista2A[i].TipoEstructura == "Torre Autosoportada")
+            else if (estructura.TipoEstructura == "Torre Autosoportada")
                 Dato = "A";
-            else if (Persistencia.Lista2A[i].TipoEstructura == "Torre no Autosoportada")
+            else if (estructura.TipoEstructura == "Torre no Autosoportada")
                 Dato = "N";
-            else if (Persistencia.Lista2A[i].TipoEstructura == "Empotramiento en una Edificación")
+            else if (estructura.TipoEstructura == "Empotramiento en una Edificación")
                 Dato = "E";
             return Dato;
         }
@@ -1207,11 +1207,10 @@ namespace App_Escritorio.Clases
         }
 
         /// <summary>
-        /// Returns atan(height difference / distance) in radians, rounded to 3 places, not degrees.
-        /// The height difference is structure height plus the antenna height from Lista3A at site
-        /// 1, minus the same at site 2. For example, (30+20)−(10+15) = 25 m over 5 km gives
-        /// atan(0.005) = 0.005, assuming both are in the same unit, which the code does not
-        /// convert.
+        /// Returns atan(height difference / distance) in degrees, rounded to 3 places. The height
+        /// difference (m) is structure height plus the antenna height from Lista3A at site 1, minus
+        /// the same at site 2; the distance is in km. For example, (30+20)−(10+15) = 25 m over
+        /// 5 km gives atan(0.005) = 0.286°.
         /// </summary>
         public double Elevacion(double distancia, Clase_2A param1, Clase_2A param2, string datoA31, string datoA32)
         {
@@ -1231,7 +1230,7 @@ namespace App_Escritorio.Clases
                                 double a = double.Parse(param1.AlturaEstructura);
                                 double b = double.Parse(param2.AlturaEstructura);
                                 double diferencia = a + double.Parse(aux1.Altura) - (b + double.Parse(aux2.Altura));                                
-                                _des = Math.Round(Math.Atan(diferencia / distancia), 3);
+                                _des = Math.Round(Math.Atan(diferencia / (distancia * 1000)) * 180 / Math.PI, 3);
                             }
                             else
                                 MessageBox.Show("Ingrese las alturas snm y base-antena");

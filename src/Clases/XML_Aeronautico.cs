@@ -1421,8 +1421,7 @@ namespace App_Escritorio.Clases
 
                 // Same suppression as the address loop: only a structure equal to the last one
                 // written is skipped, so A, A, B, A yields three SITE_DATA records. The index i
-                // points into auxListaEstructuras2A, and that same index is what ValorEstructura
-                // receives.
+                // points into auxListaEstructuras2A.
                 foreach (string auxAlt in auxPpalOAlt)
                 {
                     for (int i = 0; i < auxListaEstructuras2A.Count; i++)
@@ -1431,7 +1430,7 @@ namespace App_Escritorio.Clases
                         {
                             auxGuardarIdEs = auxAlt;
 
-                            string provCantTmp = funciones.ValorEstructura(i);
+                            string provCantTmp = funciones.ValorEstructura(auxListaEstructuras2A[i]);
                             textWriter.WriteStartElement("", "SITE_DATA", ""); 
 
                                 textWriter.WriteStartElement("", "SID_ID", ""); 

@@ -330,10 +330,7 @@ namespace App_Escritorio.Clases
                     {
                         List<long> frecuencias = new List<long>();
 
-                        // The frequency range comes from Lista3A at the same index as the
-                        // deduplicated antenna. Lista3A therefore must have at least as many
-                        // entries as the deduplicated list.
-                        string rango = Persistencia.Lista3A[i].RangoFrecuencias;
+                        string rango = listaMDBARemoveDuplicates[i].RangoFrecuencias;
 
                         // ValorFrecuenciaMdba reports its result through FreqLo and FreqUp on
                         // objFunciones. Those must be read right after this call and before the
@@ -751,10 +748,8 @@ namespace App_Escritorio.Clases
                                 textWriter.WriteEndElement();
                                 //--------------------------------------------------------------
                                 textWriter.WriteStartElement("", "EQ_MULTIPLEX", "");
-                                // Every site-list equipment takes its multiplex value from the
-                                // first Lista9A entry, so Lista9A must not be empty when any
-                                // equipment matches.
-                                textWriter.WriteString(Persistencia.Lista9A[0].TipoOperacion);
+                                // The multiplex value is the operation type of the equipment's own link.
+                                textWriter.WriteString(Persistencia.Lista9A.First(l => l.Eqp_Id1 == item.Eqp_id || l.Eqp_Id2 == item.Eqp_id).TipoOperacion);
                                 textWriter.WriteEndElement();
 
                                 textWriter.WriteStartElement("", "EQ_MODULATION", "");
@@ -865,10 +860,9 @@ namespace App_Escritorio.Clases
                                     textWriter.WriteEndElement();
                                     //--------------------------------------------------------------
                                     textWriter.WriteStartElement("", "EQ_MULTIPLEX", "");
-                                    // Every circuit equipment takes its multiplex value from the
-                                    // first circuit's first entry, whichever circuit it belongs
-                                    // to.
-                                    textWriter.WriteString(Persistencia.Circuito9B[0].Lista9B[0].TipoOperacion);
+                                    // The multiplex value is the operation type of the equipment's
+                                    // own circuit (CircuitosIds9B[i] belongs to Circuito9B[i]).
+                                    textWriter.WriteString(Persistencia.Circuito9B[i].Lista9B[0].TipoOperacion);
                                     textWriter.WriteEndElement();
 
                                     textWriter.WriteStartElement("", "EQ_MODULATION", "");
@@ -1122,21 +1116,10 @@ namespace App_Escritorio.Clases
                   //                          //<ID_SID_SITE_VERIFY9A>				EQUIP_TRANSMITTER
 
                     int numero2 = ListaDeTransmisores.Count();
-                    // Each group of two consecutive transmitters shares one Lista9A entry for its
-                    // output power. Rows 0–1 read Lista9A[0], rows 2–3 read Lista9A[1], and rows
-                    // 4–5 read Lista9A[2]. Lista9A therefore needs at least ceil(count / 2)
-                    // entries; with five transmitters that is three.
-                    int inc6 = 0;
+                    // Each transmitter's output power is the one of its own end of the link,
+                    // which AsociarPuntoPunto stored in Potencia.
                     for (int i = 0; i < numero2; i++)
                     {
-                        // The index advances on every even row except row 0, so rows 0 and 1 keep
-                        // inc6 at 0.
-                        if (i != 0)
-                            if (i % 2 == 0)
-                            {
-                                inc6++;
-                            }
-
                         textWriter.WriteStartElement("", "EQUIP_TRANSMITTER", "");
 
                         textWriter.WriteStartElement("", "ETX_ID", "");
@@ -1161,12 +1144,12 @@ namespace App_Escritorio.Clases
 
                         // Both null and empty output power leave ETX_EQ_OUTPUT out. The unit
                         // element is still always written.
-                        if (Persistencia.Lista9A[inc6].MaxPotenciaSalida1 != string.Empty && Persistencia.Lista9A[inc6].MaxPotenciaSalida1 != null)
+                        if (ListaDeTransmisores[i].Potencia != string.Empty && ListaDeTransmisores[i].Potencia != null)
                         {
                             textWriter.WriteStartElement("", "ETX_EQ_OUTPUT", "");
                             // Commas become dots so that a locally typed decimal such as "0,5" is
                             // exported as "0.5".
-                            textWriter.WriteString(Persistencia.Lista9A[inc6].MaxPotenciaSalida1.Replace(',', '.'));
+                            textWriter.WriteString(ListaDeTransmisores[i].Potencia.Replace(',', '.'));
                             textWriter.WriteEndElement();
                         }
 
@@ -1577,9 +1560,7 @@ namespace App_Escritorio.Clases
                     //       //          <ID_SID_SITE_VERIFY9A> SITE_DATA
                     for (int i = 0; i < listaMdbaRemoveEstructuras.Count; i++)
                     {
-                        // ValorEstructura is looked up by index i, so its numbering must line up
-                        // with listaMdbaRemoveEstructuras and not with Lista2A.
-                        string Valor = objFunciones.ValorEstructura(i);
+                        string Valor = objFunciones.ValorEstructura(listaMdbaRemoveEstructuras[i]);
 
                         textWriter.WriteStartElement("", "SITE_DATA", "");
 
@@ -1873,9 +1854,9 @@ namespace App_Escritorio.Clases
                             textWriter.WriteString("1");
                             textWriter.WriteEndElement();
 
-                            // Below 10 the name uses inc6ii + 1, zero-padded to two digits, so
-                            // inc6ii = 3 gives "04".
-                            if (inc6ii < 10)
+                            // The link number is inc6ii + 1, zero-padded to two digits below
+                            // 10, so inc6ii = 3 gives "04" and inc6ii = 9 gives "10".
+                            if (inc6ii < 9)
                             {
                                 if (inc6i < 3)
                                 {
@@ -1896,7 +1877,7 @@ namespace App_Escritorio.Clases
                                 if (inc6i < 3)
                                 {
                                     textWriter.WriteStartElement("", "TCS_NAME", "");
-                                    textWriter.WriteString((inc6ii) + "-0" + inc6i);
+                                    textWriter.WriteString((inc6ii + 1) + "-0" + inc6i);
                                     textWriter.WriteEndElement();
                                 }
 

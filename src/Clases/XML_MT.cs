@@ -1159,14 +1159,13 @@ namespace App_Escritorio.Clases
             string Id_Est_Temp = string.Empty;
             foreach (string estructura in Ests)
             {
-                // j indexes the de-duplicated ListaEstructura, not Persistencia.Lista2A, and
-                // ValorEstructura receives that same index.
+                // j indexes the de-duplicated ListaEstructura, not Persistencia.Lista2A.
                 for (int j = 0; j < ListaEstructura.Count; j++)
                 {
                     if (ListaEstructura[j].RegistroEstructura == estructura && estructura != Id_Est_Temp)
                     {
                         Id_Est_Temp = estructura;
-                        string Provincia = Logica.ValorEstructura(j);
+                        string Provincia = Logica.ValorEstructura(ListaEstructura[j]);
                         Escritor.WriteStartElement("", "SITE_DATA", "");
                         Escritor.WriteStartElement("", "SID_ID", "");
                         Escritor.WriteString(ListaEstructura[j].SidId);
