@@ -96,14 +96,10 @@ namespace App_Escritorio.Tests
         public void LaCentralSeEnlazaConCadaEstacionFija()
         {
             CargarMdba(0);
-            var sistema = new Circuito9B();
-            sistema.Lista9B.Add(new Clase_9B("SM1", "2", "5725-5850", "TDMA", "C1", "A", "S1", "617627", "21592", "652875", "A1", "5001", "1", "E1", "1022431"));
-            for (var k = 0; k < 2; k++)
-                sistema.ListaEstacionesFijas9B.Add(new ClaseEstacionesFijas_9B("", "F" + k, "A", "S2", "617628", "21593", "652876", "A1", "5001", "1", "E1", (1022631 + k).ToString(), "3", "S1", "A1"));
-            Persistencia.Circuito9B.Add(sistema);
+            AgregarSistema9B(2);
             PrepararXmlMdba();
             var ids = Persistencia.CircuitosIds9B[0].ListaDatosPor9B;
-            Assert.Equal(new[] { "S1", "S1", "S1", "S1", "S2", "S2", "S2", "S2" }, ids.ConvertAll(i => i.Estructura));
+            Assert.Equal(new[] { "S1", "S1", "S1", "S1", "S2", "S2", "S3", "S3" }, ids.ConvertAll(i => i.Estructura));
             Assert.Equal(ids[5].Erx_id, ids[0].Erx_id);
             Assert.Equal(ids[7].Erx_id, ids[1].Erx_id);
             Assert.Equal(ids[4].Etx_id, ids[2].Etx_id);

@@ -33,9 +33,7 @@ namespace App_Escritorio.Tests
         public void UnTramiteMdbaGuardadoYAbiertoDaLosMismosFormularios()
         {
             CargarMdba(2);
-            var sistema = new Circuito9B();
-            sistema.Lista9B.Add(new Clase_9B("SM1", "0", "5725-5850", "TDMA", "C1", "A", "S1", "617627", "21592", "652875", "A1", "5001", "1", "E1", "1022431"));
-            Persistencia.Circuito9B.Add(sistema);
+            AgregarSistema9B(1);
             var ruta = Path.GetTempFileName();
             Persistencia.GuardarBinMdba(ruta);
             Persistencia.LimpiarMdba();
@@ -47,6 +45,7 @@ namespace App_Escritorio.Tests
             Assert.Equal(new[] { "0,5", "0,5" }, Persistencia.Lista9A.ConvertAll(e => e.MaxPotenciaSalida1));
             Assert.Equal("250003", Persistencia.Lista9A[1].Eqp_Id2);
             Assert.Equal("SM1", Persistencia.Circuito9B[0].Lista9B[0].NSistema);
+            Assert.Equal("1022631", Persistencia.Circuito9B[0].ListaEstacionesFijas9B[0].Eqp_Id2);
             Assert.Equal(4, Persistencia.Lista2A.Count);
         }
 

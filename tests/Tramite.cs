@@ -146,6 +146,25 @@ namespace App_Escritorio.Tests
                 "F" + (2 * i + 2), "A", e2.RegistroEstructura, e2.IdEstructura, e2.SidId, e2.TcsId, "A1", "5001", "0,25", "E1", (250001 + 2 * i).ToString());
         }
 
+        /// <summary>
+        /// A point-to-multipoint system: the central station at S1 (Eqp 1022431) and one fixed
+        /// station on each of S2, S3... (Eqp 1022631.., as FormularioRc9B numbers them).
+        /// </summary>
+        protected static void AgregarSistema9B(int fijas)
+        {
+            var sistema = new Circuito9B();
+            sistema.Lista9B.Add(new Clase_9B("SM1", fijas.ToString(), "5725-5850", "TDMA", "C1", "A", "S1", "617627", "21592", "652875", "A1", "5001", "1", "E1", "1022431"));
+            for (var k = 0; k < fijas; k++)
+            {
+                if (Persistencia.Lista2A.Count < k + 2)
+                    Persistencia.Lista2A.Add(Estructura(k + 2, "2", (12 + k).ToString(), "5,1", "S", "79", "53", "20,7", "12"));
+                var e = Persistencia.Lista2A[k + 1];
+                sistema.ListaEstacionesFijas9B.Add(new ClaseEstacionesFijas_9B((2768860 + k).ToString(), "F" + (k + 1), "A", e.RegistroEstructura,
+                    e.IdEstructura, e.SidId, e.TcsId, "A1", "5001", "0,5", "E1", (1022631 + k).ToString(), "3.1", "S1", "A1"));
+            }
+            Persistencia.Circuito9B.Add(sistema);
+        }
+
         /// <summary>What VentanaMDBA.XmlClick does before writing the file.</summary>
         protected static void PrepararXmlMdba()
         {

@@ -86,16 +86,7 @@ namespace App_Escritorio.Tests
         public void UnSistemaPuntoMultipuntoLlevaSuCentralYSusFijas()
         {
             CargarMdba(0);
-            Persistencia.Lista2A.Add(Estructura(3, "2", "15", "5,1", "S", "79", "53", "20,7", "12"));
-            var sistema = new Circuito9B();
-            sistema.Lista9B.Add(new Clase_9B("SM1", "2", "5725-5850", "TDMA", "C1", "A", "S1", "617627", "21592", "652875", "A1", "5001", "1", "E1", "1022431"));
-            for (var k = 0; k < 2; k++)
-            {
-                var e = Persistencia.Lista2A[k + 1];
-                sistema.ListaEstacionesFijas9B.Add(new ClaseEstacionesFijas_9B((2768860 + k).ToString(), "F" + (k + 1), "A", e.RegistroEstructura,
-                    e.IdEstructura, e.SidId, e.TcsId, "A1", "5001", "0,5", "E1", (1022631 + k).ToString(), "3.1", "S1", "A1"));
-            }
-            Persistencia.Circuito9B.Add(sistema);
+            AgregarSistema9B(2);
             PrepararXmlMdba();
             var xml = Escribir(ruta => new XML_MDBA().ImprimirMdbaEnlaces(ruta));
 
