@@ -649,7 +649,7 @@ namespace App_Escritorio
                             if ( form9B.cmbFrecuencias.Text != Validarfreq(form9B.cmbAntenaUtilizada.Text))
                             {
                                 MessageBox.Show(
-                                    "Asegúrese que el rango de frecuencias de la antena (FO-DRE-02) seleccionada coincida con el rango del sistema (FO-DRE-10) en el Circuito" + (i + 1),
+                                    "Asegúrese que el rango de frecuencias de la antena (FO-DRE-02) seleccionada coincida con el rango del sistema (FO-DRE-11) en el Circuito" + (i + 1),
                                     "ERROR FRECUENCIAS", MessageBoxButton.OK, MessageBoxImage.Error);
                                 form9B.cmbAntenaUtilizada.Text = "";
                                 si = false;

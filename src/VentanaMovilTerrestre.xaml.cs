@@ -565,7 +565,7 @@ namespace App_Escritorio
             }
             else
             {
-                MessageBox.Show("Asegúrese de haber realizado correctamente los formularios RC-1B, FO-DRE-01, FO-DRE-02 y FO-DRE-04", "ADVERTENCIA FO-DRE-16", MessageBoxButton.OK, MessageBoxImage.Warning);
+                MessageBox.Show("Asegúrese de haber realizado correctamente los formularios RC-1A, FO-DRE-01, FO-DRE-02 y FO-DRE-04", "ADVERTENCIA FO-DRE-16", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
         }
 

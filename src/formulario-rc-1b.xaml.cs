@@ -976,7 +976,7 @@ namespace App_Escritorio
                         cvSolicitud.IsEnabled = false;
                         cvRepresentante.IsEnabled = false;
                         MessageBox.Show(
-                            "Formulario RC-1A validado con éxito. Para EDITAR el Formulario presione Habilitar o para SALIR presione el icono de cerrar.",
+                            "Formulario RC-1B validado con éxito. Para EDITAR el Formulario presione Habilitar o para SALIR presione el icono de cerrar.",
                             "Formulario Validado", MessageBoxButton.OK, MessageBoxImage.Information);
                         btnValidar.Content = "Habilitar";
                         btnGuardar.IsEnabled = false;
@@ -1075,7 +1075,7 @@ namespace App_Escritorio
                         cvSolicitud.IsEnabled = false;
                         cvRepresentante.IsEnabled = false;
                         MessageBox.Show(
-                            "Formulario RC-1A validado con éxito. Para EDITAR el Formulario presione Habilitar o para SALIR presione el icono de cerrar.",
+                            "Formulario RC-1B validado con éxito. Para EDITAR el Formulario presione Habilitar o para SALIR presione el icono de cerrar.",
                             "Formulario Validado", MessageBoxButton.OK, MessageBoxImage.Information);
                         btnValidar.Content = "Habilitar";
                         btnGuardar.IsEnabled = false;
