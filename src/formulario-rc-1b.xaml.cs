@@ -74,9 +74,7 @@ namespace App_Escritorio
         //Evento para obtener los datos del RUC mediante la base de datos de JALLEVIK
         private void BtnRucClick(object sender, RoutedEventArgs e)
         {
-            // The caret position is used as the digit count, so the 10/13 rule matches the typed
-            // length only when the caret sits at the end of the text, as it does after typing.
-            int length = txtRuc.SelectionStart;
+            int length = txtRuc.Text.Length;
 
             if (txtRuc.Text == string.Empty)
             {
