@@ -616,7 +616,7 @@ namespace App_Escritorio
                     }
                     #endregion
                 }
-                else //si no paso la primera validación
+                else if (actmet) //si no paso la primera validación
                 {
                     // Any failure in the first round of checks gives this general message, after
                     // the specific ones shown above.
