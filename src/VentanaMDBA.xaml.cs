@@ -100,23 +100,13 @@ namespace App_Escritorio
         #region Menu:Archivo
 
         /// <summary>
-        /// One XML file for every 9A link and 9B system. The id lists are built anew, with one
-        /// Funciones so that its counters run on from the 9A links into the 9B systems.
+        /// One XML file for every 9A link and 9B system, with the id lists built anew.
         /// </summary>
         private void XmlClick(object sender, RoutedEventArgs e)
         {
             try
             {
-                var ayuda = new Funciones();
-                Persistencia.AsociarIds9A.Clear();
-                Persistencia.CircuitosIds9B.Clear();
-                if (Persistencia.Lista9A.Count != 0) ayuda.CrearEstructuraVaciaMdba(Persistencia.Lista9A.Count);
-                if (Persistencia.Circuito9B.Count != 0) ayuda.CrearCircuitos9B();
-                ayuda.AsociarPuntoPunto();
-                ayuda.EnlazarEstructurasPuntoPunto();
-                ayuda.AsociarEstructurasFijas();
-                ayuda.AsociarEstructurasPrincipales();
-                ayuda.EnlazarEstructuras();
+                new Funciones().PrepararXmlMdba();
 
                 var guardar = new SaveFileDialog();
                 guardar.FileName = "MDBA-" + num.Next();

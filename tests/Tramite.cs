@@ -168,16 +168,7 @@ namespace App_Escritorio.Tests
         /// <summary>What VentanaMDBA.XmlClick does before writing the file.</summary>
         protected static void PrepararXmlMdba()
         {
-            var ayuda = new Funciones();
-            Persistencia.AsociarIds9A.Clear();
-            Persistencia.CircuitosIds9B.Clear();
-            if (Persistencia.Lista9A.Count != 0) ayuda.CrearEstructuraVaciaMdba(Persistencia.Lista9A.Count);
-            if (Persistencia.Circuito9B.Count != 0) ayuda.CrearCircuitos9B();
-            ayuda.AsociarPuntoPunto();
-            ayuda.EnlazarEstructurasPuntoPunto();
-            ayuda.AsociarEstructurasFijas();
-            ayuda.AsociarEstructurasPrincipales();
-            ayuda.EnlazarEstructuras();
+            new Funciones().PrepararXmlMdba();
         }
 
         protected static XDocument Escribir(Action<string> escritor)

@@ -300,6 +300,24 @@ namespace App_Escritorio.Clases
         int tcsId = 652875;
 
         /// <summary>
+        /// Builds the MDBA XML ids anew: the empty id sets for the 9A links and 9B systems, then
+        /// their association with the forms and the T/R links. One instance does it all, so its
+        /// counters run on from the 9A links into the 9B systems.
+        /// </summary>
+        public void PrepararXmlMdba()
+        {
+            Persistencia.AsociarIds9A.Clear();
+            Persistencia.CircuitosIds9B.Clear();
+            if (Persistencia.Lista9A.Count != 0) CrearEstructuraVaciaMdba(Persistencia.Lista9A.Count);
+            if (Persistencia.Circuito9B.Count != 0) CrearCircuitos9B();
+            AsociarPuntoPunto();
+            EnlazarEstructurasPuntoPunto();
+            AsociarEstructurasFijas();
+            AsociarEstructurasPrincipales();
+            EnlazarEstructuras();
+        }
+
+        /// <summary>
         /// Builds one id set per circuit in Circuito9B order. Each circuit's base Eqp_id is 1022431
         /// plus its index, so circuit 0 gets 1022431 and circuit 2 gets 1022433.
         /// </summary>
