@@ -58,6 +58,19 @@ namespace App_Escritorio.Tests
         }
 
         [Fact]
+        public void AlAbrirLaOtraParteElRniSoloTieneLasEstacionesDeEsa()
+        {
+            // MainWindow empties the procedure before it opens a part.
+            CargarMt("FM-RDV");
+            Persistencia.LimpiarMdba();
+            CargarMdba(2);
+            new FormularioRni15A().GenerarFormaRni();
+
+            Assert.Equal(4, Persistencia.Lista15A.Count);
+            Assert.All(Persistencia.Lista15A, fila => Assert.Equal("5725-5850", fila.Frecuencia));
+        }
+
+        [Fact]
         public void LasParroquiasSonLasDelCantonElegidoYSeOrdenan()
         {
             var locacion = new Locacion();

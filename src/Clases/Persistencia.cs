@@ -34,7 +34,10 @@ namespace App_Escritorio.Clases
         public static bool pp;
         public static bool pm;
 
-        /// <summary>Vacía el trámite de Móvil Terrestre (y el RC-1B, que no es de esta parte).</summary>
+        /// <summary>
+        /// Vacía el trámite entero, con las listas de las dos partes: al abrir una parte no queda
+        /// nada de la otra que llegue al RC-15A o a los PDF (las dos nombran S1, A1, E1...).
+        /// </summary>
         public static void LimpiarMt()
         {
             Lista1A.Clear();
@@ -44,24 +47,18 @@ namespace App_Escritorio.Clases
             Lista4A.Clear();
             Circuitos5A.Clear();
             CircuitosIds5A.Clear();
-            Lista15A.Clear();
-            AsociacionIds.Clear();
-        }
-
-        /// <summary>Vacía el trámite MDBA (y el RC-1A, que no es de esta parte).</summary>
-        public static void LimpiarMdba()
-        {
-            Lista1A.Clear();
-            Lista1B.Clear();
-            Lista2A.Clear();
-            Lista3A.Clear();
-            Lista4A.Clear();
             Lista9A.Clear();
             Circuito9B.Clear();
             AsociarIds9A.Clear();
             CircuitosIds9B.Clear();
             Lista15A.Clear();
             AsociacionIds.Clear();
+        }
+
+        /// <summary>Vacía el trámite entero, como LimpiarMt.</summary>
+        public static void LimpiarMdba()
+        {
+            LimpiarMt();
         }
 
         public static void GuardarBinMovTerr(string path)
