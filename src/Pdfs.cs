@@ -273,9 +273,9 @@ namespace App_Escritorio
                         copy.SetLinearPageMode();
 
                         PdfReader selectedBase = null;
-                        // A single buffer is shared by every iteration of the loop below. Each
-                        // stamper writes its filled template into it, and the bytes are then
-                        // reread to import the pages.
+                        // Each stamping below gets a fresh buffer. The stamper writes its
+                        // filled template into it, and the bytes are then reread to import
+                        // the pages.
                         var ms = new MemoryStream();
 
                         // Steps by three because one template page has three structure slots. For
@@ -286,6 +286,7 @@ namespace App_Escritorio
                             //GUARDAR TEMPORALMENTE
                             var path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Estructuras_2A.pdf";
                             var reader = new PdfReader(path);
+                            ms = new MemoryStream();
                             var stamp = new PdfStamper(reader, ms);
                             var form = stamp.AcroFields;
                             form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
@@ -472,6 +473,7 @@ namespace App_Escritorio
                             //GUARDAR TEMPORALMENTE
                             var path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Antenas_3A.pdf";
                             var reader = new PdfReader(path);
+                            ms = new MemoryStream();
                             var stamp = new PdfStamper(reader, ms);
                             var form = stamp.AcroFields;
                             form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
@@ -728,6 +730,7 @@ namespace App_Escritorio
                             //GUARDAR TEMPORALMENTE
                             var path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_ServiciosFMT_5A.pdf";
                             var reader = new PdfReader(path);
+                            ms = new MemoryStream();
                             var stamp = new PdfStamper(reader, ms);
                             var form = stamp.AcroFields;
                             form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
@@ -890,6 +893,7 @@ namespace App_Escritorio
                         {
                             var path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Banda_Ancha_9A.pdf";
                             var reader = new PdfReader(path);
+                            ms = new MemoryStream();
                             var stamp = new PdfStamper(reader, ms);
                             var form = stamp.AcroFields;
                             form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
@@ -1009,6 +1013,7 @@ namespace App_Escritorio
                                 //GUARDAR TEMPORALMENTE
                                 var path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Banda_Ancha_9B.pdf";
                                 var reader = new PdfReader(path);
+                                ms = new MemoryStream();
                                 var stamp = new PdfStamper(reader, ms);
                                 var form = stamp.AcroFields;
                                 form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
@@ -1083,7 +1088,6 @@ namespace App_Escritorio
                             else if (cantidadEstaciones >= 13 && cantidadEstaciones < 32)
                             {
                                 int contador2 = 1;
-                                // A fresh buffer is used for the multi-template branches.
                                 ms = new MemoryStream();
 
                                 //GUARDAR TEMPORALMENTE
@@ -1234,10 +1238,9 @@ namespace App_Escritorio
                                     copy.AddPage(copy.GetImportedPage(selectedBase, count));
                                 }
 
-                                // The continuation page is stamped into the same buffer the _2
-                                // page was read from.
                                 var path3 = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Banda_Ancha_9B_3.pdf";
                                 var reader3 = new PdfReader(path3);
+                                ms = new MemoryStream();
                                 var stamp3 = new PdfStamper(reader3, ms);
                                 var form3 = stamp3.AcroFields;
 
@@ -1352,6 +1355,7 @@ namespace App_Escritorio
 
                                 var path3 = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Banda_Ancha_9B_3.pdf";
                                 var reader3 = new PdfReader(path3);
+                                ms = new MemoryStream();
                                 var stamp3 = new PdfStamper(reader3, ms);
                                 var form3 = stamp3.AcroFields;
 
@@ -1391,6 +1395,7 @@ namespace App_Escritorio
 
                                 var path4 = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Banda_Ancha_9B_3.pdf";
                                 var reader4 = new PdfReader(path4);
+                                ms = new MemoryStream();
                                 var stamp4 = new PdfStamper(reader4, ms);
                                 var form4 = stamp4.AcroFields;
                                 form4.AddSubstitutionFont(fuente);
@@ -1467,6 +1472,7 @@ namespace App_Escritorio
                         {
                             var path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Formulario_RC-15A.pdf";
                             var reader = new PdfReader(path);
+                            ms = new MemoryStream();
                             var stamp = new PdfStamper(reader, ms);
                             var form = stamp.AcroFields;
                             form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
@@ -1595,8 +1601,8 @@ namespace App_Escritorio
                                     {
                                         doc.Open();
                                         copy.SetLinearPageMode();
-                                        // Each section gets its own MemoryStream, replaced at the
-                                        // start of each section below.
+                                        // Each stamping gets its own MemoryStream, made just
+                                        // before it.
                                         var ms = new MemoryStream();
 
                                         #region 1era forma MDBA (Se ejecuta primero)
@@ -1676,14 +1682,11 @@ namespace App_Escritorio
                                         #endregion
                                         #region 2da forma MDBA (Se ejecuta segundo)
 
-                                        // A new buffer is created so the 2A pages are not read
-                                        // from the 1B bytes.
-                                        ms = new MemoryStream(); // se reinicia el memorybuffer
-
                                         for (int I = 0; I < Persistencia.Lista2A.Count; I += 3)
                                         {
                                             path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Estructuras_2A.pdf";
                                             reader = new PdfReader(path);
+                                            ms = new MemoryStream(); // se reinicia el memorybuffer
                                             stamp = new PdfStamper(reader, ms);
                                             form = stamp.AcroFields;
                                             form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
@@ -1755,13 +1758,13 @@ namespace App_Escritorio
                                         #endregion
                                         #region 3ra forma MDBA (Se ejecuta tercero)
 
-                                        ms = new MemoryStream(); // se reinicia el memorybuffer
                                         number = 1;
 
                                         for (int I = 0; I < Persistencia.Lista3A.Count; I += 6)
                                         {
                                             path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Antenas_3A.pdf";
                                             reader = new PdfReader(path);
+                                            ms = new MemoryStream(); // se reinicia el memorybuffer
                                             stamp = new PdfStamper(reader, ms);
                                             form = stamp.AcroFields;
                                             form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
@@ -1937,8 +1940,6 @@ namespace App_Escritorio
                                         #endregion
                                         #region 5ta Forma MDBA (Se ejecuta quinto)
 
-                                        ms = new MemoryStream();
-
                                         // Lista9A may be empty when only 9B data exists. In that
                                         // case the loop adds no pages.
                                         if (Persistencia.Lista9A != null)
@@ -1947,6 +1948,7 @@ namespace App_Escritorio
                                             {
                                                 path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Banda_Ancha_9A.pdf";
                                                 reader = new PdfReader(path);
+                                                ms = new MemoryStream();
                                                 stamp = new PdfStamper(reader, ms);
                                                 form = stamp.AcroFields;
                                                 form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
@@ -2009,8 +2011,6 @@ namespace App_Escritorio
                                         #endregion
                                         #region 6ta Forma MDBA (Se ejecuta sexto)
 
-                                        ms = new MemoryStream();
-
                                         for (int a = 0; a < Persistencia.Circuito9B.Count; a++)
                                         {
                                             var cantidadEstacionesFijas = Persistencia.Circuito9B[a].ListaEstacionesFijas9B.Count;
@@ -2020,6 +2020,7 @@ namespace App_Escritorio
                                             {
                                                 path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Banda_Ancha_9B.pdf";
                                                 reader = new PdfReader(path);
+                                                ms = new MemoryStream();
                                                 stamp = new PdfStamper(reader, ms);
                                                 form = stamp.AcroFields;
                                                 form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
@@ -2237,6 +2238,7 @@ namespace App_Escritorio
 
                                                 var path3 = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Banda_Ancha_9B_3.pdf";
                                                 var reader3 = new PdfReader(path3);
+                                                ms = new MemoryStream();
                                                 var stamp3 = new PdfStamper(reader3, ms);
                                                 var form3 = stamp3.AcroFields;
 
@@ -2346,6 +2348,7 @@ namespace App_Escritorio
 
                                                 var path3 = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Banda_Ancha_9B_3.pdf";
                                                 var reader3 = new PdfReader(path3);
+                                                ms = new MemoryStream();
                                                 var stamp3 = new PdfStamper(reader3, ms);
                                                 var form3 = stamp3.AcroFields;
 
@@ -2382,6 +2385,7 @@ namespace App_Escritorio
 
                                                 var path4 = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Banda_Ancha_9B_3.pdf";
                                                 var reader4 = new PdfReader(path4);
+                                                ms = new MemoryStream();
                                                 var stamp4 = new PdfStamper(reader4, ms);
                                                 var form4 = stamp4.AcroFields;
                                                 form4.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
@@ -2419,8 +2423,6 @@ namespace App_Escritorio
                                         #endregion
                                         #region 7ma Forma MDBA (Se ejecuta séptimo)
 
-                                        ms = new MemoryStream(); // se reinicia el memorybuffer
-
                                         // Without 15A data the package is still written, just
                                         // without radiation pages, and the user gets a prompt to
                                         // generate FO-DRE-16.
@@ -2430,6 +2432,7 @@ namespace App_Escritorio
                                             {
                                                 path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Formulario_RC-15A.pdf";
                                                 reader = new PdfReader(path);
+                                                ms = new MemoryStream(); // se reinicia el memorybuffer
                                                 stamp = new PdfStamper(reader, ms);
                                                 form = stamp.AcroFields;
                                                 form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
@@ -2590,8 +2593,6 @@ namespace App_Escritorio
                                         #endregion
                                         var tipoSistema = string.Empty;
                                         #region string TipoSistema 1A
-                                        // This system-type mapping checks "Privativo", whereas
-                                        // PdfForm1A checks "Privado" for the same property.
                                         if (legal1A.TipoSistema == "Privado")
                                         {
                                             tipoSistema = "PR";
@@ -2669,13 +2670,12 @@ namespace App_Escritorio
                                         #endregion
                                         #region 2da forma MT (Se ejecuta segundo)
 
-                                        ms = new MemoryStream(); // se reinicia el memorybuffer
-
 
                                         for (int i = 0; i < Persistencia.Lista2A.Count; i += 3)
                                         {
                                             path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Estructuras_2A.pdf";
                                             reader = new PdfReader(path);
+                                            ms = new MemoryStream(); // se reinicia el memorybuffer
                                             stamp = new PdfStamper(reader, ms);
                                             form = stamp.AcroFields;
                                             form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
@@ -2750,13 +2750,13 @@ namespace App_Escritorio
                                         #endregion
                                         #region 3ra forma MT (Se ejecuta tercero)
 
-                                        ms = new MemoryStream(); // se reinicia el memorybuffer
                                         number = 1;
 
                                         for (int i = 0; i < Persistencia.Lista3A.Count; i += 6)
                                         {
                                             path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Antenas_3A.pdf";
                                             reader = new PdfReader(path);
+                                            ms = new MemoryStream(); // se reinicia el memorybuffer
                                             stamp = new PdfStamper(reader, ms);
                                             form = stamp.AcroFields;
                                             form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
@@ -2932,13 +2932,12 @@ namespace App_Escritorio
                                         #endregion
                                         #region 5ta forma MT (Se ejecuta quinto)
 
-                                        ms = new MemoryStream(); // se reinicia el memorybuffer
-
 
                                         for (int a = 0; a < Persistencia.Circuitos5A.Count; a++)
                                         {
                                             path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_ServiciosFMT_5A.pdf";
                                             reader = new PdfReader(path);
+                                            ms = new MemoryStream(); // se reinicia el memorybuffer
                                             stamp = new PdfStamper(reader, ms);
                                             form = stamp.AcroFields;
                                             form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
@@ -3041,8 +3040,6 @@ namespace App_Escritorio
                                         #endregion
                                         #region 6ta forma MT (Se ejecuta Sexto)
 
-                                        ms = new MemoryStream(); // se reinicia el memorybuffer
-
                                         // Radiation pages are optional here too. Without them the
                                         // rest of the package is still written.
                                         if (Persistencia.Lista15A.Count != 0)
@@ -3051,6 +3048,7 @@ namespace App_Escritorio
                                             {
                                                 path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Formulario_RC-15A.pdf";
                                                 reader = new PdfReader(path);
+                                                ms = new MemoryStream(); // se reinicia el memorybuffer
                                                 stamp = new PdfStamper(reader, ms);
                                                 form = stamp.AcroFields;
                                                 form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
