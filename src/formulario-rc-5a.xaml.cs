@@ -718,11 +718,11 @@ namespace App_Escritorio
                     }
                     #endregion
                 }
-                // Every circuit after the first gets one fixed mobile entry "M1" with the next
-                // running id, unless the service type of the first Lista1A entry is "MA-RU".
-                // Lista1A must hold at least one item when there are two or more tabs, or this
-                // throws.
-                if (k != 0 && Persistencia.Lista1A[0].TipoServicio != "MA-RU")
+                // When there are mobiles, every circuit after the first gets one fixed mobile
+                // entry "M1" with the next running id, unless the service type of the first
+                // Lista1A entry is "MA-RU". Lista1A must hold at least one item when there are two
+                // or more tabs, or this throws.
+                if (k != 0 && lblMoviles.Content.ToString() != string.Empty && Persistencia.Lista1A[0].TipoServicio != "MA-RU")
                 {
                     #region La estación móvil para Beacon la toma de la primera pestaña
                     var moviles5A = new List<Moviles_5A>();
@@ -809,10 +809,10 @@ namespace App_Escritorio
                         }
                         #endregion
                         #region Comparar estaciones Móviles
-                        if (lblMoviles.Content.ToString() != string.Empty)
+                        // The shared panels are the rows of circuit 1 only; the later circuits hold
+                        // the beacon mobile.
+                        if (auxOcircuito == 0 && lblMoviles.Content.ToString() != string.Empty)
                         {
-                            // For circuits after the first this list is empty or absent; an absent
-                            // list throws and ends the whole comparison through the catch below.
                             for (var j = 0; j < _auxCircuito5A[auxOcircuito].ListaMoviles5A.Count; j++)
                             {
                                 var estacionesMoviles = (EstacionesMoviles5A)stackPanelMoviles.Children[j];
@@ -824,7 +824,7 @@ namespace App_Escritorio
                         }
                         #endregion
                         #region Comparar estaciones Portátiles
-                        if (lblPortatiles.Content.ToString() != string.Empty)
+                        if (auxOcircuito == 0 && lblPortatiles.Content.ToString() != string.Empty)
                         {
                             for (var j = 0; j < _auxCircuito5A[auxOcircuito].ListaPortatiles5A.Count; j++)
                             {
