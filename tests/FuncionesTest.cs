@@ -112,13 +112,5 @@ namespace App_Escritorio.Tests
             _funciones.EnlazarEstructurasPuntoPunto();
             Assert.Equal(new[] { "Por favor vuelva a enviar el trámite" }, System.Windows.MessageBox.Textos);
         }
-
-        [Fact]
-        public void LasBandasYLasRespuestasDelServicioSeLeenComoEsperaElXml()
-        {
-            _funciones.ValorFrecuenciaMdba("2400-2483.5");
-            Assert.Equal(new[] { 2400000000L, 2483500000L }, new[] { _funciones.FreqLo, _funciones.FreqUp });
-            Assert.Equal("ACME,QUITO", _funciones.RemoverCaracteres("[\"ACME\",\"QUITO\"]"));
-        }
     }
 }

@@ -2,11 +2,10 @@
 // A small HTTP server on this machine that answers each route the program calls
 // ({protocolo}{direccionIP}/ServicioTelratia.svc/...) in the format its handler parses, by
 // looking the request up in datos.json. ObtenerCoordenadas stands in for a map renderer and
-// returns a plain placeholder image. It listens at the direccionIP of src/App.config (or the
-// address given as the first argument).
+// answers the blank placeholder image mapa.png. It listens at the direccionIP of src/App.config
+// (or the address given as the first argument).
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -38,7 +37,7 @@ while (true)
         var resto = partes.Length > 1 ? Uri.UnescapeDataString(partes[1]) : "";
         if (partes[0] == "ObtenerCoordenadas")
         {
-            respuesta = Imagen();
+            respuesta = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "mapa.png"));
             tipo = "image/png";
         }
         else
@@ -111,62 +110,6 @@ string Texto(string valor)
 string Lista(System.Collections.Generic.IEnumerable<string> valores)
 {
     return "[" + string.Join(",", valores.Select(Texto)) + "]";
-}
-
-// A plain grey 200x120 PNG in place of the map.
-byte[] Imagen()
-{
-    const int ancho = 200, alto = 120;
-    var filas = new MemoryStream();
-    for (var y = 0; y < alto; y++)
-    {
-        filas.WriteByte(0);
-        for (var x = 0; x < ancho * 3; x++) filas.WriteByte(0xD0);
-    }
-    var comprimido = new MemoryStream();
-    using (var z = new ZLibStream(comprimido, CompressionLevel.Optimal, true)) filas.WriteTo(z);
-    var png = new MemoryStream();
-    png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-    var cabecera = new byte[13];
-    EscribirEntero(cabecera, 0, ancho);
-    EscribirEntero(cabecera, 4, alto);
-    cabecera[8] = 8; // bits por canal
-    cabecera[9] = 2; // RGB
-    Bloque(png, "IHDR", cabecera);
-    Bloque(png, "IDAT", comprimido.ToArray());
-    Bloque(png, "IEND", Array.Empty<byte>());
-    return png.ToArray();
-}
-
-void Bloque(Stream destino, string nombre, byte[] contenido)
-{
-    var largo = new byte[4];
-    EscribirEntero(largo, 0, contenido.Length);
-    destino.Write(largo);
-    var tipoYContenido = Encoding.ASCII.GetBytes(nombre).Concat(contenido).ToArray();
-    destino.Write(tipoYContenido);
-    var crc = new byte[4];
-    EscribirEntero(crc, 0, (int)Crc32(tipoYContenido));
-    destino.Write(crc);
-}
-
-void EscribirEntero(byte[] destino, int posicion, int valor)
-{
-    destino[posicion] = (byte)(valor >> 24);
-    destino[posicion + 1] = (byte)(valor >> 16);
-    destino[posicion + 2] = (byte)(valor >> 8);
-    destino[posicion + 3] = (byte)valor;
-}
-
-uint Crc32(byte[] bytes)
-{
-    var crc = 0xFFFFFFFFu;
-    foreach (var b in bytes)
-    {
-        crc ^= b;
-        for (var k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320u : crc >> 1;
-    }
-    return ~crc;
 }
 
 // direccionIP of src/App.config, looked for from the working folder upwards.
