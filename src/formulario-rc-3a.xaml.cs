@@ -50,6 +50,7 @@ namespace App_Escritorio
         public FormularioRc3A()
         {
             InitializeComponent();
+            _clienteAntena.DownloadDataCompleted += MostrarAntena;
         }
 
 
@@ -100,6 +101,9 @@ namespace App_Escritorio
                     var rem = _ayuda.RemoverCaracteres(string.Format("{0}", separated[i]));
                     _mensajeMa.Add(rem);
                 }
+                // Tabs made before the reply came show the list now.
+                foreach (TabItem tab in tbCtrlAntena.Items)
+                    ((Formato3A)tab.Content).cmbMarcaAntena.ItemsSource = _mensajeMa;
             }
         }
 
@@ -326,6 +330,8 @@ namespace App_Escritorio
                     item.Tipo = userControl2.cmbTipoAntena.Text;
                     item.Impedancia = userControl2.txtImpedanciaAntena.Text;
                     item.Polarizacion = userControl2.cmbPolarizacionAntena.Text;
+                    item.EanIdent = userControl2.txtNAntena.Text;
+                    item.Ganancia = userControl2.txtGananciaAntena.Text;
                     // When the MT combo is shown it holds the real range, so it is copied into the
                     // common combo before that value is read.
                     if (userControl2.cmbFrecuenciasAntenaMt.Visibility == Visibility.Visible)
@@ -348,6 +354,14 @@ namespace App_Escritorio
         {
             InitiateSSLTrust();
             btnValidar.Visibility = Visibility.Hidden;
+            try
+            {
+                _clienteAntena.DownloadDataAsync(new Uri(protocolo + direccionIP + "/ServicioTelratia.svc/MarcaAntena"));
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Exception: {0}", ex);
+            }
 
             for (var counter = 0; counter < Persistencia.Lista3A.Count; counter++)
             {

@@ -66,6 +66,11 @@ string Responder(string operacion, string resto)
         case "ModeloEquipo": return Lista(Equipos().Where(e => Clave(e.Tipo, e.Marca) == resto).Select(e => e.Modelo).Distinct());
         case "FrecuenciaEquipo": return Lista(Equipos().Where(e => Clave(e.Tipo, e.Marca, e.Modelo) == resto).Select(e => e.Rango).Distinct());
         case "PotenciaEquipo": return Lista(Equipos().Where(e => Clave(e.Tipo, e.Marca, e.Modelo) + "/" + e.Rango == resto).Select(e => e.Potencia).Distinct());
+        case "MarcaAntena": return Lista(Antenas().Select(a => a.Marca).Distinct());
+        case "ModeloMarca": return Lista(Antenas().Where(a => Base64(a.Marca) == resto).Select(a => a.Modelo));
+        case "DatosModelo":
+            return Lista(Antenas().Where(a => Base64(a.Marca) + "/" + Base64(a.Modelo) == resto)
+                .Select(a => new[] { a.Id, a.Identificador, a.Ganancia }).FirstOrDefault() ?? Array.Empty<string>());
         case "IdentidadEquipo":
             return Texto(Equipos().Where(e => Clave(e.Tipo, e.Marca, e.Modelo) + "/" + e.Rango + "/" + e.Potencia == resto)
                 .Select(e => e.Codigo).FirstOrDefault() ?? "");
@@ -76,7 +81,12 @@ string Responder(string operacion, string resto)
 // Brands and models travel as UTF-8 Base64 path segments (which may hold "/").
 string Clave(string tipo, params string[] nombres)
 {
-    return tipo + string.Concat(nombres.Select(n => "/" + Convert.ToBase64String(Encoding.UTF8.GetBytes(n))));
+    return tipo + string.Concat(nombres.Select(n => "/" + Base64(n)));
+}
+
+string Base64(string texto)
+{
+    return Convert.ToBase64String(Encoding.UTF8.GetBytes(texto));
 }
 
 string Decodificar(string base64)
@@ -100,6 +110,14 @@ System.Collections.Generic.IEnumerable<(string Tipo, string Marca, string Modelo
             foreach (var potencia in rango.Value.EnumerateObject())
                 yield return (e.GetProperty("tipo").GetString(), e.GetProperty("marca").GetString(),
                     e.GetProperty("modelo").GetString(), rango.Name, potencia.Name, potencia.Value.GetString());
+}
+
+// The antenna catalogue: brand, model, id, identifier and gain ("value unit").
+System.Collections.Generic.IEnumerable<(string Marca, string Modelo, string Id, string Identificador, string Ganancia)> Antenas()
+{
+    foreach (var a in datos.GetProperty("antenas").EnumerateArray())
+        yield return (a.GetProperty("marca").GetString(), a.GetProperty("modelo").GetString(), a.GetProperty("id").GetString(),
+            a.GetProperty("identificador").GetString(), a.GetProperty("ganancia").GetString());
 }
 
 string Texto(string valor)
