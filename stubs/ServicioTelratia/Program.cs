@@ -13,6 +13,7 @@ using System.Text.Json;
 using System.Xml.Linq;
 
 var datos = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "datos.json"))).RootElement;
+var mapa = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "mapa.png"));
 var direccion = args.Length > 0 ? args[0] : DireccionDeAppConfig() ?? "localhost:5080";
 var servidor = new HttpListener();
 servidor.Prefixes.Add("http://" + direccion.TrimEnd('/') + "/");
@@ -37,7 +38,7 @@ while (true)
         var resto = partes.Length > 1 ? Uri.UnescapeDataString(partes[1]) : "";
         if (partes[0] == "ObtenerCoordenadas")
         {
-            respuesta = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "mapa.png"));
+            respuesta = mapa;
             tipo = "image/png";
         }
         else
