@@ -301,7 +301,7 @@ namespace App_Escritorio
                             if (eb.RegistroEstructura == txtEstrucAsociada.Text)
                             {
                                 _resuldis = ayuda.CalcularDistancias(ea, eb);
-                                _azimuth = ayuda.Azimut(ea, eb);
+                                _azimuth = ayuda.Azimut(eb, ea);
                                 _elevacion = ayuda.Elevacion(_resuldis, ea, eb, _antFC, txtAntenaAsociada.Text);
                                 //Advertir si la distancia es mayor a 25km
                                 if (_resuldis > 25)

@@ -730,11 +730,11 @@ namespace App_Escritorio {
                                             if (item1.RegistroEstructura == cmbEstructuraUtilizada1.Text)
                                             {
                                                 // Distance, azimut and elevation are computed in
-                                                // both directions. Station 1 toward 2 uses (item,
-                                                // item1), and the reverse uses (item1, item) with
-                                                // the antennas swapped to match.
+                                                // both directions: _azimuth and _elevacion point
+                                                // station 2 toward 1, and _azimuth1 and _elevacion1
+                                                // point station 1 toward 2.
                                                 _resuldis = ayuda.CalcularDistancias(item,item1);
-                                                _azimuth = ayuda.Azimut(item,item1);
+                                                _azimuth = ayuda.Azimut(item1,item);
                                                 _elevacion = ayuda.Elevacion(_resuldis, item, item1, cmbAntenaUtilizada.Text, cmbAntenaUtilizada1.Text);
                                                 // The distance is written with the invariant
                                                 // culture, which uses a period as decimal separator
@@ -743,7 +743,7 @@ namespace App_Escritorio {
                                                 // Once a distance is shown, the box is disabled so
                                                 // it can only change by recalculating.
                                                 if (txtDistanciaEnlace.Text != "") txtDistanciaEnlace.IsEnabled = false;
-                                                _azimuth1 = ayuda.Azimut(item1, item);
+                                                _azimuth1 = ayuda.Azimut(item, item1);
                                                 _elevacion1 = ayuda.Elevacion(_resuldis, item1, item, cmbAntenaUtilizada1.Text, cmbAntenaUtilizada.Text);
                                             }
                                         }

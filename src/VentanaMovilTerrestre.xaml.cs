@@ -380,7 +380,7 @@ namespace App_Escritorio
                     }
                     if (c.Lista5A[0].NMoviles != string.Empty)
                     {
-                        if (Persistencia.Circuitos5A[0].ListaMoviles5A.Count != 0)
+                        if (c.ListaMoviles5A.Count != 0)
                         {
                             c.ListaMoviles5A[0].Ean_id = "2391";
                             c.ListaMoviles5A[0].AntenaMovil = "G";

@@ -39,11 +39,14 @@ namespace App_Escritorio.Tests
             // Seen from s1, the antenna at s2 (1000 m higher) is 0.515° up.
             Assert.Equal(0.515, _funciones.Elevacion(distancia, s2, s1, "A2", "A1"));
 
-            // The forms ask Azimut(far end, own end) for the bearing from their own end.
+            // The forms ask Azimut(own end, far end) for the bearing from their own end: quito2
+            // lies north-east of quito1, and south-east once both are moved north of the equator.
             var quito1 = Estructura(1, "0", "13", "25,4", "S", "78", "30", "15,2", "2850");
             var quito2 = Estructura(2, "0", "10", "5,1", "S", "78", "25", "20,7", "2900");
-            Assert.Equal(55.8, _funciones.Azimut(quito2, quito1), 0);
-            Assert.Equal(235.8, _funciones.Azimut(quito1, quito2), 0);
+            Assert.Equal(55.8, _funciones.Azimut(quito1, quito2), 0);
+            Assert.Equal(235.8, _funciones.Azimut(quito2, quito1), 0);
+            quito1.UbicacionLatitud = quito2.UbicacionLatitud = "N";
+            Assert.Equal(124.2, _funciones.Azimut(quito1, quito2), 0);
         }
 
         [Fact]
@@ -58,11 +61,13 @@ namespace App_Escritorio.Tests
         }
 
         [Fact]
-        public void ElMeridianoCentralDeLaZonaQuedaEn500000Este()
+        public void ElMeridianoCentralDeLaZonaQuedaEn500000EsteYElSurSumaElFalsoNorte()
         {
             var utm = _funciones.CambioGeoUtm(-81, 1);
             Assert.Equal(500000, utm[0], 0);
             Assert.InRange(utm[1], 110526, 110536);
+            // South of the equator the northing counts down from 10 000 000 m.
+            Assert.InRange(_funciones.CambioGeoUtm(-81, -1)[1], 9889464, 9889474);
         }
 
         [Fact]

@@ -94,7 +94,7 @@ namespace App_Escritorio.Tests
                 var fij = cabecera.NFijas != string.Empty ? Convert.ToInt16(cabecera.NFijas) : 0;
                 var por = primero && cabecera.NPortatiles != string.Empty ? Convert.ToInt16(cabecera.NPortatiles) : 0;
                 var mov = 0;
-                if (cabecera.NMoviles != string.Empty && (primero || (!aeronautico && Persistencia.Circuitos5A[0].ListaMoviles5A.Count != 0)))
+                if (cabecera.NMoviles != string.Empty && (primero || (!aeronautico && c.ListaMoviles5A.Count != 0)))
                 {
                     if (primero)
                     {

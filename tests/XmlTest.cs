@@ -44,6 +44,54 @@ namespace App_Escritorio.Tests
         }
 
         [Fact]
+        public void ElUltimoSitioEscritoTambienTieneSuClaseDeServicio()
+        {
+            // One mobile and no portables: the mobile is the last site written.
+            CargarMt("FM-RDV");
+            var circuito = Persistencia.Circuitos5A[0];
+            circuito.Lista5A[0].NPortatiles = "";
+            circuito.ListaPortatiles5A.Clear();
+            PrepararXmlMt(false);
+            var xml = Escribir(ruta => new XML_MT().ImprimirFijoMovil(ruta, 0));
+            Assert.Equal(new[] { "ML", "FB", "FB" }, Valores(xml, "TEC_COMP_SRV_CLS", "TCSC_S_CAT"));
+
+            // The aeronautical circuit has no repeater, so the fixed station takes the first id.
+            foreach (var moviles in new[] { "1", "" })
+            {
+                Persistencia.LimpiarMt();
+                CargarMt("MA-RU");
+                circuito = Persistencia.Circuitos5A[0];
+                circuito.Lista5A[0].NRepetidoras = circuito.Lista5A[0].NPortatiles = "";
+                circuito.Lista5A[0].NMoviles = moviles;
+                circuito.ListaRepetidoras5A.Clear();
+                circuito.ListaPortatiles5A.Clear();
+                if (moviles == "") circuito.ListaMoviles5A.Clear();
+                circuito.ListaFijas5A[0].Eqp_id = "10431";
+                PrepararXmlMt(true);
+                xml = Escribir(ruta => new XML_Aeronautico().ImprimirFijoMovil(ruta, 0));
+                Assert.Equal(moviles == "" ? new[] { "AX" } : new[] { "MA", "AX" }, Valores(xml, "TEC_COMP_SRV_CLS", "TCSC_S_CAT"));
+            }
+        }
+
+        [Fact]
+        public void UnXmlQueNoSePuedeTerminarLlegaComoErrorAQuienExporta()
+        {
+            // No RC-1B or RC-1A saved yet: the holder cannot be written.
+            var ruta = System.IO.Path.GetTempFileName();
+            CargarMdba(1);
+            Persistencia.Lista1B.Clear();
+            PrepararXmlMdba();
+            Assert.Throws<System.ArgumentOutOfRangeException>(() => new XML_MDBA().ImprimirMdbaEnlaces(ruta));
+
+            Persistencia.LimpiarMt();
+            CargarMt("MA-RU");
+            Persistencia.Lista1A.Clear();
+            PrepararXmlMt(true);
+            Assert.Throws<System.ArgumentOutOfRangeException>(() => new XML_Aeronautico().ImprimirFijoMovil(ruta, 0));
+            System.IO.File.Delete(ruta);
+        }
+
+        [Fact]
         public void ElXmlMdbaLlevaCadaEnlaceConSusDosExtremos()
         {
             CargarMdba(10);

@@ -671,16 +671,15 @@ namespace App_Escritorio.Clases
         }
 
         /// <summary>
-        /// Every circuit uses the portables of circuit 0, since the index is fixed. Each portable
-        /// takes the first entry still without an Equipo in each circuit. Entries already filled by
-        /// mobiles are skipped because of the null check.
+        /// Each portable of circuit i takes the first entry of that circuit still without an
+        /// Equipo. Entries already filled by mobiles are skipped because of the null check.
         /// </summary>
         public void AsignarPortatiles()
         {
             int z = 0;
             for (int i = 0; i < Persistencia.Circuitos5A.Count; i++)
             {
-            foreach (var aux2 in Persistencia.Circuitos5A[0].ListaPortatiles5A)
+            foreach (var aux2 in Persistencia.Circuitos5A[i].ListaPortatiles5A)
             {
                     if (z >= 1)
                         z = 0;
@@ -1086,8 +1085,7 @@ namespace App_Escritorio.Clases
         /// <summary>
         /// Returns [easting, northing] in metres. The zone comes from the longitude in 6° steps:
         /// for lon = −78.5, the zone is trunc(|−13.08 + 31|) = 17 and the central meridian is 17·6
-        /// − 183 = −81°. The latitude is made absolute here, so the lat &lt; 0 branch below never
-        /// runs and points in the south get no 10 000 000 m false northing.
+        /// − 183 = −81°. Points in the south (lat &lt; 0) get the 10 000 000 m false northing.
         /// </summary>
         public List<double> CambioGeoUtm(double lon, double lat)
         {
@@ -1101,7 +1099,6 @@ namespace App_Escritorio.Clases
             double k0 = 0.9996;
             double e = Math.Sqrt(Math.Pow(a, 2) - Math.Pow(b, 2))/b;
             
-            lat = Math.Abs(lat);
 
             double lonRad = lon * Math.PI / 180;
             double latRad = lat * Math.PI / 180;
@@ -1213,13 +1210,13 @@ namespace App_Escritorio.Clases
             double Yb = double.Parse(list2[1].ToString());
             double numerador1 = Xb - Xa;
             double numerador2 = Yb - Ya;
-            // Atan of Δx/Δy gives the angle from grid north. The adjustments below fold it by
-            // quadrant before taking the absolute value. When Δy is 0, the division gives
-            // ±Infinity or NaN, and NaN for identical points.
+            // Atan of Δx/Δy gives the angle from grid north. The adjustments below bring it by
+            // quadrant into 0-360°, clockwise from north, from the first site toward the second.
+            // When Δy is 0, the division gives ±Infinity, and NaN for identical points.
             double azimuth = Math.Atan(numerador1 / numerador2);
             azimuth = (azimuth * 180) / Math.PI;
-            if (numerador1 > 0 && numerador2 > 0) azimuth = azimuth - 360;
-            if ((numerador1 > 0 && numerador2 < 0) || (numerador1 < 0 && numerador2 < 0)) azimuth = azimuth - 180;
+            if (numerador1 < 0 && numerador2 >= 0) azimuth = azimuth + 360;
+            if (numerador2 < 0) azimuth = azimuth + 180;
             azimuth = Math.Round(Math.Abs(azimuth), 3);
             return azimuth;
         }

@@ -20,9 +20,8 @@ namespace App_Escritorio.Clases
         /// <summary>
         /// Writes the whole SPECTRAPLUS document for one circuit to path. cir is a zero-based index
         /// into both Persistencia.CircuitosIds5A and Persistencia.Circuitos5A, so both must hold
-        /// that circuit. Statements before the try run outside its handler, so a failure there
-        /// reaches the caller. Inside the try, any exception is only printed to the console, and
-        /// the file keeps whatever was written up to that point.
+        /// that circuit. Any failure reaches the caller; inside the try it is printed to the
+        /// console first, and the file keeps whatever was written up to that point.
         /// </summary>
         public void ImprimirFijoMovil(string path,int cir)
         {
@@ -616,8 +615,8 @@ namespace App_Escritorio.Clases
                                     // just written, because cont is only incremented after both.
                                     // Unlike the primary record, it has no "200" fallback, so it
                                     // carries EAC_AN_H_EFF only for the first configuration of a
-                                    // circuit that has repeaters.
-                                    if (cont == 1 && Persistencia.Circuitos5A[cir].ListaRepetidoras5A.Count != 0)                                    {                                        textWriter.WriteStartElement("", "EAC_AN_H_EFF", "");                                            textWriter.WriteString(Persistencia.Circuitos5A[cir].ListaRepetidoras5A[0].AlturaAntenaRepetidora.Replace(",", "."));                                        textWriter.WriteEndElement();                                    }
+                                    // circuit whose first repeater has an antenna height.
+                                    if (cont == 1 && Persistencia.Circuitos5A[cir].ListaRepetidoras5A.Count != 0 && !string.IsNullOrEmpty(Persistencia.Circuitos5A[cir].ListaRepetidoras5A[0].AlturaAntenaRepetidora))                                    {                                        textWriter.WriteStartElement("", "EAC_AN_H_EFF", "");                                            textWriter.WriteString(Persistencia.Circuitos5A[cir].ListaRepetidoras5A[0].AlturaAntenaRepetidora.Replace(",", "."));                                        textWriter.WriteEndElement();                                    }
 
                                     textWriter.WriteStartElement("", "EAC_AN_POL", "");
                                         textWriter.WriteString(esp.Polarizacion.Substring(0,1));
@@ -1387,7 +1386,7 @@ namespace App_Escritorio.Clases
                 textWriter.WriteEndElement();
 
                 // Only a "Frecuencias Temporales" request carries a licence period, written as a
-                // fixed period with its category and unit.
+                // fixed period with its category and unit 1. Every other request has unit 6.
                 if (Persistencia.Lista1A[0].ObjetoSolicitud == "Frecuencias Temporales")
                 {
                     textWriter.WriteStartElement("", "LI_PERIOD", "");
@@ -1402,10 +1401,12 @@ namespace App_Escritorio.Clases
                     textWriter.WriteString("1");
                     textWriter.WriteEndElement();
                 }
-
+                else
+                {
                 textWriter.WriteStartElement("", "LI_PERIOD_UNIT", ""); 
                     textWriter.WriteString("6"); 
                 textWriter.WriteEndElement(); 
+                }
 
                 textWriter.WriteStartElement("", "ACD_ACD_ID", ""); 
                     textWriter.WriteString("1520"); 
@@ -1838,10 +1839,9 @@ namespace App_Escritorio.Clases
                 //------------XML para describir la Clase de Servicio-------------------
                 int cuentaTcsc_ID = 123;
                 
-                // auxGuardarId still holds the last TCS id written by the mobile and portable site
-                // loop above, so a station with that same id is skipped here. For example, if
-                // every mobile and portable station shares one Tcs_id, no "MA" service class
-                // record is written at all.
+                // auxGuardarId starts again for each service class loop, so the last site written
+                // above still gets its record.
+                auxGuardarId = "";
                 foreach (var ids in auxMovilPortatil)
                 {
                     if (ids.Tcs_id != null && ids.Tcs_id != auxGuardarId)
@@ -1879,9 +1879,7 @@ namespace App_Escritorio.Clases
                     }
                 }
 
-                // auxGuardarId carries over from the loop above, so the first repeater or fixed
-                // station is compared against the last mobile or portable id written, not against
-                // an empty string.
+                auxGuardarId = "";
                 foreach (var ids in auxRepetidoraYFija)
                 {
                     if (ids.Tcs_id != null && ids.Tcs_id != auxGuardarId)
@@ -1928,6 +1926,7 @@ namespace App_Escritorio.Clases
             catch(Exception ex)
             {
                 Console.WriteLine("Exception: {0}", ex.ToString());
+                throw;
             }
             finally
             {

@@ -26,6 +26,8 @@ namespace App_Escritorio.Clases
             System.Xml.XmlTextWriter textWriter = null;
             _mStrFileName = path;
                 textWriter = new System.Xml.XmlTextWriter(_mStrFileName, null);
+                try
+                {
                 Funciones objFunciones = new Funciones();
                 // This value is not used below; AP_CATEGORY calls ValorObjetoSolicitud again when
                 // it is written.
@@ -61,8 +63,6 @@ namespace App_Escritorio.Clases
               
                 ListaFactorInicio = objFunciones.RemoveEquiposPp(Persistencia.AsociarIds9A);
 
-                try
-                {
                     textWriter.Formatting = System.Xml.Formatting.Indented;
                     textWriter.Indentation = 6;
                     // With namespaces off, the empty prefix and namespace passed to every
@@ -1953,9 +1953,10 @@ namespace App_Escritorio.Clases
                 }
                 catch (Exception ex)
                 {
-                    // Any exception during writing is only printed to the console, and the method
-                    // returns normally. The file may then stop partway through the document.
+                    // Any exception during writing is printed to the console and passed on, so the
+                    // caller shows it instead of taking the partial file for a finished export.
                     Console.WriteLine("Exception: {0}", ex.ToString());
+                    throw;
                 }
                 finally
                 {

@@ -24,6 +24,8 @@ namespace App_Escritorio.Clases
             // With a null encoding the writer emits UTF-8 and the declaration carries no encoding
             // attribute. An existing file at path is overwritten.
             XmlTextWriter Escritor = new XmlTextWriter(_mStrFileName, null);            
+            try
+            {
             Funciones Logica = new Funciones();
 
             List<Clase_3A> ListaAntenas = new List<Clase_3A>();
@@ -480,13 +482,14 @@ namespace App_Escritorio.Clases
                                 Escritor.WriteString(antenas.Altura.Replace(",", "."));
                                 Escritor.WriteEndElement();
                                 // The companion config shares element with its primary, so it gets
-                                // EAC_AN_H_EFF exactly when the primary did.
+                                // EAC_AN_H_EFF exactly when the primary did, with the same "200"
+                                // for an empty height.
                                 if (element == 1)
                                 {
                                     if (Persistencia.Circuitos5A[cir].ListaRepetidoras5A.Count != 0)
                                     {
                                         Escritor.WriteStartElement("", "EAC_AN_H_EFF", "");
-                                        Escritor.WriteString(Persistencia.Circuitos5A[cir].ListaRepetidoras5A[0].AlturaAntenaRepetidora.Replace(",", "."));
+                                        Escritor.WriteString(Persistencia.Circuitos5A[cir].ListaRepetidoras5A[0].AlturaAntenaRepetidora != "" ? Persistencia.Circuitos5A[cir].ListaRepetidoras5A[0].AlturaAntenaRepetidora.Replace(",", ".") : "200");
                                         Escritor.WriteEndElement();
                                     }
                                 }
@@ -785,13 +788,11 @@ namespace App_Escritorio.Clases
                             Escritor.WriteString("1989");
                             Escritor.WriteEndElement();
                             Escritor.WriteEndElement();
-                            }
    
                             // Equipment 2397 is the companion that config 2396, frequency list
                             // 2398 and receiver 2399 all point to. It is always type "R" and
                             // copies the power, modulation and bandwidth of the equipment matched
-                            // for station 2393. It is written for every Lista4A entry that matches
-                            // such a station, whatever the Id_Eqp_Temp check above decided.
+                            // for station 2393. It is written once, with that station's EQUIPMENT.
                             if (id.Eq_id == "2393")//PARA CUANDO HAY CIRCUITO MULTIFRECUENCIA Y TXT 179A REP
                             {
                                 Escritor.WriteStartElement("", "EQUIPMENT", "");
@@ -835,6 +836,7 @@ namespace App_Escritorio.Clases
                                 Escritor.WriteString("1989");             
                                 Escritor.WriteEndElement();
                                 Escritor.WriteEndElement();                               
+                            }
                             }
                         }
                     }
@@ -1505,9 +1507,10 @@ namespace App_Escritorio.Clases
             #region TEC_COMP_SERVICE_CLS
 
             // TCSC_ID numbers from 123 in write order, mobiles (ML) before fixed (FB). Two mobiles
-            // and one fixed site give 123, 124 and 125. Id_Sitess continues from the site loops
-            // above.
+            // and one fixed site give 123, 124 and 125. Id_Sitess starts again here, so the last
+            // site written above still gets its service class.
             int id_Serv = 123;
+            Id_Sitess = "";
             foreach (IdsMT id in ListIdsMovil)
             {
 
@@ -1572,12 +1575,16 @@ namespace App_Escritorio.Clases
 
             //******************************ESCRITURA************************************//
             Escritor.Flush();
+            }
+            finally
+            {
             if (Escritor != null)
             {
-                // The shared AsociacionIds list is cleared after each export, before the file is
-                // closed.
+                // The shared AsociacionIds list is cleared after each export, written or failed,
+                // before the file is closed.
                 Persistencia.AsociacionIds.Clear();
                 Escritor.Close();
+            }
             }
         }  
     }
