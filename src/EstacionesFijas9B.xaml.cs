@@ -295,11 +295,12 @@ namespace App_Escritorio
                     // before the button is used.
                     if (_esFC == ea.RegistroEstructura)
                     {
-
+                        var calculado = false;
                         foreach (var eb in Persistencia.Lista2A)
                         {
                             if (eb.RegistroEstructura == txtEstrucAsociada.Text)
                             {
+                                calculado = true;
                                 _resuldis = ayuda.CalcularDistancias(ea, eb);
                                 _azimuth = ayuda.Azimut(eb, ea);
                                 _elevacion = ayuda.Elevacion(_resuldis, ea, eb, _antFC, txtAntenaAsociada.Text);
@@ -326,22 +327,22 @@ namespace App_Escritorio
                                     _azimuth = 0;
                                     _elevacion = 0;
                                 }
-                                // Formatting a double never yields an empty string, so this
-                                // success message is always shown, even right after the NaN error.
-                                if(_resuldis.ToString() != string.Empty && _azimuth.ToString() != string.Empty && _elevacion.ToString() != string.Empty)
+                                // The success message follows only a distance that was calculated.
+                                if (txtDistCentralFija.Text != string.Empty)
                                     MessageBox.Show(
                                         "Se ha calculado la distancia, el azimut y el ángulo de elevación");
                             }
 
                         }
+                        // Without a structure for txtEstrucAsociada nothing was calculated, and no
+                        // antenna is written.
+                        if (!calculado) continue;
 
                         //Para cargar el azimut y la elevacion calculada en la lista
                         for (int i = 0; i < Persistencia.Lista3A.Count; i++)
                         {
                             // Every antenna in Lista3A whose code matches the selection gets the
-                            // azimuth and elevation. This runs even when no structure matched
-                            // txtEstrucAsociada, and then it writes whatever values the fields
-                            // held before.
+                            // azimuth and elevation.
                             if (txtAntenaAsociada.Text == Persistencia.Lista3A[i].Codigo)
                             {
                                 Persistencia.Lista3A[i].Azimut = _azimuth.ToString();
@@ -395,14 +396,13 @@ namespace App_Escritorio
             double decibeles = 0;
             try
             {
-                // A gain with no space, such as "5", throws on decibelesString[1]. The catch then
-                // shows a message and the method returns 0, so the exposure limit is computed as
-                // if the gain were 0.
+                // A gain with no unit, such as "5", is taken as dBi. Unreadable text shows the
+                // message and gives 0.
                 string[] decibelesString = ganancia.Split(' ');
 
                 if (ganancia != "")
                 {
-                    if (decibelesString[1] == "dbd")
+                    if (decibelesString.Length > 1 && decibelesString[1] == "dbd")
                     {
 
                         decibeles = (Convert.ToDouble(decibelesString[0].Replace(".", ",")) + 2.15);

@@ -18,11 +18,11 @@ namespace App_Escritorio
 {
 	public partial class Formato4A : UserControl
 	{
-		readonly WebClient _clienteMarca = new WebClient();
-        readonly WebClient _clienteModelo = new WebClient();
-        readonly WebClient _clienteFrecuencia = new WebClient();
-        readonly WebClient _clientePotencia = new WebClient();
-        readonly WebClient _clienteIdentidad = new WebClient();
+		WebClient _clienteMarca = new WebClient();
+        WebClient _clienteModelo = new WebClient();
+        WebClient _clienteFrecuencia = new WebClient();
+        WebClient _clientePotencia = new WebClient();
+        WebClient _clienteIdentidad = new WebClient();
         readonly Funciones _ayudas = new Funciones();
         private string direccionIP = ConfigurationSettings.AppSettings["direccionIP"];
         private string protocolo = ConfigurationSettings.AppSettings["protocolo"];
@@ -39,8 +39,8 @@ namespace App_Escritorio
         {
             this.InitializeComponent();
 
-            // Each completion handler is attached once, here. Subscribing again elsewhere would
-            // make one reply fill its list twice.
+            // Each completion handler is attached once, here and on each fresh client that
+            // Renovar makes. Subscribing again elsewhere would make one reply fill its list twice.
             _clienteMarca.DownloadDataCompleted += MostrarMarca;
             _clienteModelo.DownloadDataCompleted += MostrarModelo;
             _clienteFrecuencia.DownloadDataCompleted += MostrarFrecuencia;
@@ -111,6 +111,19 @@ namespace App_Escritorio
             var plainTextBytes = System.Text.Encoding.UTF8.GetBytes(plainText);
             return System.Convert.ToBase64String(plainTextBytes);
         }
+
+        /// <summary>
+        /// A WebClient runs one request at a time. A request still running for an earlier choice
+        /// is cancelled, its reply is then ignored, and a fresh client takes the new request.
+        /// </summary>
+        private static WebClient Renovar(WebClient cliente, DownloadDataCompletedEventHandler mostrar)
+        {
+            if (!cliente.IsBusy) return cliente;
+            cliente.CancelAsync();
+            var nuevo = new WebClient();
+            nuevo.DownloadDataCompleted += mostrar;
+            return nuevo;
+        }
         /// <summary>
         /// Lets a typed character through only when its code lies between 65 and 122 inclusive.
         /// </summary>
@@ -135,6 +148,7 @@ namespace App_Escritorio
         /// </summary>
         void MostrarMarca(object sender, DownloadDataCompletedEventArgs e)
         {
+            if (e.Cancelled) return;
             // Result is read only when Error is null, because WebClient throws when Result is read
             // on a failed or cancelled download. The cursor is set back to the arrow on both
             // paths, which ends the wait cursor set when the request was sent.
@@ -170,6 +184,7 @@ namespace App_Escritorio
 
         void MostrarModelo(object sender, DownloadDataCompletedEventArgs e)
         {
+            if (e.Cancelled) return;
             if (e.Error == null)
             {
                 this.Cursor = System.Windows.Input.Cursors.Arrow;
@@ -197,6 +212,7 @@ namespace App_Escritorio
 
         void MostrarFrecuencia(object sender, DownloadDataCompletedEventArgs e)
         {
+            if (e.Cancelled) return;
             if (e.Error == null)
             {
                 // A reply that cannot be read or split is reported as a prompt to load the model
@@ -234,6 +250,7 @@ namespace App_Escritorio
 
         void MostrarPotencia(object sender, DownloadDataCompletedEventArgs e)
         {
+            if (e.Cancelled) return;
             if (e.Error == null)
             {
                 try
@@ -269,6 +286,7 @@ namespace App_Escritorio
 
         void MostrarIdentidad(object sender, DownloadDataCompletedEventArgs e)
         {
+            if (e.Cancelled) return;
             if (e.Error == null)
             {
                 try
@@ -400,6 +418,7 @@ namespace App_Escritorio
             try
             {
                 string marcaUri;
+                _clienteMarca = Renovar(_clienteMarca, MostrarMarca);
 
                 // Selected indices 0 to 3 map to the path segments RP, FX, PT and MOBILE. The same
                 // mapping is repeated in CambiarMarca, CambiarModelo, CambiarFrecuencia and
@@ -410,9 +429,8 @@ namespace App_Escritorio
                     case 0:
                         blanquearTipo();
                         marcaUri = protocolo + direccionIP + "/ServicioTelratia.svc/MarcaEquipo/RP";
-                        // Each step has a single WebClient. WebClient does not allow a second
-                        // DownloadDataAsync while one is still running; that exception is caught
-                        // below, so a quick second choice shows the error box and loads nothing.
+                        // Renovar above has cancelled a brand request still running for an
+                        // earlier type, so its reply cannot fill this type's brands.
                         _clienteMarca.DownloadDataAsync(new Uri(marcaUri));
                         this.Cursor = System.Windows.Input.Cursors.Wait;
                         break;
@@ -449,9 +467,9 @@ namespace App_Escritorio
         }
 
         /// <summary>
-        /// A change of brand reloads the models for the current station type. Exceptions here are
-        /// only written to the console, so a failed request leaves the lower lists cleared and
-        /// empty.
+        /// A change of brand reloads the models for the current station type. A request that
+        /// cannot start is written to the console and shown, and leaves the lower lists cleared
+        /// and empty.
         /// </summary>
         private void CambiarMarca(object sender, SelectionChangedEventArgs e)
         {
@@ -469,6 +487,7 @@ namespace App_Escritorio
                     try
                     {
                         string producturi;
+                        _clienteModelo = Renovar(_clienteModelo, MostrarModelo);
                         switch (txtTipoEstacion.SelectedIndex)
                         {
                             case 0:
@@ -503,6 +522,7 @@ namespace App_Escritorio
                     catch (Exception ex)
                     {
                         Console.WriteLine("Exception: {0}", ex.ToString());
+                        MessageBox.Show("ERROR");
                     }
                 }
             }
@@ -520,6 +540,7 @@ namespace App_Escritorio
                     try
                     {
                         string producturi;
+                        _clienteFrecuencia = Renovar(_clienteFrecuencia, MostrarFrecuencia);
                         switch (txtTipoEstacion.SelectedIndex)
                         {
                             case 0:
@@ -554,6 +575,7 @@ namespace App_Escritorio
                     catch (Exception ex)
                     {
                         Console.WriteLine("Exception: {0}", ex.ToString());
+                        MessageBox.Show("ERROR");
                     }
                 }
             }
@@ -570,6 +592,7 @@ namespace App_Escritorio
                     try
                     {
                         string producturi;
+                        _clientePotencia = Renovar(_clientePotencia, MostrarPotencia);
                         switch (txtTipoEstacion.SelectedIndex)
                         {
                             case 0:
@@ -605,6 +628,7 @@ namespace App_Escritorio
                     catch (Exception ex)
                     {
                         Console.WriteLine("Exception: {0}", ex.ToString());
+                        MessageBox.Show("ERROR");
                     }
                 }
             }
@@ -622,6 +646,7 @@ namespace App_Escritorio
                     try
                     {
                         string producturi;
+                        _clienteIdentidad = Renovar(_clienteIdentidad, MostrarIdentidad);
                         switch (txtTipoEstacion.SelectedIndex)
                         {
                             case 0:
@@ -661,6 +686,7 @@ namespace App_Escritorio
                     catch (Exception ex)
                     {
                         Console.WriteLine("Exception: {0}", ex.ToString());
+                        MessageBox.Show("ERROR");
                     }
                 }
             }

@@ -449,14 +449,13 @@ namespace App_Escritorio {
             try
             {
                 // The gain text is expected as "<number> <unit>", for example "3 dbd". A value
-                // with no space makes dato[1] throw. That exception is caught, and 0 is returned
-                // after the message.
+                // with no unit is taken as dBi. Unreadable text shows the message and gives 0.
                 string[] dato = ganancia.Split(' ');
                 if (ganancia != "")
                 {
                     // Only the exact lower-case unit "dbd" is converted: 3 dBd + 2.15 = 5.15 dBi.
                     // Any other unit is taken as already in dBi.
-                    if (dato[1] == "dbd") //dbd a dBi
+                    if (dato.Length > 1 && dato[1] == "dbd") //dbd a dBi
                     {
                         gan = Convert.ToDouble(dato[0].Replace(".", ",")) + 2.15;
                     }
@@ -764,7 +763,7 @@ namespace App_Escritorio {
                                     }
                                 }
                             }
-                            if (_resuldis.ToString() != string.Empty && _azimuth.ToString() != string.Empty && _elevacion.ToString() != string.Empty)
+                            if (txtDistanciaEnlace.Text != string.Empty)
                                 MessageBox.Show("Se ha calculado la distancia, el azimut y el ángulo de elevación",
                                 "Cálculo exitoso",MessageBoxButton.OK,MessageBoxImage.Asterisk);
                         }

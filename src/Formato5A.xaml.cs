@@ -118,6 +118,9 @@ namespace App_Escritorio
         #region Botones
         private void NuevaLineaRepetidoras()
         {
+            // As for fixed stations, the repeaters already in the panel offset the indicatives.
+            var l = stackPanelRepetidoras.Children.Count;
+
             if (txtNRepetidoras.Value.ToString() != String.Empty)
             {
                 for (int i = 0; i < txtNRepetidoras.Value; i++)
@@ -129,7 +132,7 @@ namespace App_Escritorio
                     {
                         lblEqpId = { Content = (_eqp) },
                         lblLeqNum = { Content = (_leqNum) },
-                        txtIndicativoRepetidoras = { Text = @"R" + (i + 1) }
+                        txtIndicativoRepetidoras = { Text = @"R" + (i + 1 + l) }
                     };
 
                     stackPanelRepetidoras.Children.Add(control);
@@ -238,9 +241,9 @@ namespace App_Escritorio
         #region Botones Funcionamiento
         private void BtnCrearRepetidorasClick(object sender, RoutedEventArgs e)
         {
-            // The limit of two repeaters is checked only against the count before creation. The
-            // amount requested in txtNRepetidoras is not compared with it.
-            if (stackPanelRepetidoras.Children.Count < 2)
+            // The limit of two repeaters counts those already created and the amount requested in
+            // txtNRepetidoras.
+            if (stackPanelRepetidoras.Children.Count < 2 && stackPanelRepetidoras.Children.Count + (txtNRepetidoras.Value ?? 0) <= 2)
             {
                 NuevaLineaRepetidoras();
                 lblRepetidoras.Content = (stackPanelRepetidoras.Children.Count);

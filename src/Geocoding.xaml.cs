@@ -70,7 +70,7 @@ namespace App_Escritorio
                     geoDoc2 = XDocument.Load(reader);
                 }
             }
-            catch (System.Net.WebException)  // URL server does not respond
+            catch (Exception)  // URL server does not respond, or its reply cannot be read
             {
                 MessageBox.Show("Asegurese de tener Internet",
                 "Map App", MessageBoxButton.OK, MessageBoxImage.Hand);

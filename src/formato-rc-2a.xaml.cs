@@ -173,19 +173,20 @@ namespace App_Escritorio
                         {
                             cmbCanton.Text = _ayudas.RemoverCaracteres(result[12]);
                             cmbCanton.IsEditable = false;
+                            cmbCanton.IsEnabled = false;
                          
                         }
                         lblIdSitio.Content = _ayuda.RemoverCaracteres(result[14]);
                         
                        string cadena= _ayuda.RemoverCaracteres(result[15].Replace(" ",""));
-                       // char.Parse throws unless exactly one character is left after removing
-                       // spaces and stripped characters, so the type field must be a single
-                       // letter.
-                       char letra_E = char.Parse(cadena);
+                       // The type field is a single letter; an empty or longer one matches no
+                       // case below.
+                       char letra_E = cadena.Length == 1 ? cadena[0] : ' ';
                        if (_ayudas.RemoverCaracteres(result[13]) != "")
                        {
                            cmbParroquia.Text = _ayudas.RemoverCaracteres(result[13]);
                            cmbParroquia.IsEditable = false;
+                           cmbParroquia.IsEnabled = false;
                        }
                         // Maps the stored type letter to the ComboBox order in the XAML: A
                         // self-supporting tower, N non-self-supporting tower, M embedded mast, E

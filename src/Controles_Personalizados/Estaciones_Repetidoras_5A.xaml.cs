@@ -149,6 +149,8 @@ namespace App_Escritorio.Controles_Personalizados
         {
             if (txtAlturaEfectivaRepetidoras.Text != "")
             {
+                try
+                {
                 // Dots are turned into commas so that "12.5" and "12,5" give the same value under
                 // the comma-decimal culture this assumes; for example "1999.5" becomes 1999,5.
                 double alturaEfectiva = double.Parse(txtAlturaEfectivaRepetidoras.Text.Replace(".", ","));
@@ -156,6 +158,13 @@ namespace App_Escritorio.Controles_Personalizados
                 if (alturaEfectiva > 2000)
                 {
                     MessageBox.Show("La altura no debe ser superior a 2000 m.");
+                    this.txtAlturaEfectivaRepetidoras.Text = "";
+                }
+                }
+                catch (Exception)
+                {
+                    // Text such as "-" or "1,2,3" passes the key filter but is no number.
+                    MessageBox.Show("Ingrese una altura correcta");
                     this.txtAlturaEfectivaRepetidoras.Text = "";
                 }
             }

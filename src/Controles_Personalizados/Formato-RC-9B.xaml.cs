@@ -145,23 +145,26 @@ namespace App_Escritorio.Controles_Personalizados
         private List<string> equipos = new List<string>();
 
         /// <summary>
-        /// These loaders append without clearing, so each repeat of Loaded adds duplicate entries
-        /// to the combo boxes.
+        /// These loaders clear and refill their lists, so a repeat of Loaded adds no duplicate
+        /// entries to the combo boxes.
         /// </summary>
         public void SeleccionarEstructuras()
         {
+            estructuras.Clear();
             foreach (var r in Persistencia.Lista2A)
                 estructuras.Add(r.RegistroEstructura);
         }
 
         public void SeleccionarAntenas()
         {
+            antenas.Clear();
             foreach (var r in Persistencia.Lista3A)
                 antenas.Add(r.Codigo);
         }
 
         public void SeleccionarEquipos()
         {
+            equipos.Clear();
             foreach (var r in Persistencia.Lista4A)
                 equipos.Add(r.NEquipo);
         }
