@@ -183,7 +183,7 @@ namespace App_Escritorio
                 {
                     e.Cancel = false;
                 }
-                else if (_objeto1A.HaCambiado && btnGuardar.IsEnabled)
+                else if (_objeto1A.HaCambiado && btnValidar.Content.ToString() != "Habilitar")
                 {
                     switch (MessageBox.Show(
                         "El Formulario RC-1A debe ser guardado. Haga clic en" +
@@ -796,6 +796,8 @@ namespace App_Escritorio
                     Persistencia.Lista1A.Clear();
                     Persistencia.Lista1A.Add(_objeto1A);
                     Persistencia.Lista1A[0].HaCambiado = false;
+                    // Later comparisons go to a copy, so they do not change what was saved.
+                    _objeto1A = _objeto1A.Copia<Clase_1A>();
                     MessageBox.Show("Formulario RC-1A guardado", "Formulario RC-1A", MessageBoxButton.OK,
                                     MessageBoxImage.Asterisk);
 

@@ -112,8 +112,8 @@ namespace App_Escritorio
         private void BtnEliminarEstructuraClick(object sender, RoutedEventArgs e)
         {
             bool validarEliminar = true;
-            // The selected tab's content is cast to Formato2A, so this assumes a tab is selected
-            // and that it holds a structure form.
+            // Without a selected tab there is nothing to delete.
+            if (tbCtrlEstructura.SelectedItem == null) return;
             Formato2A formulario2ASeleccionado = (Formato2A)((TabItem)tbCtrlEstructura.SelectedItem).Content;
             var estructuraEliminada = (string)formulario2ASeleccionado.txtRegistroEstructura.ToString();
 
@@ -121,14 +121,19 @@ namespace App_Escritorio
             {
 
                  // The structure is matched against other forms by the second space-separated
-                 // token of this text. Every usage check below compares against that token.
+                 // token of this text. Every usage check below compares against that token and
+                 // the codes of the later tabs.
                  var parteNoUtil = estructuraEliminada.Split(' ');
+                 // Deleting renumbers every later tab, so none of them may be in use either.
+                 var afectadas = new List<string> { parteNoUtil[1] };
+                 for (var i = tbCtrlEstructura.SelectedIndex + 1; i < tbCtrlEstructura.Items.Count; i++)
+                     afectadas.Add(((Formato2A)((TabItem)tbCtrlEstructura.Items[i]).Content).txtRegistroEstructura.Content.ToString());
 
                 // Deletion is refused if any radio-link form refers to this structure, through
                 // either of its two associated-structure fields.
                 foreach (var formulario9A in Persistencia.Lista9A)
                 {
-                    if (formulario9A.EstructuraAsociada1 == parteNoUtil[1] || formulario9A.EstructuraAsociada2 == parteNoUtil[1])
+                    if (afectadas.Contains(formulario9A.EstructuraAsociada1) || afectadas.Contains(formulario9A.EstructuraAsociada2))
                     {
                         validarEliminar =  false;
                     }
@@ -140,14 +145,14 @@ namespace App_Escritorio
                 {
                     foreach (var objeto9B in Persistencia.Circuito9B[contar].Lista9B)
                     {
-                        if (objeto9B.EstructuraAsociada1 == parteNoUtil[1])
+                        if (afectadas.Contains(objeto9B.EstructuraAsociada1))
                         {
                             validarEliminar = false;
                         }
                     }
                     foreach (var objeto9BFija in Persistencia.Circuito9B[contar].ListaEstacionesFijas9B)
                     {
-                        if (objeto9BFija.EstructuraAsociada2 == parteNoUtil[1])
+                        if (afectadas.Contains(objeto9BFija.EstructuraAsociada2))
                         {
                             validarEliminar = false;
                         }
@@ -160,14 +165,14 @@ namespace App_Escritorio
                 {
                     foreach (var objeto5ARepetidora in Persistencia.Circuitos5A[contar].ListaRepetidoras5A)
                     {
-                        if (objeto5ARepetidora.EstructuraAsociadaRepetidora == parteNoUtil[1])
+                        if (afectadas.Contains(objeto5ARepetidora.EstructuraAsociadaRepetidora))
                         {
                             validarEliminar = false;
                         }
                     }
                     foreach (var objeto9ARepetidoraFija in Persistencia.Circuitos5A[contar].ListaFijas5A)
                     {
-                        if (objeto9ARepetidoraFija.EstructuraAsociadaFija == parteNoUtil[1])
+                        if (afectadas.Contains(objeto9ARepetidoraFija.EstructuraAsociadaFija))
                         {
                             validarEliminar = false;
                         }
@@ -187,7 +192,7 @@ namespace App_Escritorio
             }
             else
             {
-                MessageBox.Show(@"Por favor asegúrese de que esta estructura no esta siendo utilizada en los formularios de Radioenlaces");
+                MessageBox.Show(@"Por favor asegúrese de que ni esta estructura ni las que le siguen estén siendo utilizadas en los formularios de Radioenlaces");
             }
 
            
@@ -204,13 +209,14 @@ namespace App_Escritorio
 
                 _hacambiado = false;
 
-                // The snapshot is rebuilt from the freshly saved list with every change flag
-                // cleared, so the next comparison measures against what was just saved.
+                // The snapshot is rebuilt from copies of the freshly saved list with every change
+                // flag cleared, so the next comparison measures against what was just saved and
+                // leaves the saved objects alone.
                 _auxLista2A.Clear();
 
                 for (var i = 0; i < Persistencia.Lista2A.Count; i++)
                 {
-                    _auxLista2A.Add(Persistencia.Lista2A[i]);
+                    _auxLista2A.Add(Persistencia.Lista2A[i].Copia<Clase_2A>());
                     _auxLista2A[i].HaCambiado = false;
                     _hacambiado = false;
                 }
@@ -231,9 +237,9 @@ namespace App_Escritorio
         private void Cerrar(object sender, System.ComponentModel.CancelEventArgs e)
         {
             Comparar();
-            // The save prompt only appears when there are changes and Save is still enabled. A
-            // validated (locked) form closes without prompting.
-            if (_hacambiado && btnGuardarEstructura.IsEnabled)
+            // The save prompt appears whenever there are changes, even before Save has been
+            // enabled for them. A validated (locked) form closes without prompting.
+            if (_hacambiado && btnValidarEstructura.Content.ToString() != "Habilitar")
             {
 
                 var messageBoxResult = MessageBox.Show(
@@ -504,8 +510,8 @@ namespace App_Escritorio
             try
             {
 
-                // Re-enabling clears the validated flag on the first structure and on the first
-                // entry of each dependent form list, so those forms have to be validated again.
+                // Re-enabling clears the validated flag on every structure and on the entries of
+                // each dependent form list, so those forms have to be validated again.
                 if (btnValidarEstructura.Content.ToString() == "Habilitar")
                 {
                     Persistencia.Lista2A[0].Validar = false;
@@ -520,6 +526,7 @@ namespace App_Escritorio
                     // and the saved list are in step.
                     for (var i = 0; i < Persistencia.Lista2A.Count; i++)
                     {
+                        Persistencia.Lista2A[i].Validar = false;
                         var formularioAntenaHabilitar = (Formato2A)((TabItem)tbCtrlEstructura.Items[i]).Content;
                         var codigoEs = formularioAntenaHabilitar.txtCodigoEs.Text;
                         if (codigoEs.Length < 4)
@@ -532,7 +539,7 @@ namespace App_Escritorio
                     {
                         if (Persistencia.Lista9A[0].Validar)
                         {
-                            Persistencia.Lista9A[0].Validar = false;
+                            foreach (var enlace in Persistencia.Lista9A) enlace.Validar = false;
                         }
                     }
 

@@ -414,8 +414,8 @@ namespace App_Escritorio
         }
 
         /// <summary>
-        /// On close, the user is asked about unsaved changes only while the save button is enabled;
-        /// a form that is locked after validation closes without asking.
+        /// On close, the user is asked about unsaved changes, even when the save button has not
+        /// caught up with them; a form that is locked after validation closes without asking.
         /// </summary>
         private void Cerrar(object sender, System.ComponentModel.CancelEventArgs e)
         {
@@ -423,7 +423,7 @@ namespace App_Escritorio
 
             if (_hacambiado)
             {
-                if (btnGuardar.IsEnabled)
+                if (btnValidar.Content.ToString() != "Habilitar")
                 {
                     const string mensaje = "El Formulario FO-DRE-11 debe ser guardado. Haga clic en Sí para guardar y salir, No para salir sin guardar los cambios, o en Cancelar para no salir.";
                     const string titulo = "Formulario FO-DRE-11";
@@ -531,13 +531,13 @@ namespace App_Escritorio
                 Guarda();
                 _hacambiado = false;
 
-                // After saving, the snapshot becomes the newly saved objects themselves with their
+                // After saving, the snapshot becomes copies of the newly saved objects with their
                 // flags cleared, so later comparisons are made against what was just stored.
                 _auxCircuito9B.Clear();
 
                 for (var cont = 0; cont < Persistencia.Circuito9B.Count; cont++)
                 {
-                    _auxCircuito9B.Add(Persistencia.Circuito9B[cont]);
+                    _auxCircuito9B.Add(Persistencia.Circuito9B[cont].Copia());
                     _auxCircuito9B[cont].Lista9B[0].HaCambiado = false;
 
                     for (var ctrl = 0; ctrl < _auxCircuito9B[cont].ListaEstacionesFijas9B.Count; ctrl++)
@@ -615,8 +615,8 @@ namespace App_Escritorio
                 if (btnValidar.Content.ToString() == "Habilitar")
                 {
                     validar = false;
-                    // The validated state is stored only on the first system, and Main reads each
-                    // system's own flag.
+                    // Validation marks every system and Main reads each system's own flag, so every
+                    // system is cleared, in the loop below from the first on.
                     Persistencia.Circuito9B[0].Lista9B[0].Validar = false;
 
                     btnValidar.Content = "Validar";
@@ -626,6 +626,7 @@ namespace App_Escritorio
                     //Habilita el formulario
                     for (var i = 0; i < Persistencia.Circuito9B.Count; i++)
                     {
+                        Persistencia.Circuito9B[i].Lista9B[0].Validar = false;
                         var form9B = (Formato9B)((TabItem)tbCtrlForma9B.Items[i]).Content;
                         form9B.IsEnabled = true;
                     }
@@ -722,15 +723,14 @@ namespace App_Escritorio
                                 mensajes.Add(mensaje);
                             }
 
+                            // Any system with fewer than two fixed stations, none included, sets
+                            // this flag, and that message is shown instead of the required-field
+                            // list.
+                            if (Persistencia.Circuito9B[i].ListaEstacionesFijas9B.Count < 2) coincide = true;
+
                             for (var j = 0; j < Persistencia.Circuito9B[i].ListaEstacionesFijas9B.Count; j++)
                             {
                                 var claseFijas9B = Persistencia.Circuito9B[i].ListaEstacionesFijas9B[j];
-
-                                // Any system with fewer than two fixed stations sets this flag,
-                                // and that message is shown instead of the required-field list; a
-                                // system with no fixed stations never enters this loop, so it is
-                                // not caught.
-                                if (Persistencia.Circuito9B[i].ListaEstacionesFijas9B.Count < 2) coincide = true;
 
                                 if (claseFijas9B.MaxPotenciaSalida2 == string.Empty)
                                 {

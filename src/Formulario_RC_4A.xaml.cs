@@ -121,9 +121,9 @@ namespace App_Escritorio
         }
 
         /// <summary>
-        /// A tab can be deleted only if its name (E1, E2, ...) is not referenced by any 9A entry,
-        /// 9B circuit list or 5A circuit list. Matching is by name string, and names are positional
-        /// after renumbering.
+        /// A tab can be deleted only if neither its name (E1, E2, ...) nor that of a later tab,
+        /// which renumbering would change, is referenced by any 9A entry, 9B circuit list or 5A
+        /// circuit list. Matching is by name string, and names are positional after renumbering.
         /// </summary>
         private void BtnEliminarEquipoClick(object sender, RoutedEventArgs e)
         {
@@ -134,15 +134,19 @@ namespace App_Escritorio
                 var t = true;
                 var fp4a = (Formato4A)((TabItem)tbCtrlEquipo.SelectedItem).Content;
                 var varLocal = fp4a.txtNEquipo.Text;
+                // Deleting renumbers every later tab, so none of them may be in use either.
+                var equipos = new List<string> { varLocal };
+                for (var i = tbCtrlEquipo.SelectedIndex + 1; i < tbCtrlEquipo.Items.Count; i++)
+                    equipos.Add(((Formato4A)((TabItem)tbCtrlEquipo.Items[i]).Content).txtNEquipo.Text);
                 if (varLocal != null)
                 {
                     foreach (var f in App_Escritorio.Clases.Persistencia.Lista9A)
                     {
-                        if (f.EquipoUtilizado1 == varLocal)
+                        if (equipos.Contains(f.EquipoUtilizado1))
                         {
                             t = false;
                         }
-                        if (f.EquipoUtilizado2 == varLocal)
+                        if (equipos.Contains(f.EquipoUtilizado2))
                         {
                             t = false;
                         }
@@ -152,7 +156,7 @@ namespace App_Escritorio
                     {
                         foreach (var f in App_Escritorio.Clases.Persistencia.Circuito9B[i].Lista9B)
                         {
-                            if (f.EquipoUtilizado1 == varLocal)
+                            if (equipos.Contains(f.EquipoUtilizado1))
                             {
                                 t = false;
                             }
@@ -160,7 +164,7 @@ namespace App_Escritorio
 
                         foreach (var f in App_Escritorio.Clases.Persistencia.Circuito9B[i].ListaEstacionesFijas9B)
                         {
-                            if (f.EquipoUtilizado2 == varLocal)
+                            if (equipos.Contains(f.EquipoUtilizado2))
                             {
                                 t = false;
                             }
@@ -171,7 +175,7 @@ namespace App_Escritorio
                     {
                         foreach (var f in App_Escritorio.Clases.Persistencia.Circuitos5A[i].ListaRepetidoras5A)
                         {
-                            if (f.EquipoUtilizadoRepetidora == varLocal)
+                            if (equipos.Contains(f.EquipoUtilizadoRepetidora))
                             {
                                 t = false;
                             }
@@ -179,7 +183,7 @@ namespace App_Escritorio
 
                         foreach (var f in App_Escritorio.Clases.Persistencia.Circuitos5A[i].ListaFijas5A)
                         {
-                            if (f.EquipoUtilizadoFija == varLocal)
+                            if (equipos.Contains(f.EquipoUtilizadoFija))
                             {
                                 t = false;
                             }
@@ -187,7 +191,7 @@ namespace App_Escritorio
 
                         foreach (var f in App_Escritorio.Clases.Persistencia.Circuitos5A[i].ListaMoviles5A)
                         {
-                            if (f.EquipoUtilizadoMovil == varLocal)
+                            if (equipos.Contains(f.EquipoUtilizadoMovil))
                             {
                                 t = false;
                             }
@@ -195,7 +199,7 @@ namespace App_Escritorio
 
                         foreach (var f in App_Escritorio.Clases.Persistencia.Circuitos5A[i].ListaPortatiles5A)
                         {
-                            if (f.EquipoUtilizadoPortatil == varLocal)
+                            if (equipos.Contains(f.EquipoUtilizadoPortatil))
                             {
                                 t = false;
                             }
@@ -212,7 +216,7 @@ namespace App_Escritorio
                 }
                 else
                 {
-                    MessageBox.Show("Por favor asegúrese de que esta estructura no esta siendo utilizada en los formularios de Radioenlaces");
+                    MessageBox.Show("Por favor asegúrese de que ni este equipo ni los que le siguen estén siendo utilizados en los formularios de Radioenlaces");
                 }
             }
             catch
@@ -234,11 +238,12 @@ namespace App_Escritorio
                 Guarda();
                 _hacambiado = false;
                 _auxLista4A.Clear();
-                // Rebuilds the baseline from the just-saved Lista4A. This makes the next
-                // comparison start from the saved state, with every HaCambiado flag cleared.
+                // Rebuilds the baseline from copies of the just-saved Lista4A. This makes the next
+                // comparison start from the saved state, with every HaCambiado flag cleared, and
+                // leaves the saved entries alone.
                 for (var i = 0; i < App_Escritorio.Clases.Persistencia.Lista4A.Count; i++)
                 {
-                    _auxLista4A.Add(App_Escritorio.Clases.Persistencia.Lista4A[i]);
+                    _auxLista4A.Add(App_Escritorio.Clases.Persistencia.Lista4A[i].Copia<App_Escritorio.Clases.Clase_4A>());
                     _auxLista4A[i].HaCambiado = false;
                     _hacambiado = false;
                 }
@@ -287,10 +292,10 @@ namespace App_Escritorio
         // Función agregada para que en caso de que se cierre el formulario, el sistema pregunte si es que se desean guardar los cambios hasta el momento
         private void Cerrar(object sender, CancelEventArgs e)
         {
-            // Closing only asks about saving when there are changes and the save button is
-            // enabled. Choosing Cancel keeps the window open through e.Cancel.
+            // Closing asks about saving when there are changes and the form is not locked by
+            // validation. Choosing Cancel keeps the window open through e.Cancel.
             Comparar();
-            if (_hacambiado && btnGuadarEquipo.IsEnabled)
+            if (_hacambiado && btnValidar.Content.ToString() != "Habilitar")
             {
                 const string message = "El Formulario FO-DRE-04 debe ser guardado. Haga clic en Sí para guardar y salir, No para salir sin guardar los cambios, o en Cancelar para no salir.";
                 const string caption = "Formulario FO-DRE-04";
@@ -436,6 +441,8 @@ namespace App_Escritorio
             // _contarTabItem starts at 1 and only grows or is reset to count + 1, so this return
             // is never taken by the shown code.
             if (_contarTabItem == 0) return;
+            // Without a selected tab there is nothing to duplicate.
+            if (tbCtrlEquipo.SelectedContent == null) return;
             var fp4a = (Formato4A)tbCtrlEquipo.SelectedContent;
             // Da la referencia del elemento creado
             var pestaña = new TabItem();
@@ -479,9 +486,8 @@ namespace App_Escritorio
 
         /// <summary>
         /// Toggles between validate and unlock, based on the button's text. Unlocking clears the
-        /// Validar flag on the first 4A entry. It also clears the first validated entry of 9A, and
-        /// of each 9B and 5A circuit, so forms that depend on these entries must be validated
-        /// again.
+        /// Validar flag on every 4A entry. It also clears the validated entries of 9A, and of each
+        /// 9B and 5A circuit, so forms that depend on these entries must be validated again.
         /// </summary>
         private void BtnValidarClick(object sender, RoutedEventArgs e)
         {
@@ -499,6 +505,7 @@ namespace App_Escritorio
                     btnEliminarEquipo.IsEnabled = true;
                     for (var i = 0; i < App_Escritorio.Clases.Persistencia.Lista4A.Count; i++)
                     {
+                        App_Escritorio.Clases.Persistencia.Lista4A[i].Validar = false;
                         var fp4a = (Formato4A)((TabItem)tbCtrlEquipo.Items[i]).Content;
                         fp4a.IsEnabled = true;
                     }
@@ -507,7 +514,7 @@ namespace App_Escritorio
                     {
                         if (App_Escritorio.Clases.Persistencia.Lista9A[0].Validar)
                         {
-                            App_Escritorio.Clases.Persistencia.Lista9A[0].Validar = false;
+                            foreach (var enlace in App_Escritorio.Clases.Persistencia.Lista9A) enlace.Validar = false;
                         }
                     }
                     // RC-9B

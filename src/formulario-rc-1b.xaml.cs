@@ -478,6 +478,8 @@ namespace App_Escritorio
                     Persistencia.Lista1B.Add(_objeto1B);
                     //Determinar que el Objeto no ha cambiado para nuevos Guardados
                     Persistencia.Lista1B[0].HaCambiado = false;
+                    //Seguir comparando con una copia, para no cambiar lo guardado
+                    _objeto1B = _objeto1B.Copia<Clase_1B>();
                     //Mostrar Advertencia de Guardado
                     MessageBox.Show("Formulario RC-1B guardado", "Formulario RC-1B", MessageBoxButton.OK,
                         MessageBoxImage.Information);
@@ -758,7 +760,7 @@ namespace App_Escritorio
                 e.Cancel = false;
             }
             //Comprobar si los datos han cambiado pero no se ha guardado y pueden muy bien guardarse para cerrar 
-            else if (_objeto1B.HaCambiado && btnGuardar.IsEnabled)
+            else if (_objeto1B.HaCambiado && btnValidar.Content.ToString() != "Habilitar")
             {
                 switch (
                     MessageBox.Show(

@@ -140,15 +140,21 @@ namespace App_Escritorio
         private void BtnEliminarAntenaClick(object sender, RoutedEventArgs e)
         {
             var puedeEliminar = true;
+            // Without a selected tab there is nothing to delete.
+            if (tbCtrlAntena.SelectedItem == null) return;
             var userControl2 = (Formato3A) ((TabItem) tbCtrlAntena.SelectedItem).Content;
             var codigoAtena = userControl2.txtCodigoAntena.Text;
+            // Deleting renumbers every later tab, so none of them may be in use either.
+            var codigos = new List<string> { codigoAtena };
+            for (var i = tbCtrlAntena.SelectedIndex + 1; i < tbCtrlAntena.Items.Count; i++)
+                codigos.Add(((Formato3A)((TabItem)tbCtrlAntena.Items[i]).Content).txtCodigoAntena.Text);
 
             if (codigoAtena != null)
             {
                 //Verifica Lista9
                 foreach (var t in Persistencia.Lista9A)
                 {
-                    if (t.AntenaAsociada1 == codigoAtena || t.AntenaAsociada2 == codigoAtena)
+                    if (codigos.Contains(t.AntenaAsociada1) || codigos.Contains(t.AntenaAsociada2))
                     {
                         puedeEliminar = false;
                     }
@@ -159,14 +165,14 @@ namespace App_Escritorio
                 {
                     foreach (var t in Persistencia.Circuito9B[i].Lista9B)
                     {
-                        if (t.AntenaAsociada1 == codigoAtena)
+                        if (codigos.Contains(t.AntenaAsociada1))
                         {
                             puedeEliminar = false;
                         }
                     }
                     foreach (var t in Persistencia.Circuito9B[i].ListaEstacionesFijas9B)
                     {
-                        if (t.AntenaAsociada2 == codigoAtena)
+                        if (codigos.Contains(t.AntenaAsociada2))
                         {
                             puedeEliminar = false;
                         }
@@ -178,14 +184,14 @@ namespace App_Escritorio
                 {
                     foreach (var t in Persistencia.Circuitos5A[i].ListaRepetidoras5A)
                     {
-                        if (t.AntenaAsociadaRepetidora1 == codigoAtena)
+                        if (codigos.Contains(t.AntenaAsociadaRepetidora1))
                         {
                             puedeEliminar = false;
                         }
                     }
                     foreach (var t in Persistencia.Circuitos5A[i].ListaFijas5A)
                     {
-                        if (t.AntenaAsociadaFija1 == codigoAtena)
+                        if (codigos.Contains(t.AntenaAsociadaFija1))
                         {
                             puedeEliminar = false;
                         }
@@ -201,7 +207,7 @@ namespace App_Escritorio
                 RenombrarPestañas();
             }
             else
-                MessageBox.Show("Por favor asegúrese de que esta antena no esta siendo utilizada en los formularios de Radioenlaces");
+                MessageBox.Show("Por favor asegúrese de que ni esta antena ni las que le siguen estén siendo utilizadas en los formularios de Radioenlaces");
         }
 
         //Guarda los datos en la lista de Antenas
@@ -215,12 +221,12 @@ namespace App_Escritorio
                 _hacambiado = false;
                 _auxLista3A.Clear();
 
-                // The snapshot is refilled with the same instances that were just stored in
-                // Persistencia.Lista3A, and their change flags are cleared. Later comparisons
-                // start from the saved state.
+                // The snapshot is refilled with copies of what was just stored in
+                // Persistencia.Lista3A, with their change flags cleared. Later comparisons start
+                // from the saved state and leave the stored entries alone.
                 for (var i = 0; i < Persistencia.Lista3A.Count; i++)
                 {
-                    _auxLista3A.Add(Persistencia.Lista3A[i]);
+                    _auxLista3A.Add(Persistencia.Lista3A[i].Copia<Clase_3A>());
                     _auxLista3A[i].HaCambiado = false;
                     _hacambiado = false;
                 }
@@ -276,10 +282,9 @@ namespace App_Escritorio
         {
             Comparar();
 
-            // The second test holds only when the save button is enabled. The prompt appears only
-            // when there are changes and saving is still possible; a validated, locked form closes
-            // without asking.
-            if (_hacambiado == true && !btnGuardarAntenas.IsEnabled == false)
+            // The prompt appears when there are changes, even before the save button has been
+            // enabled for them; a validated, locked form closes without asking.
+            if (_hacambiado == true && btnValidar.Content.ToString() != "Habilitar")
             {
                 string message = "El Formulario FO-DRE-02 debe ser guardado. Haga clic en Sí para guardar y salir, No para salir sin guardar los cambios, o en Cancelar para no salir.";
                 string title = "Formulario FO-DRE-02";
@@ -467,7 +472,7 @@ namespace App_Escritorio
                     tbCtrlAntena.Items.Add(newTab);
 
                     newTab.Focus();
-                    Formato3A userControl2 = new Formato3A();
+                    Formato3A userControl2 = new Formato3A { MARCAS = _mensajeMa };
                     newTab.Content = userControl2;
                     // The copy gets a new code and number rather than the source's code, so codes
                     // stay unique.
@@ -626,6 +631,7 @@ namespace App_Escritorio
                     //ACTIVA CONTROL TAB
                     for (int counter = 0; counter < Persistencia.Lista3A.Count; counter++)
                     {
+                        Persistencia.Lista3A[counter].Validar = false;
                         Formato3A userControl2Validar = (Formato3A)((TabItem)tbCtrlAntena.Items[counter]).Content;
                         userControl2Validar.IsEnabled = true;
                     }
@@ -635,7 +641,7 @@ namespace App_Escritorio
                     {
                         if (Persistencia.Lista9A[0].Validar == true)
                         {
-                            Persistencia.Lista9A[0].Validar = false;
+                            foreach (var enlace in Persistencia.Lista9A) enlace.Validar = false;
                         }
                     }
                     if (Persistencia.Circuito9B.Count != 0)

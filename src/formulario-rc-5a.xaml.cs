@@ -556,7 +556,8 @@ namespace App_Escritorio
         private void Cerrar(object sender, CancelEventArgs e)
         {
             Comparar();
-            if (!_hacambiado || !btnGuardar.IsEnabled) return;
+            // A form locked by validation closes without asking.
+            if (!_hacambiado || btnValidar.Content.ToString() == "Habilitar") return;
 
             const string msg = "El Formulario FO-DRE-05 debe ser guardado. Haga clic en Sí para guardar y salir, No para salir sin guardar los cambios, o en Cancelar para no salir.";
             const string title = "Formulario FO-DRE-05";
@@ -860,9 +861,9 @@ namespace App_Escritorio
                 _auxCircuito5A.Clear();
                 for (var k = 0; k < Persistencia.Circuitos5A.Count; k++)
                 {
-                    // The baseline now refers to the very objects in Persistencia.Circuitos5A, so
-                    // later Comparar calls write screen values straight into them.
-                    _auxCircuito5A.Add(Persistencia.Circuitos5A[k]);
+                    // The baseline is a copy of each saved circuit, so later Comparar calls do not
+                    // write screen values into Persistencia.Circuitos5A.
+                    _auxCircuito5A.Add(Persistencia.Circuitos5A[k].Copia());
                     _auxCircuito5A[k].Lista5A[0].HaCambiado = false;
 
                     for (var j = 0; j < _auxCircuito5A[k].ListaRepetidoras5A.Count; j++)
@@ -893,8 +894,7 @@ namespace App_Escritorio
         {
             if (btnValidar.Content.ToString() == "Habilitar")
             {
-                // Unlocking clears the flag on the first circuit only; the other circuits keep
-                // Validar set until validated or saved again.
+                // Unlocking clears the flag on every circuit, in the loop below from the first on.
                 Persistencia.Circuitos5A[0].Lista5A[0].Validar = false;
                 btnValidar.Content = "Validar";
                 // Validar is hidden again until the next save.
@@ -908,6 +908,7 @@ namespace App_Escritorio
                 // circuits makes the index throw.
                 for (var k = 0; k < Persistencia.Circuitos5A.Count; k++)
                 {
+                    Persistencia.Circuitos5A[k].Lista5A[0].Validar = false;
                     var myTabItemRc5 = (Formato5A)((TabItem)tbCtrlForma5A.Items[k]).Content;
                     myTabItemRc5.IsEnabled = true;
                 }

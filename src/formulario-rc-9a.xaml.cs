@@ -377,12 +377,12 @@ namespace App_Escritorio
             {
                 Guarda();
                 _hacambiado = false;
-                // After saving, the baseline holds the same objects as Persistencia.Lista9A. From
-                // then on, Comparar writes screen values straight into the saved entries.
+                // After saving, the baseline holds copies of Persistencia.Lista9A, so Comparar
+                // never writes screen values into the saved entries.
                 _auxLista9A.Clear();
                 for (var i = 0; i < Persistencia.Lista9A.Count; i++)
                 {
-                    _auxLista9A.Add(Persistencia.Lista9A[i]);
+                    _auxLista9A.Add(Persistencia.Lista9A[i].Copia<Clase_9A>());
                     _auxLista9A[i].HaCambiado = false;
                     _hacambiado = false;
                 }
@@ -452,7 +452,7 @@ namespace App_Escritorio
                 // every check below by clearing actmet.
                 if (btnValidar.Content.ToString() == "Habilitar")
                 {
-                    // Only the first entry's Validar flag is cleared here.
+                    // Every entry's Validar flag is cleared, in the loop below from the first on.
                     Persistencia.Lista9A[0].Validar = false;
                     actmet = false;
                     btnValidar.Content = "Validar";
@@ -463,6 +463,7 @@ namespace App_Escritorio
 
                     for (var i = 0; i < Persistencia.Lista9A.Count; i++)
                     {
+                        Persistencia.Lista9A[i].Validar = false;
                         var form = (Formato9A)((TabItem)tbCtrlForma9A.Items[i]).Content;
                         form.IsEnabled = true;
                         form.cmbAntenaUtilizada.IsEnabled = true;

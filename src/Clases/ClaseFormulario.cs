@@ -17,5 +17,14 @@ namespace App_Escritorio.Clases
             campo = valor;
             HaCambiado = true;
         }
+
+        /// <summary>
+        /// Una copia aparte con los mismos valores, para que la instantánea con la que un
+        /// formulario compara no sea el objeto guardado.
+        /// </summary>
+        public T Copia<T>() where T : ClaseFormulario
+        {
+            return (T)MemberwiseClone();
+        }
     }
 }

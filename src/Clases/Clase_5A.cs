@@ -223,5 +223,18 @@ namespace App_Escritorio.Clases
         public List<Fijas_5A> ListaFijas5A { get; set; } = new List<Fijas_5A>();
         public List<Moviles_5A> ListaMoviles5A { get; set; } = new List<Moviles_5A>();
         public List<Portatiles_5A> ListaPortatiles5A { get; set; } = new List<Portatiles_5A>();
+
+        /// <summary>El circuito con una copia aparte de cada estación.</summary>
+        public Circuito5A Copia()
+        {
+            return new Circuito5A
+            {
+                Lista5A = Lista5A.ConvertAll(x => x.Copia<Clase_5A>()),
+                ListaRepetidoras5A = ListaRepetidoras5A.ConvertAll(x => x.Copia<Repetidoras_5A>()),
+                ListaFijas5A = ListaFijas5A.ConvertAll(x => x.Copia<Fijas_5A>()),
+                ListaMoviles5A = ListaMoviles5A.ConvertAll(x => x.Copia<Moviles_5A>()),
+                ListaPortatiles5A = ListaPortatiles5A.ConvertAll(x => x.Copia<Portatiles_5A>())
+            };
+        }
     }
 }

@@ -130,5 +130,15 @@ namespace App_Escritorio.Clases
     {
         public List<Clase_9B> Lista9B { get; set; } = new List<Clase_9B>();
         public List<ClaseEstacionesFijas_9B> ListaEstacionesFijas9B { get; set; } = new List<ClaseEstacionesFijas_9B>();
+
+        /// <summary>El sistema con una copia aparte de cada estación.</summary>
+        public Circuito9B Copia()
+        {
+            return new Circuito9B
+            {
+                Lista9B = Lista9B.ConvertAll(x => x.Copia<Clase_9B>()),
+                ListaEstacionesFijas9B = ListaEstacionesFijas9B.ConvertAll(x => x.Copia<ClaseEstacionesFijas_9B>())
+            };
+        }
     }
 }
