@@ -728,11 +728,16 @@ namespace App_Escritorio
         }
 
         /// <summary>
-        /// Clears the lookup results and the representative fields. It leaves the number box and
+        /// Clears the lookup results and the representative fields, and makes those boxes editable
+        /// again, so a lookup locks only what it fills. It leaves the number box, the activity and
         /// the request-section combos unchanged.
         /// </summary>
         private void LimpiarEmpresa()
         {
+            foreach (var caja in new UIElement[] { txtNombreEmpresa, txtProvinciaEmpresa, txtCiudad, txtDireccion, txtTelefono, txtMailEmpresa,
+                txtNombreRepresentanteLegal, txtApellidoPaternoRepresentanteLegal, txtApellidoMaternoRepresentanteLegal,
+                txtMailRepresentanteLegal, txtCIRepresentanteLegal, txtCargoRepresentanteLegal })
+                caja.IsEnabled = true;
             lblidConsecionario.Content = string.Empty;
             lbladManNumber.Content = string.Empty;
             txtNombreEmpresa.Text = string.Empty;

@@ -491,9 +491,13 @@ namespace App_Escritorio
             }
         }
 
-        //Limpiar los campos del RUC
+        //Limpiar los campos del RUC y dejarlos editables, para que una consulta bloquee solo lo que llena
         private void LimpiarEmpresa()
         {
+            foreach (var caja in new UIElement[] { txtNombreEmpresa, txtProvinciaEmpresa, txtCiudad, txtDireccion, txtTelefono, txtMailEmpresa,
+                txtNombreRepresentanteLegal, txtApellidoPaternoRepresentanteLegal, txtApellidoMaternoRepresentanteLegal,
+                txtMailRepresentanteLegal, txtCIRepresentanteLegal, txtCargoRepresentanteLegal })
+                caja.IsEnabled = true;
             lblidConsecionario.Content = string.Empty;
             lbladManNumber.Content = string.Empty;
             txtNombreEmpresa.Text = string.Empty;
