@@ -33,10 +33,13 @@ namespace App_Escritorio.Tests
         public void ElXmlAeronauticoDeUnCircuitoLlevaSolicitanteSitiosAntenasYEquipos()
         {
             CargarMt("MA-RU");
+            Persistencia.Lista1A[0].ObjetoSolicitud = "Frecuencias Temporales";
             PrepararXmlMt(true);
             var xml = Escribir(ruta => new XML_Aeronautico().ImprimirFijoMovil(ruta, 0));
 
             Assert.Equal("RADIOCOMUNICACIONES ANDINAS S.A.", Valores(xml, "ADDRESS", "AD_COMPANY")[0]);
+            // A temporary licence has its own period unit, and only that one.
+            Assert.Equal(new[] { "1" }, xml.Root.Element("LICENCE").Elements("LI_PERIOD_UNIT").Select(e => e.Value));
             Assert.Contains("21593", Valores(xml, "SITE_DATA", "SID_ID"));
             Assert.Equal(new[] { "ANT-001", "ANT-002", "ANID0005" }, Valores(xml, "EQUIP_ANTENNA", "EAN_ANT_IDENT"));
             // No repeaters in the aeronautical export: the fixed station's pair, then the mobile.
@@ -55,7 +58,7 @@ namespace App_Escritorio.Tests
             var xml = Escribir(ruta => new XML_MT().ImprimirFijoMovil(ruta, 0));
             Assert.Equal(new[] { "ML", "FB", "FB" }, Valores(xml, "TEC_COMP_SRV_CLS", "TCSC_S_CAT"));
 
-            // The aeronautical circuit has no repeater, so the fixed station takes the first id.
+            // The aeronautical circuit has no repeater: its fixed station on S1 takes the first id.
             foreach (var moviles in new[] { "1", "" })
             {
                 Persistencia.LimpiarMt();
@@ -66,7 +69,7 @@ namespace App_Escritorio.Tests
                 circuito.ListaRepetidoras5A.Clear();
                 circuito.ListaPortatiles5A.Clear();
                 if (moviles == "") circuito.ListaMoviles5A.Clear();
-                circuito.ListaFijas5A[0].Eqp_id = "10431";
+                circuito.ListaFijas5A[0] = new Fijas_5A("F1", "A", "S1", "617627", "21592", "652875", "A2", "5002", "", "E2", "10431");
                 PrepararXmlMt(true);
                 xml = Escribir(ruta => new XML_Aeronautico().ImprimirFijoMovil(ruta, 0));
                 Assert.Equal(moviles == "" ? new[] { "AX" } : new[] { "MA", "AX" }, Valores(xml, "TEC_COMP_SRV_CLS", "TCSC_S_CAT"));
