@@ -359,7 +359,7 @@ namespace App_Escritorio.Clases
             for(int i = 0; i < circuitoN; i++)            
                 cantidadEst += Persistencia.Circuito9B[i].ListaEstacionesFijas9B.Count();
 
-            int x = 0; int j = 0; int planeta = identificadorEqp1;
+            int x = 0; int j = 0;
             int rExtremo = 1022631 + cantidadEst;
 
             var ListaIds = new List<Ids9B>();
@@ -367,7 +367,7 @@ namespace App_Escritorio.Clases
             for (int i = 0; i < cantidadEquipos; i++)
             {
                 Ids9B ids = new Ids9B();
-                ids.Eqp_id = planeta.ToString();
+                ids.Eqp_id = identificadorEqp1.ToString();
                 ids.Eq_id = eqId.ToString();
                 ids.Efl_id = eflId.ToString();
                 ids.Eac_id = eacId.ToString();
@@ -497,7 +497,7 @@ namespace App_Escritorio.Clases
 
             // These locals restart at the same values on every call, so equipment ids repeat
             // between calls. Eqp_id and Tcs_id keep rising through the fields.
-            int etcId1 = 1573754; int erxId1 = 1541152; int eacId1 = 2378207;
+            int etxId1 = 1573754; int erxId1 = 1541152; int eacId1 = 2378207;
             int eqId1 = 2288369; int eflId1 = 2400103; int eqeId1 = 946662;
 
             for (int i = 0; i < (sumR+sumF) * 2; i++)
@@ -515,9 +515,9 @@ namespace App_Escritorio.Clases
                     ids.Eqp_id = eqpId.ToString();
                     ids.Tcs_id = tcsId.ToString();
 
-                    ids.Etx_id = etcId1.ToString();
+                    ids.Etx_id = etxId1.ToString();
                     ids.Equip_type = "T";
-                    etcId1++; eqId1++; eflId1++; eacId1++; eqeId1++;
+                    etxId1++; eqId1++; eflId1++; eacId1++; eqeId1++;
                 }
                 else
                 {
@@ -1103,35 +1103,35 @@ namespace App_Escritorio.Clases
             double lonRad = lon * Math.PI / 180;
             double latRad = lat * Math.PI / 180;
             double lonZone = Math.Abs((lon / 6.0 + 31.0));
-            int lonZ = (int)System.Math.Truncate(lonZone);
+            int lonZ = (int)Math.Truncate(lonZone);
             double lon0 = ((lonZ * 6.0) - 183.0) * (Math.PI / 180);
 
             double deltaLon = lonRad - lon0;
 
-            double _a12 = Math.Cos(latRad) * Math.Sin(deltaLon);
-            double _a13 = 0.5 * Math.Log((1 + _a12) / (1 - _a12));
-            double _a14 = Math.Atan(Math.Tan(latRad) / Math.Cos(deltaLon)) - latRad;
-            double _a15 = c / Math.Sqrt(1 + e * e * Math.Cos(latRad) * Math.Cos(latRad));
-            double _a16 = e * e / 2 * (_a13 * _a13) * (Math.Cos(latRad) * Math.Cos(latRad));
-            double _a24 = Math.Sin(2 * latRad);
-            double _a25 = _a24 * (Math.Cos(latRad) * Math.Cos(latRad));
-            double _a26 = latRad + _a24 / 2;
-            double _a27 = (3 * _a26 + _a25) / 4;
-            double _a28 = (5 * _a27 + _a25 * (Math.Cos(latRad) * Math.Cos(latRad))) / 3;
-            double _a34 = 0.75 * (e * e);
-            double _a35 = 1.666666666666666667 * (_a34 * _a34);
-            double _a36 = 1.296296296296296296 * Math.Pow(_a34, 3);
-            double _a37 = c * (latRad - _a34 * _a26 + _a35 * _a27 - _a36 * _a28);
+            double cosLatSinDeltaLon = Math.Cos(latRad) * Math.Sin(deltaLon);
+            double xi = 0.5 * Math.Log((1 + cosLatSinDeltaLon) / (1 - cosLatSinDeltaLon));
+            double eta = Math.Atan(Math.Tan(latRad) / Math.Cos(deltaLon)) - latRad;
+            double nu = c / Math.Sqrt(1 + e * e * Math.Cos(latRad) * Math.Cos(latRad));
+            double zeta = e * e / 2 * (xi * xi) * (Math.Cos(latRad) * Math.Cos(latRad));
+            double a1 = Math.Sin(2 * latRad);
+            double a2 = a1 * (Math.Cos(latRad) * Math.Cos(latRad));
+            double j2 = latRad + a1 / 2;
+            double j4 = (3 * j2 + a2) / 4;
+            double j6 = (5 * j4 + a2 * (Math.Cos(latRad) * Math.Cos(latRad))) / 3;
+            double alfa = 0.75 * (e * e);
+            double beta = 1.666666666666666667 * (alfa * alfa);
+            double gamma = 1.296296296296296296 * Math.Pow(alfa, 3);
+            double bPhi = c * (latRad - alfa * j2 + beta * j4 - gamma * j6);
             // The 500000 is the standard UTM false easting, added so that eastings are never
             // negative inside a zone.
-            double Xm = _a13 * _a15 * (1 + _a16 / 3) + 500000;
+            double Xm = xi * nu * (1 + zeta / 3) + 500000;
 
             double Ym;
 
             if (lat < 0)
-                Ym = _a14 * _a15 * (1 + _a16) + _a37 + 10000000;
+                Ym = eta * nu * (1 + zeta) + bPhi + 10000000;
             else
-                Ym = _a14 * _a15 * (1 + _a16) + _a37;
+                Ym = eta * nu * (1 + zeta) + bPhi;
 
             Utm.Add(Xm);
             Utm.Add(Ym);
@@ -1187,11 +1187,11 @@ namespace App_Escritorio.Clases
         /// </summary>
         public double CalcularDistancias(Clase_2A param1, Clase_2A param2)
         {
-            double _despa = ConvertirLatitud(param1) / Factor;
-            double _despb = ConvertirLatitud(param2) / Factor;
-            double _despo1 = ConvertirLongitud(param1) / Factor;
-            double _despo2 = ConvertirLongitud(param2) / Factor;
-            double _distancia = Math.Acos(Math.Cos(_despa) * Math.Cos(_despb) * Math.Cos(_despo2 - _despo1) + Math.Sin(_despa) * Math.Sin(_despb));
+            double latitud1 = ConvertirLatitud(param1) / Factor;
+            double latitud2 = ConvertirLatitud(param2) / Factor;
+            double longitud1 = ConvertirLongitud(param1) / Factor;
+            double longitud2 = ConvertirLongitud(param2) / Factor;
+            double _distancia = Math.Acos(Math.Cos(latitud1) * Math.Cos(latitud2) * Math.Cos(longitud2 - longitud1) + Math.Sin(latitud1) * Math.Sin(latitud2));
             double _des = Math.Round(_distancia * 6372.795477, 3);
             return _des;
         }
@@ -1204,10 +1204,10 @@ namespace App_Escritorio.Clases
             double longitud2 = ConvertirLongitud(param2);
             List<double> list1 = CambioGeoUtm(longitud1, latitud1);
             List<double> list2 = CambioGeoUtm(longitud2, latitud2);
-            double Xa = double.Parse(list1[0].ToString());
-            double Ya = double.Parse(list1[1].ToString());
-            double Xb = double.Parse(list2[0].ToString());
-            double Yb = double.Parse(list2[1].ToString());
+            double Xa = list1[0];
+            double Ya = list1[1];
+            double Xb = list2[0];
+            double Yb = list2[1];
             double numerador1 = Xb - Xa;
             double numerador2 = Yb - Ya;
             // Atan of Δx/Δy gives the angle from grid north. The adjustments below bring it by
@@ -1227,16 +1227,16 @@ namespace App_Escritorio.Clases
         /// the same at site 2; the distance is in km. For example, (30+20)−(10+15) = 25 m over
         /// 5 km gives atan(0.005) = 0.286°.
         /// </summary>
-        public double Elevacion(double distancia, Clase_2A param1, Clase_2A param2, string datoA31, string datoA32)
+        public double Elevacion(double distancia, Clase_2A param1, Clase_2A param2, string codigoAntena1, string codigoAntena2)
         {
             double _des = 0;
             foreach (var aux1 in Persistencia.Lista3A)
             {                
-                if (datoA31 == aux1.Codigo)
+                if (codigoAntena1 == aux1.Codigo)
                 {
                     foreach (var aux2 in Persistencia.Lista3A)
                     {
-                        if (aux2.Codigo == datoA32)
+                        if (aux2.Codigo == codigoAntena2)
                         {
                             // When any height is empty, a message is shown and the result stays 0.
                             // A null height passes this check and then fails in double.Parse.
