@@ -1390,7 +1390,7 @@ namespace App_Escritorio.Clases
                     }
 
                     //        //     <ID_SID_SITE_VERIFY_FREQ9A> LINK_EQ_DATA
-                    string refe = "";
+                    string leqNumAnterior = "";
 
                     // Only adjacent rows with the same Leq_num are merged into one LINK_EQ_DATA. A
                     // number that reappears after a different one is written again, so rows for
@@ -1400,9 +1400,9 @@ namespace App_Escritorio.Clases
                     {
                         if (Persistencia.AsociarIds9A[i].Leq_num != string.Empty)
                         {
-                            if (refe != Persistencia.AsociarIds9A[i].Leq_num)
+                            if (leqNumAnterior != Persistencia.AsociarIds9A[i].Leq_num)
                             {
-                                refe = Persistencia.AsociarIds9A[i].Leq_num;
+                                leqNumAnterior = Persistencia.AsociarIds9A[i].Leq_num;
 
                                 textWriter.WriteStartElement("", "LINK_EQ_DATA", "");
 
@@ -1429,15 +1429,15 @@ namespace App_Escritorio.Clases
                         // The previous-number tracker is reset per circuit. The same Leq_num at
                         // the end of one circuit and at the start of the next therefore gives two
                         // LINK_EQ_DATA elements.
-                        string Refe = "";
+                        string leqNumAnteriorCircuito = "";
 
                         for (int j = 0; j < Persistencia.CircuitosIds9B[i].ListaDatosPor9B.Count(); j++)
                         {
                             if (Persistencia.CircuitosIds9B[i].ListaDatosPor9B[j].Leq_num != string.Empty)
                             {
-                                if (Refe != Persistencia.CircuitosIds9B[i].ListaDatosPor9B[j].Leq_num)
+                                if (leqNumAnteriorCircuito != Persistencia.CircuitosIds9B[i].ListaDatosPor9B[j].Leq_num)
                                 {
-                                    Refe = Persistencia.CircuitosIds9B[i].ListaDatosPor9B[j].Leq_num;
+                                    leqNumAnteriorCircuito = Persistencia.CircuitosIds9B[i].ListaDatosPor9B[j].Leq_num;
 
                                     textWriter.WriteStartElement("", "LINK_EQ_DATA", "");
 
@@ -1814,10 +1814,10 @@ namespace App_Escritorio.Clases
                     }
 
                   //          //                                <ID_SID_SITE_VERIFY_FREQ9A> TEC_COMP_SITE
-                int inc6i = 1;
+                int sitioDelPar = 1;
                 // The numbering starts after the circuits. With three circuits the first pair
                 // below is named "04-01" and "04-02".
-                int inc6ii = NumeroCircuito;
+                int numeroEnlace = NumeroCircuito;
                 foreach (var itemAsoc in ListaFactorInicio)
                 {
                     foreach (var itemClase2A in Persistencia.Lista2A)
@@ -1854,37 +1854,37 @@ namespace App_Escritorio.Clases
                             textWriter.WriteString("1");
                             textWriter.WriteEndElement();
 
-                            // The link number is inc6ii + 1, zero-padded to two digits below
-                            // 10, so inc6ii = 3 gives "04" and inc6ii = 9 gives "10".
-                            if (inc6ii < 9)
+                            // The link number is numeroEnlace + 1, zero-padded to two digits below
+                            // 10, so numeroEnlace = 3 gives "04" and numeroEnlace = 9 gives "10".
+                            if (numeroEnlace < 9)
                             {
-                                if (inc6i < 3)
+                                if (sitioDelPar < 3)
                                 {
                                     textWriter.WriteStartElement("", "TCS_NAME", "");
-                                    textWriter.WriteString("0" + (inc6ii + 1) + "-0" + inc6i);
+                                    textWriter.WriteString("0" + (numeroEnlace + 1) + "-0" + sitioDelPar);
                                     textWriter.WriteEndElement();
                                 }
                                 // Reaching the second site of a pair moves on to the next link
                                 // number for the following pair.
-                                if (inc6i == 2)
+                                if (sitioDelPar == 2)
                                 {
-                                    inc6i = 0;
-                                    inc6ii++;
+                                    sitioDelPar = 0;
+                                    numeroEnlace++;
                                 }
                             }
                             else
                             {
-                                if (inc6i < 3)
+                                if (sitioDelPar < 3)
                                 {
                                     textWriter.WriteStartElement("", "TCS_NAME", "");
-                                    textWriter.WriteString((inc6ii + 1) + "-0" + inc6i);
+                                    textWriter.WriteString((numeroEnlace + 1) + "-0" + sitioDelPar);
                                     textWriter.WriteEndElement();
                                 }
 
-                                if (inc6i == 2)
+                                if (sitioDelPar == 2)
                                 {
-                                    inc6i = 0;
-                                    inc6ii++;
+                                    sitioDelPar = 0;
+                                    numeroEnlace++;
                                 }
                             }
 
@@ -1903,7 +1903,7 @@ namespace App_Escritorio.Clases
                             textWriter.WriteEndElement();
 
                             textWriter.WriteEndElement();
-                            inc6i++;
+                            sitioDelPar++;
                         }
                     }
                 }

@@ -1107,8 +1107,8 @@ namespace App_Escritorio.Clases
             //*************************LICENCIA************************//
             #region LICENCIAS
 
-            string Amt = Logica.ValorUsoFrecuencias();//VALOR PARA TASAS
-            string amts = Logica.ValorTipoUsoMt();
+            string categoriaPago = Logica.ValorUsoFrecuencias();//VALOR PARA TASAS
+            string categoriaLicencia = Logica.ValorTipoUsoMt();
             // One LICENCE per file. AD_AD_ID points back to the applicant's AD_ID, and the pay and
             // licence categories come from Funciones.
             Escritor.WriteStartElement("", "LICENCE", "");
@@ -1129,10 +1129,10 @@ namespace App_Escritorio.Clases
                         Escritor.WriteEndElement();
                     }
                     Escritor.WriteStartElement("", "LI_PAY_CATEGORY", "");
-                    Escritor.WriteString(Amt);
+                    Escritor.WriteString(categoriaPago);
                     Escritor.WriteEndElement();
                     Escritor.WriteStartElement("", "LI_CAT", "");
-                    Escritor.WriteString(amts);
+                    Escritor.WriteString(categoriaLicencia);
                     Escritor.WriteEndElement();
                     // Only temporary requests carry a period: 90, with category T and unit 1.
                     if (Persistencia.Lista1A[0].ObjetoSolicitud == "Frecuencias Temporales")
