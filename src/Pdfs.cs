@@ -50,20 +50,19 @@ namespace App_Escritorio
                 var objetoSolicitud = string.Empty;
                 var tipoUso = string.Empty;
 
-                var listaSeguridad1B = Persistencia.Lista1B;
                 // Only the first entry of Lista1B is used. The Count check above guarantees index
                 // 0 exists.
-                Clase_1B seguridad1B = listaSeguridad1B[0];
+                Clase_1B legal1B = Persistencia.Lista1B[0];
 
                 // Maps the display text to the letter code the template expects. Any text outside
                 // these options leaves the field empty.
-                if (seguridad1B.ObjetoSolicitud == "Registro") objetoSolicitud = "E";
-                if (seguridad1B.ObjetoSolicitud == "Renovación") objetoSolicitud = "R";
-                if (seguridad1B.ObjetoSolicitud == "Modificación") objetoSolicitud = "M";
+                if (legal1B.ObjetoSolicitud == "Registro") objetoSolicitud = "E";
+                if (legal1B.ObjetoSolicitud == "Renovación") objetoSolicitud = "R";
+                if (legal1B.ObjetoSolicitud == "Modificación") objetoSolicitud = "M";
 
                 // Two-letter system-type code. An unmatched value leaves the field empty.
-                if (seguridad1B.TipoUso == "Privado") tipoUso = "PR";
-                if (seguridad1B.TipoUso == "Explotación") tipoUso = "EX";
+                if (legal1B.TipoUso == "Privado") tipoUso = "PR";
+                if (legal1B.TipoUso == "Explotación") tipoUso = "EX";
                 
 
                 try
@@ -72,25 +71,25 @@ namespace App_Escritorio
                     form.SetField("OBJETO DE LA SOLICITUD", objetoSolicitud);
                     form.SetField("TIPO DE SISTEMA", tipoUso);
                     //INFORMACION DE LA EMPRESA
-                    form.SetField("RUC", seguridad1B.Ruc);
-                    form.SetField("NOMBRE DE LA EMPRESA", seguridad1B.NombreEmpresa);
-                    form.SetField("ACTIVIDAD DE LA EMPRESA", seguridad1B.ActividadEmpresa);
-                    form.SetField("PROVINCIA", seguridad1B.ProvinciaEmpresa);
-                    form.SetField("CIUDAD", seguridad1B.CiudadEmpresa);
-                    form.SetField("DIRECCION", seguridad1B.DireccionEmpresa);
-                    form.SetField("TELEFONO  FAX", seguridad1B.TelefonoEmpresa);
+                    form.SetField("RUC", legal1B.Ruc);
+                    form.SetField("NOMBRE DE LA EMPRESA", legal1B.NombreEmpresa);
+                    form.SetField("ACTIVIDAD DE LA EMPRESA", legal1B.ActividadEmpresa);
+                    form.SetField("PROVINCIA", legal1B.ProvinciaEmpresa);
+                    form.SetField("CIUDAD", legal1B.CiudadEmpresa);
+                    form.SetField("DIRECCION", legal1B.DireccionEmpresa);
+                    form.SetField("TELEFONO  FAX", legal1B.TelefonoEmpresa);
                     //INFORMACION DEL REPRESEN. LEGAL
-                    form.SetField("NOMBRES", seguridad1B.NombresRepresentanteLegal);
-                    form.SetField("APELLIDO MATERNO", seguridad1B.ApellidoMaternoRepresentanteLegal);
-                    form.SetField("APELLIDO PATERNO", seguridad1B.ApellidoPaternoRepresentanteLegal);
-                    form.SetField("CI", seguridad1B.CedulaRepresentanteLegal);
+                    form.SetField("NOMBRES", legal1B.NombresRepresentanteLegal);
+                    form.SetField("APELLIDO MATERNO", legal1B.ApellidoMaternoRepresentanteLegal);
+                    form.SetField("APELLIDO PATERNO", legal1B.ApellidoPaternoRepresentanteLegal);
+                    form.SetField("CI", legal1B.CedulaRepresentanteLegal);
                     // The combined signature name is given names, then paternal surname, then
                     // maternal surname, separated by single spaces.
-                    form.SetField("NOMBRE", seguridad1B.NombresRepresentanteLegal + " " + seguridad1B.ApellidoPaternoRepresentanteLegal + " " + seguridad1B.ApellidoMaternoRepresentanteLegal);
-                    form.SetField("CARGO", seguridad1B.CargoRepresentante);
-                    form.SetField("email", seguridad1B.MailRepresentante);
+                    form.SetField("NOMBRE", legal1B.NombresRepresentanteLegal + " " + legal1B.ApellidoPaternoRepresentanteLegal + " " + legal1B.ApellidoMaternoRepresentanteLegal);
+                    form.SetField("CARGO", legal1B.CargoRepresentante);
+                    form.SetField("email", legal1B.MailRepresentante);
                     // LIC PROF receives the same ID number as CI.
-                    form.SetField("LIC PROF", seguridad1B.CedulaRepresentanteLegal);
+                    form.SetField("LIC PROF", legal1B.CedulaRepresentanteLegal);
                     //INFORMACION FECHA
                     string fecha_1B = System.DateTime.Today.ToString("D");
                     form.SetField("FECHA", fecha_1B);
@@ -138,9 +137,8 @@ namespace App_Escritorio
                 var form = stamp.AcroFields;
                 form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
 
-                var listaLegal = Persistencia.Lista1A;
                 // Only the first Lista1A entry is used. The Count check guarantees it exists.
-                Clase_1A legal1A = listaLegal[0];
+                Clase_1A legal1A = Persistencia.Lista1A[0];
                 #region string ObjetoSolicitud 1A
                 var objetoSolicitud = string.Empty;
                 // Request type maps to a one-letter code. "Frecuencias Temporales" maps to T.
@@ -291,8 +289,7 @@ namespace App_Escritorio
                             var form = stamp.AcroFields;
                             form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
 
-                            var listaestruc2A = Persistencia.Lista2A;
-                            Clase_2A estructura1 = listaestruc2A[I];
+                            Clase_2A estructura1 = Persistencia.Lista2A[I];
 
                             try
                             {
@@ -331,7 +328,7 @@ namespace App_Escritorio
                                 // Otherwise its fields keep the template's blank values.
                                 if (Persistencia.Lista2A.Count > I + 1)
                                 {
-                                    estructura1 = listaestruc2A[I + 1];
+                                    estructura1 = Persistencia.Lista2A[I + 1];
                                     form.SetField("TIPO DE ESTRUCTURA DE SOPORTE_2", estructura1.TipoEstructura);
                                     form.SetField("ALTURA DE LA ESTRUCTURA snm m_2", estructura1.AlturaEstructura);
                                     form.SetField("PROVINCIA_2", estructura1.Provincia);
@@ -362,7 +359,7 @@ namespace App_Escritorio
                                 // The third slot is filled only when a structure exists at I+2.
                                 if (Persistencia.Lista2A.Count > I + 2)
                                 {
-                                    estructura1 = listaestruc2A[I + 2];
+                                    estructura1 = Persistencia.Lista2A[I + 2];
                                     form.SetField("TIPO DE ESTRUCTURA DE SOPORTE_3", estructura1.TipoEstructura);
                                     form.SetField("ALTURA DE LA ESTRUCTURA snm m_3", estructura1.AlturaEstructura);
                                     form.SetField("PROVINCIA_3", estructura1.Provincia);
@@ -478,8 +475,7 @@ namespace App_Escritorio
                             var form = stamp.AcroFields;
                             form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
 
-                            var listaAntena1d = Persistencia.Lista3A;
-                            Clase_3A antenaRMax = listaAntena1d[I];
+                            Clase_3A antenaRMax = Persistencia.Lista3A[I];
 
                             // Field names are the slot label "ANTENA n" joined directly to the
                             // column title with no separator.
@@ -503,7 +499,7 @@ namespace App_Escritorio
                             // offset. Missing ones stay blank.
                             if (Persistencia.Lista3A.Count > I + 1)
                             {
-                                antenaRMax = listaAntena1d[I + 1];
+                                antenaRMax = Persistencia.Lista3A[I + 1];
 
                                 form.SetField("ANTENA 2CODIGO DE ANTENA", antenaRMax.Codigo);
                                 form.SetField("ANTENA 2MARCA", antenaRMax.Marca);
@@ -523,7 +519,7 @@ namespace App_Escritorio
 
                             if (Persistencia.Lista3A.Count > I + 2)
                             {
-                                antenaRMax = listaAntena1d[I + 2];
+                                antenaRMax = Persistencia.Lista3A[I + 2];
 
                                 form.SetField("ANTENA 3CODIGO DE ANTENA", antenaRMax.Codigo);
                                 form.SetField("ANTENA 3MARCA", antenaRMax.Marca);
@@ -543,7 +539,7 @@ namespace App_Escritorio
 
                             if (Persistencia.Lista3A.Count > I + 3)
                             {
-                                antenaRMax = listaAntena1d[I + 3];
+                                antenaRMax = Persistencia.Lista3A[I + 3];
 
                                 form.SetField("ANTENA 4CODIGO DE ANTENA", antenaRMax.Codigo);
                                 form.SetField("ANTENA 4MARCA", antenaRMax.Marca);
@@ -563,7 +559,7 @@ namespace App_Escritorio
 
                             if (Persistencia.Lista3A.Count > I + 4)
                             {
-                                antenaRMax = listaAntena1d[I + 4];
+                                antenaRMax = Persistencia.Lista3A[I + 4];
 
                                 form.SetField("ANTENA 5CODIGO DE ANTENA", antenaRMax.Codigo);
                                 form.SetField("ANTENA 5MARCA", antenaRMax.Marca);
@@ -583,7 +579,7 @@ namespace App_Escritorio
 
                             if (Persistencia.Lista3A.Count > I + 5)
                             {
-                                antenaRMax = listaAntena1d[I + 5];
+                                antenaRMax = Persistencia.Lista3A[I + 5];
 
                                 form.SetField("ANTENA 6CODIGO DE ANTENA", antenaRMax.Codigo);
                                 form.SetField("ANTENA 6MARCA", antenaRMax.Marca);
@@ -667,20 +663,20 @@ namespace App_Escritorio
                     // the template is not shown.
                     for (int i = 0; i < Persistencia.Lista4A.Count; i++)
                     {
-                        var frecuencia4 = Persistencia.Lista4A[i];
+                        var equipo4A = Persistencia.Lista4A[i];
 
-                        form.SetField($"TIPO DE ESTACION_{indice}", frecuencia4.Tipo);
-                        form.SetField($"CODIGO DEL EQUIPO_{indice}", frecuencia4.Codigo);
-                        form.SetField($"MARCA_{indice}", frecuencia4.Marca);
-                        form.SetField($"MODELO_{indice}", frecuencia4.Modelo);
-                        form.SetField($"ANCHURA DE BANDA kHz o MHz_{indice}", frecuencia4.AnchodeBanda);
-                        form.SetField($"SEPARACION ENTRE Tx Y Rx MHz_{indice}", frecuencia4.Separaciontxrx);
-                        form.SetField($"TTIPO DE MODULACION_{indice}", frecuencia4.Modulacion);
-                        form.SetField($"VELOCIDAD DE TRANSMISION Kbps_{indice}", frecuencia4.Velocidadtx);
-                        form.SetField($"POTENCIA DE SALIDA Watts_{indice}", frecuencia4.Potencia);
-                        form.SetField($"RANGO DE OPERACION MHz_{indice}", frecuencia4.RangoOpeeracion);
-                        form.SetField($"SENSIBILIDAD mV o dBm_{indice}", frecuencia4.Sencibilidad);
-                        form.SetField($"MAXIMA DESVIACION DE FRECUENCIA kHz_{indice}", frecuencia4.MaximaDesviacionF);
+                        form.SetField($"TIPO DE ESTACION_{indice}", equipo4A.Tipo);
+                        form.SetField($"CODIGO DEL EQUIPO_{indice}", equipo4A.Codigo);
+                        form.SetField($"MARCA_{indice}", equipo4A.Marca);
+                        form.SetField($"MODELO_{indice}", equipo4A.Modelo);
+                        form.SetField($"ANCHURA DE BANDA kHz o MHz_{indice}", equipo4A.AnchodeBanda);
+                        form.SetField($"SEPARACION ENTRE Tx Y Rx MHz_{indice}", equipo4A.Separaciontxrx);
+                        form.SetField($"TTIPO DE MODULACION_{indice}", equipo4A.Modulacion);
+                        form.SetField($"VELOCIDAD DE TRANSMISION Kbps_{indice}", equipo4A.Velocidadtx);
+                        form.SetField($"POTENCIA DE SALIDA Watts_{indice}", equipo4A.Potencia);
+                        form.SetField($"RANGO DE OPERACION MHz_{indice}", equipo4A.RangoOpeeracion);
+                        form.SetField($"SENSIBILIDAD mV o dBm_{indice}", equipo4A.Sencibilidad);
+                        form.SetField($"MAXIMA DESVIACION DE FRECUENCIA kHz_{indice}", equipo4A.MaximaDesviacionF);
 
 
                         indice++;
@@ -737,43 +733,43 @@ namespace App_Escritorio
 
                             // Each circuit's header data is taken from the first element of its
                             // Lista5A.
-                            var listaSFMT = Persistencia.Circuitos5A[a].Lista5A[0];
+                            var circuito5A = Persistencia.Circuitos5A[a].Lista5A[0];
                             int totalEstaciones = 0; string modo = string.Empty;
 
                             // The total station count depends on the operating mode. Símplex
                             // leaves repeaters out, while Semidúplex and Dúplex include them.
                             // For example, 2 portables, 3 mobiles, 1 fixed and 1 repeater give 6
                             // for Símplex and 7 for the other modes. An empty count is none.
-                            if (listaSFMT.ModoOperacion == "Símplex")
+                            if (circuito5A.ModoOperacion == "Símplex")
                             {
                                 modo = "SIM";
-                                totalEstaciones = Cuenta(listaSFMT.NPortatiles) + Cuenta(listaSFMT.NMoviles) + Cuenta(listaSFMT.NFijas);
+                                totalEstaciones = Cuenta(circuito5A.NPortatiles) + Cuenta(circuito5A.NMoviles) + Cuenta(circuito5A.NFijas);
                             }
-                            if (listaSFMT.ModoOperacion == "Semidúplex")
+                            if (circuito5A.ModoOperacion == "Semidúplex")
                             {
                                 modo = "SEM";
-                                totalEstaciones = Cuenta(listaSFMT.NPortatiles) + Cuenta(listaSFMT.NMoviles) + Cuenta(listaSFMT.NFijas) + Cuenta(listaSFMT.NRepetidoras);
+                                totalEstaciones = Cuenta(circuito5A.NPortatiles) + Cuenta(circuito5A.NMoviles) + Cuenta(circuito5A.NFijas) + Cuenta(circuito5A.NRepetidoras);
                             }
-                            if (listaSFMT.ModoOperacion == "Dúplex")
+                            if (circuito5A.ModoOperacion == "Dúplex")
                             {
                                 modo = "FULL";
-                                totalEstaciones = Cuenta(listaSFMT.NPortatiles) + Cuenta(listaSFMT.NMoviles) + Cuenta(listaSFMT.NFijas) + Cuenta(listaSFMT.NRepetidoras);
+                                totalEstaciones = Cuenta(circuito5A.NPortatiles) + Cuenta(circuito5A.NMoviles) + Cuenta(circuito5A.NFijas) + Cuenta(circuito5A.NRepetidoras);
                             }
 
                             //INFORMACION CIRCUITO
-                            form.SetField("No CIRCUITO", listaSFMT.NCircuito);
-                            form.SetField("BANDA DE FRECUENCIAS", listaSFMT.BandaFrecuencia);
-                            form.SetField("RANGO EN LA BANDA REQUERIDA", listaSFMT.BandaTX);
-                            form.SetField("NFRECUENCIASPORCIRCUITO", listaSFMT.BandaRx);
-                            form.SetField("PROVINCIAS", listaSFMT.Provincia);
-                            form.SetField("CIUDADES", listaSFMT.Ciudad);
+                            form.SetField("No CIRCUITO", circuito5A.NCircuito);
+                            form.SetField("BANDA DE FRECUENCIAS", circuito5A.BandaFrecuencia);
+                            form.SetField("RANGO EN LA BANDA REQUERIDA", circuito5A.BandaTX);
+                            form.SetField("NFRECUENCIASPORCIRCUITO", circuito5A.BandaRx);
+                            form.SetField("PROVINCIAS", circuito5A.Provincia);
+                            form.SetField("CIUDADES", circuito5A.Ciudad);
                             form.SetField("MODODEOPERACION", modo);
-                            form.SetField("6 POTENCIA DE SALIDA Watts", listaSFMT.PotenciaSalida);
-                            form.SetField("8 CLASE DE EMISIÓN", listaSFMT.ClaseEmision);
-                            form.SetField("No DE ESTACIONES REPETIDORAS", listaSFMT.NRepetidoras);
-                            form.SetField("No DE ESTACIONES FIJAS", listaSFMT.NFijas);
-                            form.SetField("No DE ESTACIONES MOVILES", listaSFMT.NMoviles);
-                            form.SetField("No DE ESTACIONES PORTATILES", listaSFMT.NPortatiles);
+                            form.SetField("6 POTENCIA DE SALIDA Watts", circuito5A.PotenciaSalida);
+                            form.SetField("8 CLASE DE EMISIÓN", circuito5A.ClaseEmision);
+                            form.SetField("No DE ESTACIONES REPETIDORAS", circuito5A.NRepetidoras);
+                            form.SetField("No DE ESTACIONES FIJAS", circuito5A.NFijas);
+                            form.SetField("No DE ESTACIONES MOVILES", circuito5A.NMoviles);
+                            form.SetField("No DE ESTACIONES PORTATILES", circuito5A.NPortatiles);
                             form.SetField("No TOTAL DE ESTACIONES", totalEstaciones.ToString(CultureInfo.InvariantCulture));
 
                             // Repeater rows are numbered from 0 in the template ("Row 0", "Row 1",
@@ -1485,12 +1481,12 @@ namespace App_Escritorio
                                 // company name, address and representative are the ones that stay.
                                 if (Persistencia.Lista1B.Count != 0)
                                 {
-                                    var seguridad1B = Persistencia.Lista1B[0];
+                                    var legal1B = Persistencia.Lista1B[0];
                                     form.SetField("NOMBRE DE LA EMPRESA", Persistencia.Lista1B[0].NombreEmpresa);
                                     form.SetField("DIRECCIÓN", Persistencia.Lista1B[0].DireccionEmpresa);
                                     // This name leaves out the maternal surname, unlike the legal
                                     // forms.
-                                    form.SetField("NOMBRE", seguridad1B.NombresRepresentanteLegal + " " + seguridad1B.ApellidoPaternoRepresentanteLegal);
+                                    form.SetField("NOMBRE", legal1B.NombresRepresentanteLegal + " " + legal1B.ApellidoPaternoRepresentanteLegal);
                                 }
                                 if (Persistencia.Lista1A.Count != 0)
                                 {
@@ -1607,9 +1603,9 @@ namespace App_Escritorio
 
                                         #region 1era forma MDBA (Se ejecuta primero)
 
-                                        // num1 holds the most recent reader. Only the last one is
+                                        // readerRelleno holds the most recent reader. Only the last one is
                                         // closed at the end.
-                                        PdfReader num1 = null;
+                                        PdfReader readerRelleno = null;
 
                                         var path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Legal_1B.pdf";
                                         var reader = new PdfReader(path);
@@ -1620,27 +1616,26 @@ namespace App_Escritorio
                                         var objetoSolicitud = string.Empty;
                                         var tipoUso = string.Empty;
 
-                                        var listaSeguridad1B = Persistencia.Lista1B;
-                                        Clase_1B seguridad1B = listaSeguridad1B[0];
+                                        Clase_1B legal1B = Persistencia.Lista1B[0];
 
-                                        if (seguridad1B.ObjetoSolicitud == "Registro")
+                                        if (legal1B.ObjetoSolicitud == "Registro")
                                         {
                                             objetoSolicitud = "E";
                                         }
-                                        if (seguridad1B.ObjetoSolicitud == "Renovación")
+                                        if (legal1B.ObjetoSolicitud == "Renovación")
                                         {
                                             objetoSolicitud = "R";
                                         }
-                                        if (seguridad1B.ObjetoSolicitud == "Modificación")
+                                        if (legal1B.ObjetoSolicitud == "Modificación")
                                         {
                                             objetoSolicitud = "M";
                                         }
 
-                                        if (seguridad1B.TipoUso == "Privado")
+                                        if (legal1B.TipoUso == "Privado")
                                         {
                                             tipoUso = "PR";
                                         }
-                                        if (seguridad1B.TipoUso == "Explotación")
+                                        if (legal1B.TipoUso == "Explotación")
                                         {
                                             tipoUso = "EX";
                                         }
@@ -1648,21 +1643,21 @@ namespace App_Escritorio
                                         string fecha_1B = System.DateTime.Today.ToString("D");
                                         form.SetField("OBJETO DE LA SOLICITUD", objetoSolicitud);
                                         form.SetField("TIPO DE SISTEMA", tipoUso);
-                                        form.SetField("RUC", seguridad1B.Ruc);
-                                        form.SetField("NOMBRE DE LA EMPRESA", seguridad1B.NombreEmpresa);
-                                        form.SetField("ACTIVIDAD DE LA EMPRESA", seguridad1B.ActividadEmpresa);
-                                        form.SetField("PROVINCIA", seguridad1B.ProvinciaEmpresa);
-                                        form.SetField("CIUDAD", seguridad1B.CiudadEmpresa);
-                                        form.SetField("DIRECCION", seguridad1B.DireccionEmpresa);
-                                        form.SetField("TELEFONO  FAX", seguridad1B.TelefonoEmpresa);
-                                        form.SetField("NOMBRES", seguridad1B.NombresRepresentanteLegal);
-                                        form.SetField("APELLIDO MATERNO", seguridad1B.ApellidoMaternoRepresentanteLegal);
-                                        form.SetField("APELLIDO PATERNO", seguridad1B.ApellidoPaternoRepresentanteLegal);
-                                        form.SetField("CI", seguridad1B.CedulaRepresentanteLegal);
-                                        form.SetField("NOMBRE", seguridad1B.NombresRepresentanteLegal + " " + seguridad1B.ApellidoPaternoRepresentanteLegal + " " + seguridad1B.ApellidoMaternoRepresentanteLegal);
-                                        form.SetField("CARGO", seguridad1B.CargoRepresentante);
-                                        form.SetField("email", seguridad1B.MailRepresentante);
-                                        form.SetField("LIC PROF", seguridad1B.CedulaRepresentanteLegal);
+                                        form.SetField("RUC", legal1B.Ruc);
+                                        form.SetField("NOMBRE DE LA EMPRESA", legal1B.NombreEmpresa);
+                                        form.SetField("ACTIVIDAD DE LA EMPRESA", legal1B.ActividadEmpresa);
+                                        form.SetField("PROVINCIA", legal1B.ProvinciaEmpresa);
+                                        form.SetField("CIUDAD", legal1B.CiudadEmpresa);
+                                        form.SetField("DIRECCION", legal1B.DireccionEmpresa);
+                                        form.SetField("TELEFONO  FAX", legal1B.TelefonoEmpresa);
+                                        form.SetField("NOMBRES", legal1B.NombresRepresentanteLegal);
+                                        form.SetField("APELLIDO MATERNO", legal1B.ApellidoMaternoRepresentanteLegal);
+                                        form.SetField("APELLIDO PATERNO", legal1B.ApellidoPaternoRepresentanteLegal);
+                                        form.SetField("CI", legal1B.CedulaRepresentanteLegal);
+                                        form.SetField("NOMBRE", legal1B.NombresRepresentanteLegal + " " + legal1B.ApellidoPaternoRepresentanteLegal + " " + legal1B.ApellidoMaternoRepresentanteLegal);
+                                        form.SetField("CARGO", legal1B.CargoRepresentante);
+                                        form.SetField("email", legal1B.MailRepresentante);
+                                        form.SetField("LIC PROF", legal1B.CedulaRepresentanteLegal);
                                         form.SetField("FECHA", fecha_1B);
                                         form.SetField("FECHA_2", fecha_1B);
 
@@ -1672,11 +1667,11 @@ namespace App_Escritorio
                                         stamp.Close();
                                         reader.Close();
 
-                                        num1 = new PdfReader(ms.GetBuffer());
-                                        for (int count = 1; count <= num1.NumberOfPages; count++)
+                                        readerRelleno = new PdfReader(ms.GetBuffer());
+                                        for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                         {
                                             //copiar al nuevo archivo;
-                                            copy.AddPage(copy.GetImportedPage(num1, count));
+                                            copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                         }
 
                                         #endregion
@@ -1691,8 +1686,7 @@ namespace App_Escritorio
                                             form = stamp.AcroFields;
                                             form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
 
-                                            var listaestruc2A = Persistencia.Lista2A;
-                                            Clase_2A estructura1 = listaestruc2A[I];
+                                            Clase_2A estructura1 = Persistencia.Lista2A[I];
 
                                             form.SetField("TIPO DE ESTRUCTURA DE SOPORTE", estructura1.TipoEstructura);
                                             form.SetField("ALTURA DE LA ESTRUCTURA snm m", estructura1.AlturaEstructura);
@@ -1711,7 +1705,7 @@ namespace App_Escritorio
 
                                             if (Persistencia.Lista2A.Count > I + 1)
                                             {
-                                                estructura1 = listaestruc2A[I + 1];
+                                                estructura1 = Persistencia.Lista2A[I + 1];
                                                 form.SetField("TIPO DE ESTRUCTURA DE SOPORTE_2", estructura1.TipoEstructura);
                                                 form.SetField("ALTURA DE LA ESTRUCTURA snm m_2", estructura1.AlturaEstructura);
                                                 form.SetField("PROVINCIA_2", estructura1.Provincia);
@@ -1727,7 +1721,7 @@ namespace App_Escritorio
 
                                             if (Persistencia.Lista2A.Count > I + 2)
                                             {
-                                                estructura1 = listaestruc2A[I + 2];
+                                                estructura1 = Persistencia.Lista2A[I + 2];
                                                 form.SetField("TIPO DE ESTRUCTURA DE SOPORTE_3", estructura1.TipoEstructura);
                                                 form.SetField("ALTURA DE LA ESTRUCTURA snm m_3", estructura1.AlturaEstructura);
                                                 form.SetField("PROVINCIA_3", estructura1.Provincia);
@@ -1747,11 +1741,11 @@ namespace App_Escritorio
                                             stamp.Close();
                                             reader.Close();
 
-                                            num1 = new PdfReader(ms.GetBuffer());
-                                            for (int count = 1; count <= num1.NumberOfPages; count++)
+                                            readerRelleno = new PdfReader(ms.GetBuffer());
+                                            for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                             {
                                                 //copiar al nuevo archivo;
-                                                copy.AddPage(copy.GetImportedPage(num1, count));
+                                                copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                             }
                                         }
 
@@ -1769,8 +1763,7 @@ namespace App_Escritorio
                                             form = stamp.AcroFields;
                                             form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
 
-                                            var listaAntena1d = Persistencia.Lista3A;
-                                            Clase_3A antenaRMax = listaAntena1d[I];
+                                            Clase_3A antenaRMax = Persistencia.Lista3A[I];
 
                                             form.SetField("ANTENA 1CODIGO DE ANTENA", antenaRMax.Codigo);
                                             form.SetField("ANTENA 1MARCA", antenaRMax.Marca);
@@ -1789,7 +1782,7 @@ namespace App_Escritorio
 
                                             if (Persistencia.Lista3A.Count > I + 1)
                                             {
-                                                antenaRMax = listaAntena1d[I + 1];
+                                                antenaRMax = Persistencia.Lista3A[I + 1];
                                                 form.SetField("ANTENA 2CODIGO DE ANTENA", antenaRMax.Codigo);
                                                 form.SetField("ANTENA 2MARCA", antenaRMax.Marca);
                                                 form.SetField("ANTENA 2MODELO", antenaRMax.Modelo);
@@ -1807,7 +1800,7 @@ namespace App_Escritorio
                                             }
                                             if (Persistencia.Lista3A.Count > I + 2)
                                             {
-                                                antenaRMax = listaAntena1d[I + 2];
+                                                antenaRMax = Persistencia.Lista3A[I + 2];
                                                 form.SetField("ANTENA 3CODIGO DE ANTENA", antenaRMax.Codigo);
                                                 form.SetField("ANTENA 3MARCA", antenaRMax.Marca);
                                                 form.SetField("ANTENA 3MODELO", antenaRMax.Modelo);
@@ -1825,7 +1818,7 @@ namespace App_Escritorio
                                             }
                                             if (Persistencia.Lista3A.Count > I + 3)
                                             {
-                                                antenaRMax = listaAntena1d[I + 3];
+                                                antenaRMax = Persistencia.Lista3A[I + 3];
 
                                                 form.SetField("ANTENA 4CODIGO DE ANTENA", antenaRMax.Codigo);
                                                 form.SetField("ANTENA 4MARCA", antenaRMax.Marca);
@@ -1844,7 +1837,7 @@ namespace App_Escritorio
                                             }
                                             if (Persistencia.Lista3A.Count > I + 4)
                                             {
-                                                antenaRMax = listaAntena1d[I + 4];
+                                                antenaRMax = Persistencia.Lista3A[I + 4];
 
                                                 form.SetField("ANTENA 5CODIGO DE ANTENA", antenaRMax.Codigo);
                                                 form.SetField("ANTENA 5MARCA", antenaRMax.Marca);
@@ -1863,7 +1856,7 @@ namespace App_Escritorio
                                             }
                                             if (Persistencia.Lista3A.Count > I + 5)
                                             {
-                                                antenaRMax = listaAntena1d[I + 5];
+                                                antenaRMax = Persistencia.Lista3A[I + 5];
                                                 form.SetField("ANTENA 6CODIGO DE ANTENA", antenaRMax.Codigo);
                                                 form.SetField("ANTENA 6MARCA", antenaRMax.Marca);
                                                 form.SetField("ANTENA 6MODELO", antenaRMax.Modelo);
@@ -1886,11 +1879,11 @@ namespace App_Escritorio
                                             stamp.Close();
                                             reader.Close();
 
-                                            num1 = new PdfReader(ms.GetBuffer());
-                                            for (int count = 1; count <= num1.NumberOfPages; count++)
+                                            readerRelleno = new PdfReader(ms.GetBuffer());
+                                            for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                             {
                                                 //copiar al nuevo archivo;
-                                                copy.AddPage(copy.GetImportedPage(num1, count));
+                                                copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                             }
                                         }
                                         #endregion
@@ -1907,20 +1900,20 @@ namespace App_Escritorio
 
                                         for (int i = 0; i < Persistencia.Lista4A.Count; i++)
                                         {
-                                            var frecuencia4 = Persistencia.Lista4A[i];
+                                            var equipo4A = Persistencia.Lista4A[i];
 
-                                            form.SetField($"TIPO DE ESTACION_{number}", frecuencia4.Tipo);
-                                            form.SetField($"CODIGO DEL EQUIPO_{number}", frecuencia4.Codigo);
-                                            form.SetField($"MARCA_{number}", frecuencia4.Marca);
-                                            form.SetField($"MODELO_{number}", frecuencia4.Modelo);
-                                            form.SetField($"ANCHURA DE BANDA kHz o MHz_{number}", frecuencia4.AnchodeBanda);
-                                            form.SetField($"SEPARACION ENTRE Tx Y Rx MHz_{number}", frecuencia4.Separaciontxrx);
-                                            form.SetField($"TTIPO DE MODULACION_{number}", frecuencia4.Modulacion);
-                                            form.SetField($"VELOCIDAD DE TRANSMISION Kbps_{number}", frecuencia4.Velocidadtx);
-                                            form.SetField($"POTENCIA DE SALIDA Watts_{number}", frecuencia4.Potencia);
-                                            form.SetField($"RANGO DE OPERACION MHz_{number}", frecuencia4.RangoOpeeracion);
-                                            form.SetField($"SENSIBILIDAD mV o dBm_{number}", frecuencia4.Sencibilidad);
-                                            form.SetField($"MAXIMA DESVIACION DE FRECUENCIA kHz_{number}", frecuencia4.MaximaDesviacionF);
+                                            form.SetField($"TIPO DE ESTACION_{number}", equipo4A.Tipo);
+                                            form.SetField($"CODIGO DEL EQUIPO_{number}", equipo4A.Codigo);
+                                            form.SetField($"MARCA_{number}", equipo4A.Marca);
+                                            form.SetField($"MODELO_{number}", equipo4A.Modelo);
+                                            form.SetField($"ANCHURA DE BANDA kHz o MHz_{number}", equipo4A.AnchodeBanda);
+                                            form.SetField($"SEPARACION ENTRE Tx Y Rx MHz_{number}", equipo4A.Separaciontxrx);
+                                            form.SetField($"TTIPO DE MODULACION_{number}", equipo4A.Modulacion);
+                                            form.SetField($"VELOCIDAD DE TRANSMISION Kbps_{number}", equipo4A.Velocidadtx);
+                                            form.SetField($"POTENCIA DE SALIDA Watts_{number}", equipo4A.Potencia);
+                                            form.SetField($"RANGO DE OPERACION MHz_{number}", equipo4A.RangoOpeeracion);
+                                            form.SetField($"SENSIBILIDAD mV o dBm_{number}", equipo4A.Sencibilidad);
+                                            form.SetField($"MAXIMA DESVIACION DE FRECUENCIA kHz_{number}", equipo4A.MaximaDesviacionF);
                                             number++;
                                         }
 
@@ -1930,11 +1923,11 @@ namespace App_Escritorio
                                         stamp.Close();
                                         reader.Close();
 
-                                        num1 = new PdfReader(ms.GetBuffer());
-                                        for (int count = 1; count <= num1.NumberOfPages; count++)
+                                        readerRelleno = new PdfReader(ms.GetBuffer());
+                                        for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                         {
                                             //copiar al nuevo archivo;
-                                            copy.AddPage(copy.GetImportedPage(num1, count));
+                                            copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                         }
 
                                         #endregion
@@ -2000,11 +1993,11 @@ namespace App_Escritorio
                                                 stamp.Close();
                                                 reader.Close();
 
-                                                num1 = new PdfReader(ms.GetBuffer());
-                                                for (int count = 1; count <= num1.NumberOfPages; count++)
+                                                readerRelleno = new PdfReader(ms.GetBuffer());
+                                                for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                                 {
                                                     //copiar al nuevo archivo;
-                                                    copy.AddPage(copy.GetImportedPage(num1, count));
+                                                    copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                                 }
                                             }
                                         }
@@ -2079,11 +2072,11 @@ namespace App_Escritorio
                                                 stamp.Close();
                                                 reader.Close();
 
-                                                num1 = new PdfReader(ms.GetBuffer());
-                                                for (int count = 1; count <= num1.NumberOfPages; count++)
+                                                readerRelleno = new PdfReader(ms.GetBuffer());
+                                                for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                                 {
                                                     //copiar al nuevo archivo;
-                                                    copy.AddPage(copy.GetImportedPage(num1, count));
+                                                    copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                                 }
                                             }
 
@@ -2154,11 +2147,11 @@ namespace App_Escritorio
                                                 stamp2.Close();
                                                 reader2.Close();
 
-                                                num1 = new PdfReader(ms.GetBuffer());
-                                                for (int count = 1; count <= num1.NumberOfPages; count++)
+                                                readerRelleno = new PdfReader(ms.GetBuffer());
+                                                for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                                 {
                                                     //copiar al nuevo archivo;
-                                                    copy.AddPage(copy.GetImportedPage(num1, count));
+                                                    copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                                 }
                                             }
 
@@ -2229,11 +2222,11 @@ namespace App_Escritorio
                                                 stamp2.Close();
                                                 reader2.Close();
 
-                                                num1 = new PdfReader(ms.GetBuffer());
-                                                for (int count = 1; count <= num1.NumberOfPages; count++)
+                                                readerRelleno = new PdfReader(ms.GetBuffer());
+                                                for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                                 {
                                                     //copiar al nuevo archivo;
-                                                    copy.AddPage(copy.GetImportedPage(num1, count));
+                                                    copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                                 }
 
                                                 var path3 = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Banda_Ancha_9B_3.pdf";
@@ -2266,11 +2259,11 @@ namespace App_Escritorio
                                                 stamp3.Close();
                                                 reader3.Close();
 
-                                                num1 = new PdfReader(ms.GetBuffer());
-                                                for (int count = 1; count <= num1.NumberOfPages; count++)
+                                                readerRelleno = new PdfReader(ms.GetBuffer());
+                                                for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                                 {
                                                     //copiar al nuevo archivo;
-                                                    copy.AddPage(copy.GetImportedPage(num1, count));
+                                                    copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                                 }
                                             }
                                             //plantilla 4
@@ -2339,11 +2332,11 @@ namespace App_Escritorio
                                                 stamp2.Close();
                                                 reader2.Close();
 
-                                                num1 = new PdfReader(ms.GetBuffer());
-                                                for (int count = 1; count <= num1.NumberOfPages; count++)
+                                                readerRelleno = new PdfReader(ms.GetBuffer());
+                                                for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                                 {
                                                     //copiar al nuevo archivo;
-                                                    copy.AddPage(copy.GetImportedPage(num1, count));
+                                                    copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                                 }
 
                                                 var path3 = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Banda_Ancha_9B_3.pdf";
@@ -2376,11 +2369,11 @@ namespace App_Escritorio
                                                 stamp3.Close();
                                                 reader3.Close();
 
-                                                num1 = new PdfReader(ms.GetBuffer());
-                                                for (int count = 1; count <= num1.NumberOfPages; count++)
+                                                readerRelleno = new PdfReader(ms.GetBuffer());
+                                                for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                                 {
                                                     //copiar al nuevo archivo;
-                                                    copy.AddPage(copy.GetImportedPage(num1, count));
+                                                    copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                                 }
 
                                                 var path4 = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Banda_Ancha_9B_3.pdf";
@@ -2412,11 +2405,11 @@ namespace App_Escritorio
                                                 stamp4.Close();
                                                 reader4.Close();
 
-                                                num1 = new PdfReader(ms.GetBuffer());
-                                                for (int count = 1; count <= num1.NumberOfPages; count++)
+                                                readerRelleno = new PdfReader(ms.GetBuffer());
+                                                for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                                 {
                                                     //copiar al nuevo archivo;
-                                                    copy.AddPage(copy.GetImportedPage(num1, count));
+                                                    copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                                 }
                                             }
                                         }
@@ -2444,10 +2437,10 @@ namespace App_Escritorio
                                                 {
                                                     if (Persistencia.Lista1B.Count != 0)
                                                     {
-                                                        seguridad1B = Persistencia.Lista1B[0];
+                                                        legal1B = Persistencia.Lista1B[0];
                                                         form.SetField("NOMBRE DE LA EMPRESA", Persistencia.Lista1B[0].NombreEmpresa);
                                                         form.SetField("DIRECCIÓN", Persistencia.Lista1B[0].DireccionEmpresa);
-                                                        form.SetField("NOMBRE", seguridad1B.NombresRepresentanteLegal + " " + seguridad1B.ApellidoPaternoRepresentanteLegal);
+                                                        form.SetField("NOMBRE", legal1B.NombresRepresentanteLegal + " " + legal1B.ApellidoPaternoRepresentanteLegal);
                                                     }
                                                     if (Persistencia.Lista1A.Count != 0)
                                                     {
@@ -2500,11 +2493,11 @@ namespace App_Escritorio
                                                 stamp.Close();
                                                 reader.Close();
 
-                                                num1 = new PdfReader(ms.GetBuffer());
-                                                for (int count = 1; count <= num1.NumberOfPages; count++)
+                                                readerRelleno = new PdfReader(ms.GetBuffer());
+                                                for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                                 {
                                                     //copiar al nuevo archivo;
-                                                    copy.AddPage(copy.GetImportedPage(num1, count));
+                                                    copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                                 }
                                             }
                                         }
@@ -2515,7 +2508,7 @@ namespace App_Escritorio
                                         #endregion
 
                                         //closing the streams
-                                        num1.Close();
+                                        readerRelleno.Close();
                                         // The merged document is closed inside the using block,
                                         // before PdfCopy is disposed.
                                         ms.Dispose();
@@ -2564,7 +2557,7 @@ namespace App_Escritorio
 
                                         #region 1era forma MT (Se ejecuta primero)
 
-                                        PdfReader num1 = null;
+                                        PdfReader readerRelleno = null;
 
                                         var path = (Environment.CurrentDirectory.Contains(@"\bin") ? @"..\..\" : "") + @"Templates\Forma_Legal_1A.pdf";
                                         var reader = new PdfReader(path);
@@ -2572,8 +2565,7 @@ namespace App_Escritorio
                                         var form = stamp.AcroFields;
                                         form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
 
-                                        var listaAntena2A = Persistencia.Lista1A;
-                                        Clase_1A legal1A = listaAntena2A[0];
+                                        Clase_1A legal1A = Persistencia.Lista1A[0];
 
                                         var objetoSolicitud = string.Empty;
                                         #region string ObjetoSolicitud 1A
@@ -2660,11 +2652,11 @@ namespace App_Escritorio
                                         stamp.Close();
                                         reader.Close();
 
-                                        num1 = new PdfReader(ms.GetBuffer());
-                                        for (int count = 1; count <= num1.NumberOfPages; count++)
+                                        readerRelleno = new PdfReader(ms.GetBuffer());
+                                        for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                         {
                                             //copiar al nuevo archivo;
-                                            copy.AddPage(copy.GetImportedPage(num1, count));
+                                            copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                         }
 
                                         #endregion
@@ -2680,8 +2672,7 @@ namespace App_Escritorio
                                             form = stamp.AcroFields;
                                             form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
 
-                                            var listaestruc2A = Persistencia.Lista2A;
-                                            Clase_2A estructura1 = listaestruc2A[i];
+                                            Clase_2A estructura1 = Persistencia.Lista2A[i];
 
                                             form.SetField("TIPO DE ESTRUCTURA DE SOPORTE", estructura1.TipoEstructura);
                                             form.SetField("ALTURA DE LA ESTRUCTURA snm m", estructura1.AlturaEstructura);
@@ -2702,7 +2693,7 @@ namespace App_Escritorio
 
                                             if (Persistencia.Lista2A.Count > i + 1)
                                             {
-                                                estructura1 = listaestruc2A[i + 1];
+                                                estructura1 = Persistencia.Lista2A[i + 1];
                                                 form.SetField("TIPO DE ESTRUCTURA DE SOPORTE_2", estructura1.TipoEstructura);
                                                 form.SetField("ALTURA DE LA ESTRUCTURA snm m_2", estructura1.AlturaEstructura);
                                                 form.SetField("PROVINCIA_2", estructura1.Provincia);
@@ -2718,7 +2709,7 @@ namespace App_Escritorio
 
                                             if (Persistencia.Lista2A.Count > i + 2)
                                             {
-                                                estructura1 = listaestruc2A[i + 2];
+                                                estructura1 = Persistencia.Lista2A[i + 2];
                                                 form.SetField("TIPO DE ESTRUCTURA DE SOPORTE_3", estructura1.TipoEstructura);
                                                 form.SetField("ALTURA DE LA ESTRUCTURA snm m_3", estructura1.AlturaEstructura);
                                                 form.SetField("PROVINCIA_3", estructura1.Provincia);
@@ -2739,11 +2730,11 @@ namespace App_Escritorio
                                             stamp.Close();
                                             reader.Close();
 
-                                            num1 = new PdfReader(ms.GetBuffer());
-                                            for (int count = 1; count <= num1.NumberOfPages; count++)
+                                            readerRelleno = new PdfReader(ms.GetBuffer());
+                                            for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                             {
                                                 //copiar al nuevo archivo;
-                                                copy.AddPage(copy.GetImportedPage(num1, count));
+                                                copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                             }
                                         }
 
@@ -2761,8 +2752,7 @@ namespace App_Escritorio
                                             form = stamp.AcroFields;
                                             form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
 
-                                            var listaAntena1d = Persistencia.Lista3A;
-                                            Clase_3A antenaRMax = listaAntena1d[i];
+                                            Clase_3A antenaRMax = Persistencia.Lista3A[i];
 
                                             form.SetField("ANTENA 1CODIGO DE ANTENA", antenaRMax.Codigo);
                                             form.SetField("ANTENA 1MARCA", antenaRMax.Marca);
@@ -2781,7 +2771,7 @@ namespace App_Escritorio
 
                                             if (Persistencia.Lista3A.Count > i + 1)
                                             {
-                                                antenaRMax = listaAntena1d[i + 1];
+                                                antenaRMax = Persistencia.Lista3A[i + 1];
                                                 form.SetField("ANTENA 2CODIGO DE ANTENA", antenaRMax.Codigo);
                                                 form.SetField("ANTENA 2MARCA", antenaRMax.Marca);
                                                 form.SetField("ANTENA 2MODELO", antenaRMax.Modelo);
@@ -2799,7 +2789,7 @@ namespace App_Escritorio
                                             }
                                             if (Persistencia.Lista3A.Count > i + 2)
                                             {
-                                                antenaRMax = listaAntena1d[i + 2];
+                                                antenaRMax = Persistencia.Lista3A[i + 2];
                                                 form.SetField("ANTENA 3CODIGO DE ANTENA", antenaRMax.Codigo);
                                                 form.SetField("ANTENA 3MARCA", antenaRMax.Marca);
                                                 form.SetField("ANTENA 3MODELO", antenaRMax.Modelo);
@@ -2817,7 +2807,7 @@ namespace App_Escritorio
                                             }
                                             if (Persistencia.Lista3A.Count > i + 3)
                                             {
-                                                antenaRMax = listaAntena1d[i + 3];
+                                                antenaRMax = Persistencia.Lista3A[i + 3];
 
                                                 form.SetField("ANTENA 4CODIGO DE ANTENA", antenaRMax.Codigo);
                                                 form.SetField("ANTENA 4MARCA", antenaRMax.Marca);
@@ -2836,7 +2826,7 @@ namespace App_Escritorio
                                             }
                                             if (Persistencia.Lista3A.Count > i + 4)
                                             {
-                                                antenaRMax = listaAntena1d[i + 4];
+                                                antenaRMax = Persistencia.Lista3A[i + 4];
 
                                                 form.SetField("ANTENA 5CODIGO DE ANTENA", antenaRMax.Codigo);
                                                 form.SetField("ANTENA 5MARCA", antenaRMax.Marca);
@@ -2855,7 +2845,7 @@ namespace App_Escritorio
                                             }
                                             if (Persistencia.Lista3A.Count > i + 5)
                                             {
-                                                antenaRMax = listaAntena1d[i + 5];
+                                                antenaRMax = Persistencia.Lista3A[i + 5];
                                                 form.SetField("ANTENA 6CODIGO DE ANTENA", antenaRMax.Codigo);
                                                 form.SetField("ANTENA 6MARCA", antenaRMax.Marca);
                                                 form.SetField("ANTENA 6MODELO", antenaRMax.Modelo);
@@ -2878,11 +2868,11 @@ namespace App_Escritorio
                                             stamp.Close();
                                             reader.Close();
 
-                                            num1 = new PdfReader(ms.GetBuffer());
-                                            for (int count = 1; count <= num1.NumberOfPages; count++)
+                                            readerRelleno = new PdfReader(ms.GetBuffer());
+                                            for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                             {
                                                 //copiar al nuevo archivo;
-                                                copy.AddPage(copy.GetImportedPage(num1, count));
+                                                copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                             }
                                         }
 
@@ -2900,19 +2890,19 @@ namespace App_Escritorio
 
                                         for (int i = 0; i < Persistencia.Lista4A.Count; i++)
                                         {
-                                            var frecuencia4 = Persistencia.Lista4A[i];
-                                            form.SetField($"TIPO DE ESTACION_{number}", frecuencia4.Tipo);
-                                            form.SetField($"CODIGO DEL EQUIPO_{number}", frecuencia4.Codigo);
-                                            form.SetField($"MARCA_{number}", frecuencia4.Marca);
-                                            form.SetField($"MODELO_{number}", frecuencia4.Modelo);
-                                            form.SetField($"ANCHURA DE BANDA kHz o MHz_{number}", frecuencia4.AnchodeBanda);
-                                            form.SetField($"SEPARACION ENTRE Tx Y Rx MHz_{number}", frecuencia4.Separaciontxrx);
-                                            form.SetField($"TTIPO DE MODULACION_{number}", frecuencia4.Modulacion);
-                                            form.SetField($"VELOCIDAD DE TRANSMISION Kbps_{number}", frecuencia4.Velocidadtx);
-                                            form.SetField($"POTENCIA DE SALIDA Watts_{number}", frecuencia4.Potencia);
-                                            form.SetField($"RANGO DE OPERACION MHz_{number}", frecuencia4.RangoOpeeracion);
-                                            form.SetField($"SENSIBILIDAD mV o dBm_{number}", frecuencia4.Sencibilidad);
-                                            form.SetField($"MAXIMA DESVIACION DE FRECUENCIA kHz_{number}", frecuencia4.MaximaDesviacionF);
+                                            var equipo4A = Persistencia.Lista4A[i];
+                                            form.SetField($"TIPO DE ESTACION_{number}", equipo4A.Tipo);
+                                            form.SetField($"CODIGO DEL EQUIPO_{number}", equipo4A.Codigo);
+                                            form.SetField($"MARCA_{number}", equipo4A.Marca);
+                                            form.SetField($"MODELO_{number}", equipo4A.Modelo);
+                                            form.SetField($"ANCHURA DE BANDA kHz o MHz_{number}", equipo4A.AnchodeBanda);
+                                            form.SetField($"SEPARACION ENTRE Tx Y Rx MHz_{number}", equipo4A.Separaciontxrx);
+                                            form.SetField($"TTIPO DE MODULACION_{number}", equipo4A.Modulacion);
+                                            form.SetField($"VELOCIDAD DE TRANSMISION Kbps_{number}", equipo4A.Velocidadtx);
+                                            form.SetField($"POTENCIA DE SALIDA Watts_{number}", equipo4A.Potencia);
+                                            form.SetField($"RANGO DE OPERACION MHz_{number}", equipo4A.RangoOpeeracion);
+                                            form.SetField($"SENSIBILIDAD mV o dBm_{number}", equipo4A.Sencibilidad);
+                                            form.SetField($"MAXIMA DESVIACION DE FRECUENCIA kHz_{number}", equipo4A.MaximaDesviacionF);
                                             number++;
                                         }
 
@@ -2922,11 +2912,11 @@ namespace App_Escritorio
                                         stamp.Close();
                                         reader.Close();
 
-                                        num1 = new PdfReader(ms.GetBuffer());
-                                        for (int count = 1; count <= num1.NumberOfPages; count++)
+                                        readerRelleno = new PdfReader(ms.GetBuffer());
+                                        for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                         {
                                             //copiar al nuevo archivo;
-                                            copy.AddPage(copy.GetImportedPage(num1, count));
+                                            copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                         }
 
                                         #endregion
@@ -2942,41 +2932,41 @@ namespace App_Escritorio
                                             form = stamp.AcroFields;
                                             form.AddSubstitutionFont(BaseFont.CreateFont("Helvetica", BaseFont.CP1252, true));
 
-                                            var listaSFMT = Persistencia.Circuitos5A[a].Lista5A[0];
+                                            var circuito5A = Persistencia.Circuitos5A[a].Lista5A[0];
                                             int totalEstaciones = 0; string modo = string.Empty;
 
-                                            if (listaSFMT.ModoOperacion == "Símplex")
+                                            if (circuito5A.ModoOperacion == "Símplex")
                                             {
                                                 modo = "SIM";
                                                 // Uses the same mode-dependent total as PdfForm5A:
                                                 // Símplex leaves repeaters out.
-                                                totalEstaciones = Cuenta(listaSFMT.NPortatiles) + Cuenta(listaSFMT.NMoviles) + Cuenta(listaSFMT.NFijas);
+                                                totalEstaciones = Cuenta(circuito5A.NPortatiles) + Cuenta(circuito5A.NMoviles) + Cuenta(circuito5A.NFijas);
                                             }
-                                            if (listaSFMT.ModoOperacion == "Semidúplex")
+                                            if (circuito5A.ModoOperacion == "Semidúplex")
                                             {
                                                 modo = "SEM";
-                                                totalEstaciones = Cuenta(listaSFMT.NPortatiles) + Cuenta(listaSFMT.NMoviles) + Cuenta(listaSFMT.NFijas) + Cuenta(listaSFMT.NRepetidoras);
+                                                totalEstaciones = Cuenta(circuito5A.NPortatiles) + Cuenta(circuito5A.NMoviles) + Cuenta(circuito5A.NFijas) + Cuenta(circuito5A.NRepetidoras);
                                             }
-                                            if (listaSFMT.ModoOperacion == "Dúplex")
+                                            if (circuito5A.ModoOperacion == "Dúplex")
                                             {
                                                 modo = "FULL";
-                                                totalEstaciones = Cuenta(listaSFMT.NPortatiles) + Cuenta(listaSFMT.NMoviles) + Cuenta(listaSFMT.NFijas) + Cuenta(listaSFMT.NRepetidoras);
+                                                totalEstaciones = Cuenta(circuito5A.NPortatiles) + Cuenta(circuito5A.NMoviles) + Cuenta(circuito5A.NFijas) + Cuenta(circuito5A.NRepetidoras);
                                             }
 
                                             //INFORMACION CIRCUITO
-                                            form.SetField("No CIRCUITO", listaSFMT.NCircuito);
-                                            form.SetField("BANDA DE FRECUENCIAS", listaSFMT.BandaFrecuencia);
-                                            form.SetField("RANGO EN LA BANDA REQUERIDA", listaSFMT.BandaTX);
-                                            form.SetField("NFRECUENCIASPORCIRCUITO", listaSFMT.BandaRx);
-                                            form.SetField("PROVINCIAS", listaSFMT.Provincia);
-                                            form.SetField("CIUDADES", listaSFMT.Ciudad);
+                                            form.SetField("No CIRCUITO", circuito5A.NCircuito);
+                                            form.SetField("BANDA DE FRECUENCIAS", circuito5A.BandaFrecuencia);
+                                            form.SetField("RANGO EN LA BANDA REQUERIDA", circuito5A.BandaTX);
+                                            form.SetField("NFRECUENCIASPORCIRCUITO", circuito5A.BandaRx);
+                                            form.SetField("PROVINCIAS", circuito5A.Provincia);
+                                            form.SetField("CIUDADES", circuito5A.Ciudad);
                                             form.SetField("MODODEOPERACION", modo);
-                                            form.SetField("6 POTENCIA DE SALIDA Watts", listaSFMT.PotenciaSalida);
-                                            form.SetField("8 CLASE DE EMISIÓN", listaSFMT.ClaseEmision);
-                                            form.SetField("No DE ESTACIONES REPETIDORAS", listaSFMT.NRepetidoras);
-                                            form.SetField("No DE ESTACIONES FIJAS", listaSFMT.NFijas);
-                                            form.SetField("No DE ESTACIONES MOVILES", listaSFMT.NMoviles);
-                                            form.SetField("No DE ESTACIONES PORTATILES", listaSFMT.NPortatiles);
+                                            form.SetField("6 POTENCIA DE SALIDA Watts", circuito5A.PotenciaSalida);
+                                            form.SetField("8 CLASE DE EMISIÓN", circuito5A.ClaseEmision);
+                                            form.SetField("No DE ESTACIONES REPETIDORAS", circuito5A.NRepetidoras);
+                                            form.SetField("No DE ESTACIONES FIJAS", circuito5A.NFijas);
+                                            form.SetField("No DE ESTACIONES MOVILES", circuito5A.NMoviles);
+                                            form.SetField("No DE ESTACIONES PORTATILES", circuito5A.NPortatiles);
                                             form.SetField("No TOTAL DE ESTACIONES", totalEstaciones.ToString(CultureInfo.InvariantCulture));
 
 
@@ -3029,11 +3019,11 @@ namespace App_Escritorio
                                             stamp.Close();
                                             reader.Close();
 
-                                            num1 = new PdfReader(ms.GetBuffer());
-                                            for (int count = 1; count <= num1.NumberOfPages; count++)
+                                            readerRelleno = new PdfReader(ms.GetBuffer());
+                                            for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                             {
                                                 //copiar al nuevo archivo;
-                                                copy.AddPage(copy.GetImportedPage(num1, count));
+                                                copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                             }
                                         }
 
@@ -3060,10 +3050,10 @@ namespace App_Escritorio
                                                 {
                                                     if (Persistencia.Lista1B.Count != 0)
                                                     {
-                                                        var seguridad1B = Persistencia.Lista1B[0];
+                                                        var legal1B = Persistencia.Lista1B[0];
                                                         form.SetField("NOMBRE DE LA EMPRESA", Persistencia.Lista1B[0].NombreEmpresa);
                                                         form.SetField("DIRECCIÓN", Persistencia.Lista1B[0].DireccionEmpresa);
-                                                        form.SetField("NOMBRE", seguridad1B.NombresRepresentanteLegal + " " + seguridad1B.ApellidoPaternoRepresentanteLegal);
+                                                        form.SetField("NOMBRE", legal1B.NombresRepresentanteLegal + " " + legal1B.ApellidoPaternoRepresentanteLegal);
                                                     }
                                                     if (Persistencia.Lista1A.Count != 0)
                                                     {
@@ -3116,11 +3106,11 @@ namespace App_Escritorio
                                                 stamp.Close();
                                                 reader.Close();
 
-                                                num1 = new PdfReader(ms.GetBuffer());
-                                                for (int count = 1; count <= num1.NumberOfPages; count++)
+                                                readerRelleno = new PdfReader(ms.GetBuffer());
+                                                for (int count = 1; count <= readerRelleno.NumberOfPages; count++)
                                                 {
                                                     //copiar al nuevo archivo;
-                                                    copy.AddPage(copy.GetImportedPage(num1, count));
+                                                    copy.AddPage(copy.GetImportedPage(readerRelleno, count));
                                                 }
                                             }
                                         }
@@ -3131,7 +3121,7 @@ namespace App_Escritorio
                                         #endregion
 
                                         //closing the streams
-                                        num1.Close();
+                                        readerRelleno.Close();
                                         ms.Dispose();
                                         doc.Close();
                                         outputPdf.Close();
