@@ -1,10 +1,7 @@
-#region
-
 using System.IO;
 using System.ServiceModel;
 using System.Threading.Tasks;
 
-#endregion
 namespace App_Escritorio.ServicioTelratia {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
