@@ -50,21 +50,21 @@ namespace App_Escritorio
         {
             // Convert.ToChar throws if e.Text is not exactly one character. This happens, for
             // example, with an IME composition that commits several characters at once.
-            int asci = Convert.ToInt32(Convert.ToChar(e.Text));
+            int ascii = Convert.ToInt32(Convert.ToChar(e.Text));
             //48 al 57  son numeros           
-            if (asci >= 48 && asci <= 57)
+            if (ascii >= 48 && ascii <= 57)
             {
                 // Only digits, comma and dot pass this filter. Pasted text does not raise
                 // PreviewTextInput, which is why AnalizarPotencia checks again with a regex.
                 e.Handled = false;
             }
             //44 es el ascii de la coma
-            else if (asci == 44)
+            else if (ascii == 44)
             {
                 e.Handled = false;
             }
             //46 es el ascii del punto
-            else if (asci == 46)
+            else if (ascii == 46)
             {
                 e.Handled = false;
             }
@@ -262,7 +262,7 @@ namespace App_Escritorio
         {
             string polA = "";
             string polB = "";
-            bool sw = false;
+            bool distintas = false;
             foreach (var item in Persistencia.Lista3A)
             {
                 if (antena1 == item.Codigo)
@@ -277,8 +277,8 @@ namespace App_Escritorio
             // Codes that are not found leave the polarisation as "". Two unknown codes therefore
             // count as the same, and one unknown code against a known one counts as different.
             if (polA != polB)
-                sw = true;
-            return sw;
+                distintas = true;
+            return distintas;
         }
         /// <summary>
         /// Función que se encarga de calcular la distancia, el azimut y el ángulo de elevación entre la estación fija-central y la fija
@@ -420,28 +420,28 @@ namespace App_Escritorio
         }
         private bool ValidarSiesNum(string texto)
         {
-            bool nonb = false;
+            bool noEsNumero = false;
             // This flags any character other than a digit, dot or comma. The empty string matches
             // nothing and counts as a number.
             if (Regex.IsMatch(texto, @"[^0-9.,]+"))
             {
                 MessageBox.Show("Ingrese un número válido", "Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                nonb = true;
+                noEsNumero = true;
             }
-            return nonb;
+            return noEsNumero;
         }
 
         private void AnalizarPotencia(object sender, RoutedEventArgs e)
         {
-            double douPot = 0;
+            double potenciaIngresada = 0;
             try
             {
                 // Parse, then write the value back in current-culture form. A failure here only
-                // shows a message and leaves douPot at 0.
+                // shows a message and leaves potenciaIngresada at 0.
                 if (txtPmax.Text != string.Empty)
                 {
-                    douPot = Double.Parse(txtPmax.Text.Replace(".", ","));
-                    txtPmax.Text = douPot.ToString();
+                    potenciaIngresada = Double.Parse(txtPmax.Text.Replace(".", ","));
+                    txtPmax.Text = potenciaIngresada.ToString();
                 }
 
 
@@ -484,9 +484,9 @@ namespace App_Escritorio
                             if (txtEquipoUtilizado.Text == item3.NEquipo)
                             {
                                 double pmaxEq = double.Parse(item3.Potencia.Replace(".", ","));
-                                // douPot stays 0 when the first parse failed, so an unreadable
+                                // potenciaIngresada stays 0 when the first parse failed, so an unreadable
                                 // value passes the equipment-limit check here.
-                                if (douPot > pmaxEq)
+                                if (potenciaIngresada > pmaxEq)
                                 {
                                     MessageBox.Show("Ingrese una potencia inferior a la Máxima Potencia del Equipo");
                                     txtPmax.Text = "";
@@ -511,7 +511,7 @@ namespace App_Escritorio
                                                 double valorEnWatts = valor / 1000;
 
                                                 // The limit is checked against the text box again,
-                                                // not against douPot. By this point the text may
+                                                // not against potenciaIngresada. By this point the text may
                                                 // already have been cleared by the equipment-limit
                                                 // or number checks above, and float.Parse on ""
                                                 // throws. That exception lands in the outer catch,
@@ -548,8 +548,8 @@ namespace App_Escritorio
 
         private void EvaluarAMIE(object sender, TextCompositionEventArgs e)
         {
-            int asci = Convert.ToInt32(Convert.ToChar(e.Text));
-            switch (asci)
+            int ascii = Convert.ToInt32(Convert.ToChar(e.Text));
+            switch (ascii)
             {
                 case (65):
                 case (69):

@@ -486,34 +486,34 @@ namespace App_Escritorio
                     txtCodigoEquipo.Text = "";
                     try
                     {
-                        string producturi;
+                        string modeloUri;
                         _clienteModelo = Renovar(_clienteModelo, MostrarModelo);
                         switch (txtTipoEstacion.SelectedIndex)
                         {
                             case 0:
                                 blanquearMarca();
-                                producturi = protocolo + direccionIP + "/ServicioTelratia.svc/ModeloEquipo/RP/" + Base64Encode(row);
-                                _clienteModelo.DownloadDataAsync(new Uri(producturi));
+                                modeloUri = protocolo + direccionIP + "/ServicioTelratia.svc/ModeloEquipo/RP/" + Base64Encode(row);
+                                _clienteModelo.DownloadDataAsync(new Uri(modeloUri));
                                 this.Cursor = System.Windows.Input.Cursors.Wait;
                                 break;
                             case 1:
                                 blanquearMarca();
-                                producturi = protocolo + direccionIP + "/ServicioTelratia.svc/ModeloEquipo/FX/" + Base64Encode(row);
-                                _clienteModelo.DownloadDataAsync(new Uri(producturi));
+                                modeloUri = protocolo + direccionIP + "/ServicioTelratia.svc/ModeloEquipo/FX/" + Base64Encode(row);
+                                _clienteModelo.DownloadDataAsync(new Uri(modeloUri));
                                 this.Cursor = System.Windows.Input.Cursors.Wait;
                                 break;
 
                             case 2:
                                 blanquearMarca();
-                                producturi = protocolo + direccionIP + "/ServicioTelratia.svc/ModeloEquipo/PT/" + Base64Encode(row);
-                                _clienteModelo.DownloadDataAsync(new Uri(producturi));
+                                modeloUri = protocolo + direccionIP + "/ServicioTelratia.svc/ModeloEquipo/PT/" + Base64Encode(row);
+                                _clienteModelo.DownloadDataAsync(new Uri(modeloUri));
                                 this.Cursor = System.Windows.Input.Cursors.Wait;
                                 break;
 
                             case 3:
                                 blanquearMarca();
-                                producturi = protocolo + direccionIP + "/ServicioTelratia.svc/ModeloEquipo/MOBILE/" + Base64Encode(row);
-                                _clienteModelo.DownloadDataAsync(new Uri(producturi));
+                                modeloUri = protocolo + direccionIP + "/ServicioTelratia.svc/ModeloEquipo/MOBILE/" + Base64Encode(row);
+                                _clienteModelo.DownloadDataAsync(new Uri(modeloUri));
                                 this.Cursor = System.Windows.Input.Cursors.Wait;
                                 break;
                         }
@@ -539,7 +539,7 @@ namespace App_Escritorio
                 {
                     try
                     {
-                        string producturi;
+                        string frecuenciaUri;
                         _clienteFrecuencia = Renovar(_clienteFrecuencia, MostrarFrecuencia);
                         switch (txtTipoEstacion.SelectedIndex)
                         {
@@ -547,26 +547,26 @@ namespace App_Escritorio
                                 blanquearModelo();
                                 // The brand is read from the brand box's Text, not from the event,
                                 // so that box must still hold the brand whose models were loaded.
-                                producturi = protocolo + direccionIP + "/ServicioTelratia.svc/FrecuenciaEquipo/RP/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(row);
-                                _clienteFrecuencia.DownloadDataAsync(new Uri(producturi));
+                                frecuenciaUri = protocolo + direccionIP + "/ServicioTelratia.svc/FrecuenciaEquipo/RP/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(row);
+                                _clienteFrecuencia.DownloadDataAsync(new Uri(frecuenciaUri));
                                 this.Cursor = System.Windows.Input.Cursors.Wait;
                                 break;
                             case 1:
                                 blanquearModelo();
-                                producturi = protocolo + direccionIP + "/ServicioTelratia.svc/FrecuenciaEquipo/FX/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(row);
-                                _clienteFrecuencia.DownloadDataAsync(new Uri(producturi));
+                                frecuenciaUri = protocolo + direccionIP + "/ServicioTelratia.svc/FrecuenciaEquipo/FX/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(row);
+                                _clienteFrecuencia.DownloadDataAsync(new Uri(frecuenciaUri));
                                 this.Cursor = System.Windows.Input.Cursors.Wait;
                                 break;
                             case 2:
                                 blanquearModelo();
-                                producturi = protocolo + direccionIP + "/ServicioTelratia.svc/FrecuenciaEquipo/PT/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(row);
-                                _clienteFrecuencia.DownloadDataAsync(new Uri(producturi));
+                                frecuenciaUri = protocolo + direccionIP + "/ServicioTelratia.svc/FrecuenciaEquipo/PT/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(row);
+                                _clienteFrecuencia.DownloadDataAsync(new Uri(frecuenciaUri));
                                 this.Cursor = System.Windows.Input.Cursors.Wait;
                                 break;
                             case 3:
                                 blanquearModelo();
-                                producturi = protocolo + direccionIP + "/ServicioTelratia.svc/FrecuenciaEquipo/MOBILE/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(row);
-                                _clienteFrecuencia.DownloadDataAsync(new Uri(producturi));
+                                frecuenciaUri = protocolo + direccionIP + "/ServicioTelratia.svc/FrecuenciaEquipo/MOBILE/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(row);
+                                _clienteFrecuencia.DownloadDataAsync(new Uri(frecuenciaUri));
                                 this.Cursor = System.Windows.Input.Cursors.Wait;
                                 break;
                         }
@@ -591,7 +591,7 @@ namespace App_Escritorio
                 {
                     try
                     {
-                        string producturi;
+                        string potenciaUri;
                         _clientePotencia = Renovar(_clientePotencia, MostrarPotencia);
                         switch (txtTipoEstacion.SelectedIndex)
                         {
@@ -600,26 +600,26 @@ namespace App_Escritorio
                                 // The frequency text goes into the path as plain text, not Base64,
                                 // with its decimal comma turned into a dot; for example "146,5" is
                                 // sent as "146.5".
-                                producturi = protocolo + direccionIP + "/ServicioTelratia.svc/PotenciaEquipo/RP/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(cmbModeloEquipo.Text) + "/" + row.Replace(',', '.');
-                                _clientePotencia.DownloadDataAsync(new Uri(producturi));
+                                potenciaUri = protocolo + direccionIP + "/ServicioTelratia.svc/PotenciaEquipo/RP/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(cmbModeloEquipo.Text) + "/" + row.Replace(',', '.');
+                                _clientePotencia.DownloadDataAsync(new Uri(potenciaUri));
                                 this.Cursor = System.Windows.Input.Cursors.Wait;
                                 break;
                             case 1:
                                 blanquearFrecuencia();
-                                producturi = protocolo + direccionIP + "/ServicioTelratia.svc/PotenciaEquipo/FX/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(cmbModeloEquipo.Text) + "/" + row.Replace(',', '.');
-                                _clientePotencia.DownloadDataAsync(new Uri(producturi));
+                                potenciaUri = protocolo + direccionIP + "/ServicioTelratia.svc/PotenciaEquipo/FX/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(cmbModeloEquipo.Text) + "/" + row.Replace(',', '.');
+                                _clientePotencia.DownloadDataAsync(new Uri(potenciaUri));
                                 this.Cursor = System.Windows.Input.Cursors.Wait;
                                 break;
                             case 2:
                                 blanquearFrecuencia();
-                                producturi = protocolo + direccionIP + "/ServicioTelratia.svc/PotenciaEquipo/PT/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(cmbModeloEquipo.Text) + "/" + row.Replace(',', '.');
-                                _clientePotencia.DownloadDataAsync(new Uri(producturi));
+                                potenciaUri = protocolo + direccionIP + "/ServicioTelratia.svc/PotenciaEquipo/PT/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(cmbModeloEquipo.Text) + "/" + row.Replace(',', '.');
+                                _clientePotencia.DownloadDataAsync(new Uri(potenciaUri));
                                 this.Cursor = System.Windows.Input.Cursors.Wait;
                                 break;
                             case 3:
                                 blanquearFrecuencia();
-                                producturi = protocolo + direccionIP + "/ServicioTelratia.svc/PotenciaEquipo/MOBILE/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(cmbModeloEquipo.Text) + "/" + row.Replace(',', '.');
-                                _clientePotencia.DownloadDataAsync(new Uri(producturi));
+                                potenciaUri = protocolo + direccionIP + "/ServicioTelratia.svc/PotenciaEquipo/MOBILE/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(cmbModeloEquipo.Text) + "/" + row.Replace(',', '.');
+                                _clientePotencia.DownloadDataAsync(new Uri(potenciaUri));
                                 this.Cursor = System.Windows.Input.Cursors.Wait;
                                 break;
                         }
@@ -645,7 +645,7 @@ namespace App_Escritorio
                 {
                     try
                     {
-                        string producturi;
+                        string identidadUri;
                         _clienteIdentidad = Renovar(_clienteIdentidad, MostrarIdentidad);
                         switch (txtTipoEstacion.SelectedIndex)
                         {
@@ -655,29 +655,29 @@ namespace App_Escritorio
                                 // from the boxes' Text, so the brand, model and frequency boxes
                                 // must still show the values the user picked when a power is
                                 // chosen.
-                                producturi = protocolo + direccionIP + "/ServicioTelratia.svc/IdentidadEquipo/RP/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(cmbModeloEquipo.Text) + "/" + txtRangoOperacionEquipo.Text.Replace(',', '.') + "/" + row.Replace(',', '.');
-                                _clienteIdentidad.DownloadDataAsync(new Uri(producturi));
+                                identidadUri = protocolo + direccionIP + "/ServicioTelratia.svc/IdentidadEquipo/RP/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(cmbModeloEquipo.Text) + "/" + txtRangoOperacionEquipo.Text.Replace(',', '.') + "/" + row.Replace(',', '.');
+                                _clienteIdentidad.DownloadDataAsync(new Uri(identidadUri));
                                 this.Cursor = System.Windows.Input.Cursors.Wait;
                                 break;
 
                             case 1:
                                 blanquearPotencia();
-                                producturi = protocolo + direccionIP + "/ServicioTelratia.svc/IdentidadEquipo/FX/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(cmbModeloEquipo.Text) + "/" + txtRangoOperacionEquipo.Text.Replace(',', '.') + "/" + row.Replace(',', '.');
-                                _clienteIdentidad.DownloadDataAsync(new Uri(producturi));
+                                identidadUri = protocolo + direccionIP + "/ServicioTelratia.svc/IdentidadEquipo/FX/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(cmbModeloEquipo.Text) + "/" + txtRangoOperacionEquipo.Text.Replace(',', '.') + "/" + row.Replace(',', '.');
+                                _clienteIdentidad.DownloadDataAsync(new Uri(identidadUri));
                                 this.Cursor = System.Windows.Input.Cursors.Wait;
                                 break;
 
                             case 2:
                                 blanquearPotencia();
-                                producturi = protocolo + direccionIP + "/ServicioTelratia.svc/IdentidadEquipo/PT/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(cmbModeloEquipo.Text) + "/" + txtRangoOperacionEquipo.Text.Replace(',', '.') + "/" + row.Replace(',', '.');
-                                _clienteIdentidad.DownloadDataAsync(new Uri(producturi));
+                                identidadUri = protocolo + direccionIP + "/ServicioTelratia.svc/IdentidadEquipo/PT/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(cmbModeloEquipo.Text) + "/" + txtRangoOperacionEquipo.Text.Replace(',', '.') + "/" + row.Replace(',', '.');
+                                _clienteIdentidad.DownloadDataAsync(new Uri(identidadUri));
                                 this.Cursor = System.Windows.Input.Cursors.Wait;
                                 break;
 
                             case 3:
                                 blanquearPotencia();
-                                producturi = protocolo + direccionIP + "/ServicioTelratia.svc/IdentidadEquipo/MOBILE/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(cmbModeloEquipo.Text) + "/" + txtRangoOperacionEquipo.Text.Replace(',', '.') + "/" + row.Replace(',', '.');
-                                _clienteIdentidad.DownloadDataAsync(new Uri(producturi));
+                                identidadUri = protocolo + direccionIP + "/ServicioTelratia.svc/IdentidadEquipo/MOBILE/" + Base64Encode(cmbMarcaEquipo.Text) + "/" + Base64Encode(cmbModeloEquipo.Text) + "/" + txtRangoOperacionEquipo.Text.Replace(',', '.') + "/" + row.Replace(',', '.');
+                                _clienteIdentidad.DownloadDataAsync(new Uri(identidadUri));
                                 this.Cursor = System.Windows.Input.Cursors.Wait;
                                 break;
                         }

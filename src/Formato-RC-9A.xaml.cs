@@ -63,16 +63,16 @@ namespace App_Escritorio {
             // Read the typed text as one character code. Codes 48 to 57 are the digits '0' to '9',
             // 44 is ',' and 46 is '.'. Any other key is swallowed, so the power boxes can only
             // receive digits and decimal separators from the keyboard.
-            int ascci = Convert.ToInt32(Convert.ToChar(e.Text));
-            if (ascci > 47 && ascci <= 57)
+            int ascii = Convert.ToInt32(Convert.ToChar(e.Text));
+            if (ascii > 47 && ascii <= 57)
             {
                 e.Handled = false;
             }
-            else if (ascci == 44)
+            else if (ascii == 44)
             {
                 e.Handled = false;
             }
-            else if (ascci == 46)
+            else if (ascii == 46)
             {
                 e.Handled = false;
             }
@@ -84,10 +84,10 @@ namespace App_Escritorio {
         
         private void EvaluarAMIE(object sender, TextCompositionEventArgs e)
         {
-            int ascci = Convert.ToInt32(Convert.ToChar(e.Text));
+            int ascii = Convert.ToInt32(Convert.ToChar(e.Text));
             // Accept only the upper-case letters 'A' (65), 'E' (69), 'I' (73) and 'M' (77).
             // Lower-case letters have other codes and are rejected.
-            if (ascci == 65 || ascci == 69 || ascci == 73 || ascci == 77)
+            if (ascii == 65 || ascii == 69 || ascii == 73 || ascii == 77)
             {
                 e.Handled = false;
             }
@@ -543,7 +543,7 @@ namespace App_Escritorio {
                         & cmbFrecuencias.Text != string.Empty
                         & cmbEquipoUtilizado.Text != string.Empty)
                     {
-                        decimal PotenciaxAntena;
+                        decimal gananciaAntena;
                         foreach (Clases.Clase_4A item in Clases.Persistencia.Lista4A)
                         {
                             if (cmbEquipoUtilizado.Text == item.NEquipo)
@@ -568,21 +568,21 @@ namespace App_Escritorio {
                                                 // GananciaDBI and cast to decimal before
                                                 // Potencia.Calcular receives it with the system
                                                 // frequency range.
-                                                PotenciaxAntena = (decimal)GananciaDBI(item3.Ganancia);
-                                                double multiplicador = Potencia.Calcular(cmbFrecuencias.Text, PotenciaxAntena);
+                                                gananciaAntena = (decimal)GananciaDBI(item3.Ganancia);
+                                                double limitePotenciaMw = Potencia.Calcular(cmbFrecuencias.Text, gananciaAntena);
                                                 // The result of Calcular is divided by 1000 to give
                                                 // the limit that is compared with the entered watts.
                                                 // It is shown with up to six decimals, so 1234.5
                                                 // becomes 1.2345.
-                                                double PADmw = multiplicador / 1000;
+                                                double limitePotenciaW = limitePotenciaMw / 1000;
                                                 // The text is parsed again with the same
                                                 // period-to-comma swap, because the box may have
                                                 // been normalized or cleared above. If it was
                                                 // cleared, float.Parse throws and the catch resets
                                                 // the box.
-                                                if (float.Parse(txtPmaxima1.Text.Replace(".",",")) > PADmw)
+                                                if (float.Parse(txtPmaxima1.Text.Replace(".",",")) > limitePotenciaW)
                                                 {
-                                                    MessageBox.Show("Por favor ingrese una potencia inferior a " + PADmw.ToString("#.######") + " W");
+                                                    MessageBox.Show("Por favor ingrese una potencia inferior a " + limitePotenciaW.ToString("#.######") + " W");
                                                     txtPmaxima1.Text = "";
                                                 }
                                             }
@@ -650,7 +650,7 @@ namespace App_Escritorio {
                         & cmbFrecuencias.Text != string.Empty
                         & cmbEquipoUtilizado1.Text != string.Empty)
                     {
-                        decimal PotenciaxAntena;
+                        decimal gananciaAntena;
                         foreach (Clases.Clase_4A item in Clases.Persistencia.Lista4A)
                         {
                             if (cmbEquipoUtilizado1.Text == item.NEquipo)
@@ -671,14 +671,14 @@ namespace App_Escritorio {
                                         {
                                             if (item3.Ganancia != string.Empty)
                                             {
-                                                PotenciaxAntena = (decimal)GananciaDBI(item3.Ganancia);
-                                                double multiplicador = Potencia.Calcular(cmbFrecuencias.Text, PotenciaxAntena);
-                                                double PADmw = multiplicador / 1000;
+                                                gananciaAntena = (decimal)GananciaDBI(item3.Ganancia);
+                                                double limitePotenciaMw = Potencia.Calcular(cmbFrecuencias.Text, gananciaAntena);
+                                                double limitePotenciaW = limitePotenciaMw / 1000;
                                                 // This check against the antenna-derived limit only
                                                 // runs when the antenna has a non-empty Ganancia.
-                                                if (float.Parse(txtPmaxima2.Text.Replace(".", ",")) > PADmw)
+                                                if (float.Parse(txtPmaxima2.Text.Replace(".", ",")) > limitePotenciaW)
                                                 {
-                                                    MessageBox.Show("Por favor ingrese una potencia inferior a " + PADmw.ToString("#.######") + " W");
+                                                    MessageBox.Show("Por favor ingrese una potencia inferior a " + limitePotenciaW.ToString("#.######") + " W");
                                                     txtPmaxima2.Text = "";
                                                 }
                                             }

@@ -437,14 +437,14 @@ namespace App_Escritorio
 
             try
             {
-                double henry = double.Parse(freq);
+                double frecuencia = double.Parse(freq);
 
                 // These range checks are not exclusive. MA-RU and the band checks below are all
                 // tested, so one value can raise several messages, and any one failure sets the
                 // flag.
                 if (Persistencia.Lista1A[0].TipoServicio == "MA-RU")
                 {
-                    if (henry < 117.975 || henry > 137)
+                    if (frecuencia < 117.975 || frecuencia > 137)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia de 117.975 a 137 MHz ");
                         f = true;
@@ -455,12 +455,12 @@ namespace App_Escritorio
                 // one of the two combos is visible at a time, depending on the operating mode.
                 if (cmbBandaFrecuencias.Text == "VHF-1 MHz" || cmbUhfVhf.Text == "VHF")
                 {
-                    if (henry < 138)
+                    if (frecuencia < 138)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia mayor a 138 MHz");
                         f = true;
                     }
-                    if (henry > 174)
+                    if (frecuencia > 174)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia menor a 174 MHz");
                         f = true;
@@ -469,12 +469,12 @@ namespace App_Escritorio
 
                 if (cmbBandaFrecuencias.Text == "VHF-5 MHz")
                 {
-                    if (henry < 138)
+                    if (frecuencia < 138)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia mayor a 138 MHz");
                         f = true;
                     }
-                    if (henry > 174)
+                    if (frecuencia > 174)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia menor a 174 MHz");
                         f = true;
@@ -483,12 +483,12 @@ namespace App_Escritorio
 
                 if (cmbBandaFrecuencias.Text == "UHF-5 MHz")
                 {
-                    if (henry < 440)
+                    if (frecuencia < 440)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia mayor a 440 MHz");
                         f = true;
                     }
-                    if (henry > 450)
+                    if (frecuencia > 450)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia menor a 450 MHz");
                         f = true;
@@ -499,12 +499,12 @@ namespace App_Escritorio
                 // UHF band option in cmbBandaFrecuencias.
                 if (cmbUhfVhf.Text == "UHF")
                 {
-                    if (henry < 440)
+                    if (frecuencia < 440)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia mayor a 440 MHz");
                         f = true;
                     }
-                    if (henry > 506)
+                    if (frecuencia > 506)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia menor a 506 MHz");
                         f = true;
@@ -513,12 +513,12 @@ namespace App_Escritorio
 
                 if (cmbBandaFrecuencias.Text == "UHF-6 MHz")
                 {
-                    if (henry < 488)
+                    if (frecuencia < 488)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia mayor a 488 MHz");
                         f = true;
                     }
-                    if (henry > 512)
+                    if (frecuencia > 512)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia menor a 512 MHz");
                         f = true;
@@ -527,12 +527,12 @@ namespace App_Escritorio
 
                 if (cmbBandaFrecuencias.Text == "UHF-10 MHz")
                 {
-                    if (henry < 450)
+                    if (frecuencia < 450)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia mayor a 450 MHz");
                         f = true;
                     }
-                    if (henry > 470)
+                    if (frecuencia > 470)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia menor a 470 MHz");
                         f = true;

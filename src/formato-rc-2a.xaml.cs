@@ -119,8 +119,7 @@ namespace App_Escritorio
                 Cursor = Cursors.Arrow; //Cursor por defecto del window
                 
                 _readerEstructura = new StreamReader(new MemoryStream(e.Result));
-                var JsArrayString = string.Empty;
-                JsArrayString = _readerEstructura.ReadToEnd();
+                var JsArrayString = _readerEstructura.ReadToEnd();
                 if (JsArrayString != string.Empty)
                 {
                     // The service answers with a JSON array of strings, so splitting on the

@@ -69,7 +69,7 @@ namespace App_Escritorio.Controles_Personalizados
 
         private void NuevaLinea(object sender, RoutedEventArgs e)
         {
-            int cantidadhijosActual = stakPanelEstaFijas.Children.Count;
+            int cantidadEstacionesActual = stakPanelEstaFijas.Children.Count;
 
             if ((cmbEstructuraUtilizada.Text != string.Empty) && (cmbAntenaUtilizada.Text != string.Empty) && (cmbEquipoUtilizado.Text != string.Empty) && (txtPotenciaMaxSalida.Text != string.Empty))
 
@@ -92,13 +92,13 @@ namespace App_Escritorio.Controles_Personalizados
                         var n = txtEstporSistema.Value.Value;
                         for (var i = 0; i < n; i++)
                         {
-                            EstacionesFijas9B cete = new EstacionesFijas9B();
+                            EstacionesFijas9B estacionFija = new EstacionesFijas9B();
                             // Call signs continue after the stations already in the panel; for
                             // example, with 3 present and 2 requested, the new ones are F4 and F5.
-                            cete.txtIndicativo.Text = "F" + (i + cantidadhijosActual + 1);
-                            cete.EFC = cmbEstructuraUtilizada.Text;
-                            cete.AFC = cmbAntenaUtilizada.Text;
-                            stakPanelEstaFijas.Children.Add(cete);
+                            estacionFija.txtIndicativo.Text = "F" + (i + cantidadEstacionesActual + 1);
+                            estacionFija.EFC = cmbEstructuraUtilizada.Text;
+                            estacionFija.AFC = cmbAntenaUtilizada.Text;
+                            stakPanelEstaFijas.Children.Add(estacionFija);
                         }
                     }
 
@@ -121,13 +121,13 @@ namespace App_Escritorio.Controles_Personalizados
 
         public void ActualizarNuevaLinea()
         {
-            int cantidadhijosActual = stakPanelEstaFijas.Children.Count;
+            int cantidadEstacionesActual = stakPanelEstaFijas.Children.Count;
             if ((cmbEstructuraUtilizada.Text != string.Empty) && (cmbAntenaUtilizada.Text != string.Empty) && (cmbEquipoUtilizado.Text != string.Empty) && (txtPotenciaMaxSalida.Text != string.Empty))
             {
                 
                 // Every child of the panel is cast to EstacionesFijas9B, so the panel must hold
                 // only that type.
-                for (int i = 0; i < cantidadhijosActual; i++)
+                for (int i = 0; i < cantidadEstacionesActual; i++)
                 {
                     EstacionesFijas9B efc = new EstacionesFijas9B();
                     efc = (EstacionesFijas9B)stakPanelEstaFijas.Children[i];
@@ -268,7 +268,7 @@ namespace App_Escritorio.Controles_Personalizados
         
         private double GananciaDBI(string ganancia)
         {
-            double ganan = 0;
+            double gananciaDbi = 0;
             try
             {
                 // The gain text is expected as "<number> <unit>"; a string with no space makes
@@ -281,11 +281,11 @@ namespace App_Escritorio.Controles_Personalizados
                          // A gain given in dBd is turned into dBi by adding 2.15; for example, "3
                          // dbd" becomes 5.15. The unit must follow the number after a single
                          // space, and the "dbd" match is case-sensitive.
-                         ganan = (System.Convert.ToDouble(dBi[0].Replace(".", ",")))+2.15;
+                         gananciaDbi = (System.Convert.ToDouble(dBi[0].Replace(".", ",")))+2.15;
                     }
                     else
                     {
-                        ganan = (System.Convert.ToDouble(dBi[0].Replace(".", ",")));
+                        gananciaDbi = (System.Convert.ToDouble(dBi[0].Replace(".", ",")));
                     }
                 }
             }
@@ -295,7 +295,7 @@ namespace App_Escritorio.Controles_Personalizados
                
             }
             
-            return ganan;
+            return gananciaDbi;
         }
 
         private void AnalizarPotencia(object sender, RoutedEventArgs e)
@@ -378,20 +378,20 @@ namespace App_Escritorio.Controles_Personalizados
                                                 ganancia = (decimal)GananciaDBI(antena.Ganancia);
 
 
-                                                double patenEIRP = Potencia.Calcular(cmbFrecuencias.Text, ganancia);
+                                                double limitePotenciaMw = Potencia.Calcular(cmbFrecuencias.Text, ganancia);
                                                 // Potencia.Calcular returns the limit in a unit 1000
                                                 // times smaller than the watts typed in the box; for
                                                 // example, a result of 5000 becomes a 5 W ceiling.
-                                                double patenEIRP2 = (patenEIRP / 1000);
+                                                double limitePotenciaW = (limitePotenciaMw / 1000);
 
                                                 // The typed power is re-parsed here rather than
                                                 // reusing potenciaEquipo, so a value the first block
                                                 // rejected reaches this comparison only if the text
                                                 // was left unchanged; a parse failure lands in the
                                                 // catch below and clears the field.
-                                                if (float.Parse(txtPotenciaMaxSalida.Text.Replace(".", ",")) > patenEIRP2)
+                                                if (float.Parse(txtPotenciaMaxSalida.Text.Replace(".", ",")) > limitePotenciaW)
                                                 {
-                                                    System.Windows.MessageBox.Show("Por favor ingrese una potencia inferior a " + patenEIRP2.ToString("#.#####") + " W");
+                                                    System.Windows.MessageBox.Show("Por favor ingrese una potencia inferior a " + limitePotenciaW.ToString("#.#####") + " W");
                                                     txtPotenciaMaxSalida.Text = "";
                                                 }
                                             }
