@@ -433,7 +433,7 @@ namespace App_Escritorio
         /// </summary>
         private bool AnalizarFreq(string freq)
         {
-            bool f = false;
+            bool fueraDeRango = false;
 
             try
             {
@@ -447,7 +447,7 @@ namespace App_Escritorio
                     if (frecuencia < 117.975 || frecuencia > 137)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia de 117.975 a 137 MHz ");
-                        f = true;
+                        fueraDeRango = true;
                     }
                 }
 
@@ -458,12 +458,12 @@ namespace App_Escritorio
                     if (frecuencia < 138)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia mayor a 138 MHz");
-                        f = true;
+                        fueraDeRango = true;
                     }
                     if (frecuencia > 174)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia menor a 174 MHz");
-                        f = true;
+                        fueraDeRango = true;
                     }
                 }
 
@@ -472,12 +472,12 @@ namespace App_Escritorio
                     if (frecuencia < 138)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia mayor a 138 MHz");
-                        f = true;
+                        fueraDeRango = true;
                     }
                     if (frecuencia > 174)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia menor a 174 MHz");
-                        f = true;
+                        fueraDeRango = true;
                     }
                 }
 
@@ -486,12 +486,12 @@ namespace App_Escritorio
                     if (frecuencia < 440)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia mayor a 440 MHz");
-                        f = true;
+                        fueraDeRango = true;
                     }
                     if (frecuencia > 450)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia menor a 450 MHz");
-                        f = true;
+                        fueraDeRango = true;
                     }
                 }
 
@@ -502,12 +502,12 @@ namespace App_Escritorio
                     if (frecuencia < 440)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia mayor a 440 MHz");
-                        f = true;
+                        fueraDeRango = true;
                     }
                     if (frecuencia > 506)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia menor a 506 MHz");
-                        f = true;
+                        fueraDeRango = true;
                     }
                 }
 
@@ -516,12 +516,12 @@ namespace App_Escritorio
                     if (frecuencia < 488)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia mayor a 488 MHz");
-                        f = true;
+                        fueraDeRango = true;
                     }
                     if (frecuencia > 512)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia menor a 512 MHz");
-                        f = true;
+                        fueraDeRango = true;
                     }
                 }
 
@@ -530,12 +530,12 @@ namespace App_Escritorio
                     if (frecuencia < 450)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia mayor a 450 MHz");
-                        f = true;
+                        fueraDeRango = true;
                     }
                     if (frecuencia > 470)
                     {
                         MessageBox.Show(@"Por favor ingrese una frecuencia menor a 470 MHz");
-                        f = true;
+                        fueraDeRango = true;
                     }
                 }
             }
@@ -544,7 +544,7 @@ namespace App_Escritorio
                 MessageBox.Show(@"Por favor ingrese una frecuencia válida");
             }
 
-            return f;
+            return fueraDeRango;
         }
 
         private void txtBandaRx_LostFocus(object sender, RoutedEventArgs e)

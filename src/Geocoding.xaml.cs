@@ -15,7 +15,7 @@ namespace App_Escritorio
     /// </summary>
     public partial class Geocoding : System.Windows.Window
     {
-        public XDocument geoDoc2;
+        public XDocument geoDoc;
         Microsoft.Win32.SaveFileDialog saveDialog = new Microsoft.Win32.SaveFileDialog();
         string coordenadas;     // user entered coordenadas string
         int zoom;               // zoom level for the static map URL
@@ -40,10 +40,10 @@ namespace App_Escritorio
                 workerGeo.Start();
                 // The map image request is independent of the geocode thread and can appear before
                 // or without an address.
-                ShowMapImage2();
+                ShowMapImage();
                 txtCoordenadas.SelectAll();
                 // Disabled until the lookup finishes, so a second click cannot start another
-                // worker while geoDoc2 is being replaced.
+                // worker while geoDoc is being replaced.
                 btnShow.IsEnabled = false;
             }
             else
@@ -67,7 +67,7 @@ namespace App_Escritorio
                 settings.DtdProcessing = System.Xml.DtdProcessing.Prohibit;
                 using (System.Xml.XmlReader reader = System.Xml.XmlReader.Create(geoURL, settings))
                 {
-                    geoDoc2 = XDocument.Load(reader);
+                    geoDoc = XDocument.Load(reader);
                 }
             }
             catch (Exception)  // URL server does not respond, or its reply cannot be read
@@ -92,12 +92,12 @@ namespace App_Escritorio
 
             // Takes the first status element, which assumes the reply always contains one;
             // ElementAt throws if it is missing.
-            string status = geoDoc2.Descendants("status").ElementAt(0).Value.ToString();
+            string status = geoDoc.Descendants("status").ElementAt(0).Value;
 
             if (status == "OK")  // able to retrieve map data
             {
 
-                string retrievedAddress = geoDoc2.Descendants("formatted_address").ElementAt(0).Value.ToString();
+                string retrievedAddress = geoDoc.Descendants("formatted_address").ElementAt(0).Value;
 
 
                 AddressTxtBlck.Text = retrievedAddress;
@@ -118,7 +118,7 @@ namespace App_Escritorio
             btnShow.IsEnabled = true;   // do last
         }
 
-        void ShowMapImage2()
+        void ShowMapImage()
         {
             BitmapImage b = new BitmapImage();
 
