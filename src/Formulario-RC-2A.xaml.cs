@@ -115,7 +115,7 @@ namespace App_Escritorio
             // Without a selected tab there is nothing to delete.
             if (tbCtrlEstructura.SelectedItem == null) return;
             Formato2A formulario2ASeleccionado = (Formato2A)((TabItem)tbCtrlEstructura.SelectedItem).Content;
-            var estructuraEliminada = (string)formulario2ASeleccionado.txtRegistroEstructura.ToString();
+            var estructuraEliminada = formulario2ASeleccionado.txtRegistroEstructura.ToString();
 
             if (estructuraEliminada != null)
             {
@@ -123,9 +123,9 @@ namespace App_Escritorio
                  // The structure is matched against other forms by the second space-separated
                  // token of this text. Every usage check below compares against that token and
                  // the codes of the later tabs.
-                 var parteNoUtil = estructuraEliminada.Split(' ');
+                 var partes = estructuraEliminada.Split(' ');
                  // Deleting renumbers every later tab, so none of them may be in use either.
-                 var afectadas = new List<string> { parteNoUtil[1] };
+                 var afectadas = new List<string> { partes[1] };
                  for (var i = tbCtrlEstructura.SelectedIndex + 1; i < tbCtrlEstructura.Items.Count; i++)
                      afectadas.Add(((Formato2A)((TabItem)tbCtrlEstructura.Items[i]).Content).txtRegistroEstructura.Content.ToString());
 
@@ -680,9 +680,9 @@ namespace App_Escritorio
                         else
                         {
                             Persistencia.Lista2A[0].Validar = false;
-                            string everythingThatInTheList = string.Join(Environment.NewLine, listaErrores.ToArray());
+                            string errores = string.Join(Environment.NewLine, listaErrores.ToArray());
 
-                            MessageBox.Show(@"Por favor ingrese:" + Environment.NewLine + everythingThatInTheList +
+                            MessageBox.Show(@"Por favor ingrese:" + Environment.NewLine + errores +
                                             Environment.NewLine + @"Si ya lo hizo asegúrese de haber guardado el Formulario", "Error de Validación",
                                 MessageBoxButton.OK, MessageBoxImage.Hand);
                         }

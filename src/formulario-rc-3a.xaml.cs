@@ -70,12 +70,12 @@ namespace App_Escritorio
 
             newTab.Focus();
 
-            var userControl2 = new Formato3A { MARCAS = _mensajeMa };
-            newTab.Content = userControl2;
+            var formato3A = new Formato3A { MARCAS = _mensajeMa };
+            newTab.Content = formato3A;
 
             //numeracion inicial de codigo Antena
-            userControl2.txtCodigoAntena.Text = "A" + _contarTabItem;
-            userControl2.txtImpedanciaAntena.Text = "50";
+            formato3A.txtCodigoAntena.Text = "A" + _contarTabItem;
+            formato3A.txtImpedanciaAntena.Text = "50";
             // Both counters must grow together, otherwise headers and codes drift apart from the
             // tab count.
             _contarPestaña++;
@@ -94,12 +94,12 @@ namespace App_Escritorio
             {
                 Cursor = Cursors.Arrow;
                 _readerAntena = new StreamReader(new MemoryStream(e.Result));
-                var x = _readerAntena.ReadToEnd();
-                var separated = x.Split(new[] {"\",\""}, StringSplitOptions.None);
+                var respuesta = _readerAntena.ReadToEnd();
+                var separated = respuesta.Split(new[] {"\",\""}, StringSplitOptions.None);
                 for (var i = 0; i < separated.Length; i++)
                 {
-                    var rem = _ayuda.RemoverCaracteres(string.Format("{0}", separated[i]));
-                    _mensajeMa.Add(rem);
+                    var marca = _ayuda.RemoverCaracteres(string.Format("{0}", separated[i]));
+                    _mensajeMa.Add(marca);
                 }
                 // Tabs made before the reply came show the list now.
                 foreach (TabItem tab in tbCtrlAntena.Items)
@@ -125,13 +125,13 @@ namespace App_Escritorio
             //RENOMBRAMIENTO DE TAB ITEM
             for (var counter = 0; counter < _contarPestaña; counter++)
             {
-                var rn = counter + 1;
+                var numero = counter + 1;
                 //Antena 1 para abajo en pestaña.
-                ((TabItem) tbCtrlAntena.Items[counter]).Header = "Antena " + rn;
+                ((TabItem) tbCtrlAntena.Items[counter]).Header = "Antena " + numero;
 
                 //A1 (codigo)
-                var userControl2 = (Formato3A) ((TabItem) tbCtrlAntena.Items[counter]).Content;
-                userControl2.txtCodigoAntena.Text = "A" + rn;
+                var formato3A = (Formato3A) ((TabItem) tbCtrlAntena.Items[counter]).Content;
+                formato3A.txtCodigoAntena.Text = "A" + numero;
                 tbCtrlAntena.Items.Refresh();
             }
         }
@@ -142,14 +142,14 @@ namespace App_Escritorio
             var puedeEliminar = true;
             // Without a selected tab there is nothing to delete.
             if (tbCtrlAntena.SelectedItem == null) return;
-            var userControl2 = (Formato3A) ((TabItem) tbCtrlAntena.SelectedItem).Content;
-            var codigoAtena = userControl2.txtCodigoAntena.Text;
+            var formato3A = (Formato3A) ((TabItem) tbCtrlAntena.SelectedItem).Content;
+            var codigoAntena = formato3A.txtCodigoAntena.Text;
             // Deleting renumbers every later tab, so none of them may be in use either.
-            var codigos = new List<string> { codigoAtena };
+            var codigos = new List<string> { codigoAntena };
             for (var i = tbCtrlAntena.SelectedIndex + 1; i < tbCtrlAntena.Items.Count; i++)
                 codigos.Add(((Formato3A)((TabItem)tbCtrlAntena.Items[i]).Content).txtCodigoAntena.Text);
 
-            if (codigoAtena != null)
+            if (codigoAntena != null)
             {
                 //Verifica Lista9
                 foreach (var t in Persistencia.Lista9A)
@@ -248,31 +248,31 @@ namespace App_Escritorio
             _contarPestaña = tbCtrlAntena.Items.Count;
             for (int counter = 0; counter < _contarPestaña; counter++)
             {
-                var userControl2 = (Formato3A)((TabItem)tbCtrlAntena.Items[counter]).Content;
+                var formato3A = (Formato3A)((TabItem)tbCtrlAntena.Items[counter]).Content;
 
                 // In MT mode the range is typed in the MT combo; it is copied first so the stored
                 // RangoFrecuencias reflects what the user sees.
-                if (userControl2.cmbFrecuenciasAntenaMt.Visibility == Visibility.Visible)
-                    userControl2.cmbFrecuenciasAntena.Text = userControl2.cmbFrecuenciasAntenaMt.Text;
+                if (formato3A.cmbFrecuenciasAntenaMt.Visibility == Visibility.Visible)
+                    formato3A.cmbFrecuenciasAntena.Text = formato3A.cmbFrecuenciasAntenaMt.Text;
 
-                Clase_3A lss = new Clase_3A(
-                    userControl2.txtCodigoAntena.Text,
-                    userControl2.lblIdMarca.Content.ToString(),
-                    userControl2.txtNAntena.Text,
-                    userControl2.cmbMarcaAntena.Text,
-                    userControl2.cmbModeloAntena.Text,
-                    userControl2.cmbFrecuenciasAntena.Text,
-                    userControl2.cmbTipoAntena.Text,
-                    userControl2.txtImpedanciaAntena.Text,
-                    userControl2.cmbPolarizacionAntena.Text,
-                    userControl2.txtGananciaAntena.Text,
-                    userControl2.txtDiametroAntena.Text,
-                    userControl2.txtAzimutAntena.Text,
-                    userControl2.txtAnguloElevacionAntena.Text,
-                    userControl2.txtAlturaBaseAntena.Text
+                Clase_3A antena = new Clase_3A(
+                    formato3A.txtCodigoAntena.Text,
+                    formato3A.lblIdMarca.Content.ToString(),
+                    formato3A.txtNAntena.Text,
+                    formato3A.cmbMarcaAntena.Text,
+                    formato3A.cmbModeloAntena.Text,
+                    formato3A.cmbFrecuenciasAntena.Text,
+                    formato3A.cmbTipoAntena.Text,
+                    formato3A.txtImpedanciaAntena.Text,
+                    formato3A.cmbPolarizacionAntena.Text,
+                    formato3A.txtGananciaAntena.Text,
+                    formato3A.txtDiametroAntena.Text,
+                    formato3A.txtAzimutAntena.Text,
+                    formato3A.txtAnguloElevacionAntena.Text,
+                    formato3A.txtAlturaBaseAntena.Text
                 );
 
-                Persistencia.Lista3A.Add(lss);
+                Persistencia.Lista3A.Add(antena);
             }
         }
 
@@ -326,26 +326,26 @@ namespace App_Escritorio
             {
                 foreach (var item in _auxLista3A)
                 {
-                    var userControl2 = (Formato3A)((TabItem)tbCtrlAntena.Items[i]).Content;
+                    var formato3A = (Formato3A)((TabItem)tbCtrlAntena.Items[i]).Content;
 
-                    item.Codigo = userControl2.txtCodigoAntena.Text;
-                    item.IdMarca = userControl2.lblIdMarca.Content.ToString();
-                    item.Marca = userControl2.cmbMarcaAntena.Text;
-                    item.Modelo = userControl2.cmbModeloAntena.Text;
-                    item.Tipo = userControl2.cmbTipoAntena.Text;
-                    item.Impedancia = userControl2.txtImpedanciaAntena.Text;
-                    item.Polarizacion = userControl2.cmbPolarizacionAntena.Text;
-                    item.EanIdent = userControl2.txtNAntena.Text;
-                    item.Ganancia = userControl2.txtGananciaAntena.Text;
+                    item.Codigo = formato3A.txtCodigoAntena.Text;
+                    item.IdMarca = formato3A.lblIdMarca.Content.ToString();
+                    item.Marca = formato3A.cmbMarcaAntena.Text;
+                    item.Modelo = formato3A.cmbModeloAntena.Text;
+                    item.Tipo = formato3A.cmbTipoAntena.Text;
+                    item.Impedancia = formato3A.txtImpedanciaAntena.Text;
+                    item.Polarizacion = formato3A.cmbPolarizacionAntena.Text;
+                    item.EanIdent = formato3A.txtNAntena.Text;
+                    item.Ganancia = formato3A.txtGananciaAntena.Text;
                     // When the MT combo is shown it holds the real range, so it is copied into the
                     // common combo before that value is read.
-                    if (userControl2.cmbFrecuenciasAntenaMt.Visibility == Visibility.Visible)
-                        userControl2.cmbFrecuenciasAntena.Text = userControl2.cmbFrecuenciasAntenaMt.Text;
-                    item.RangoFrecuencias = userControl2.cmbFrecuenciasAntena.Text;
-                    item.Altura = userControl2.txtAlturaBaseAntena.Text;
-                    item.Angulo = userControl2.txtAnguloElevacionAntena.Text;
-                    item.Azimut = userControl2.txtAzimutAntena.Text;
-                    item.Diametro = userControl2.txtDiametroAntena.Text;
+                    if (formato3A.cmbFrecuenciasAntenaMt.Visibility == Visibility.Visible)
+                        formato3A.cmbFrecuenciasAntena.Text = formato3A.cmbFrecuenciasAntenaMt.Text;
+                    item.RangoFrecuencias = formato3A.cmbFrecuenciasAntena.Text;
+                    item.Altura = formato3A.txtAlturaBaseAntena.Text;
+                    item.Angulo = formato3A.txtAnguloElevacionAntena.Text;
+                    item.Azimut = formato3A.txtAzimutAntena.Text;
+                    item.Diametro = formato3A.txtDiametroAntena.Text;
 
                     i++;
                     if (item.HaCambiado) _hacambiado = true;
@@ -370,46 +370,46 @@ namespace App_Escritorio
 
             for (var counter = 0; counter < Persistencia.Lista3A.Count; counter++)
             {
-                var lss = Persistencia.Lista3A[counter];
+                var antena = Persistencia.Lista3A[counter];
 
                 if (counter >= 0) CrearPestaña();
-                var userControl2 = (Formato3A)((TabItem)tbCtrlAntena.Items[counter]).Content;
-                userControl2.txtAlturaBaseAntena.Text = lss.Altura;
-                userControl2.txtAnguloElevacionAntena.Text = lss.Angulo;
-                userControl2.txtAzimutAntena.Text = lss.Azimut;
-                userControl2.txtCodigoAntena.Text = lss.Codigo;
-                userControl2.txtDiametroAntena.Text = lss.Diametro;
-                userControl2.txtImpedanciaAntena.Text = lss.Impedancia;
-                userControl2.txtNAntena.Text = lss.EanIdent;
+                var formato3A = (Formato3A)((TabItem)tbCtrlAntena.Items[counter]).Content;
+                formato3A.txtAlturaBaseAntena.Text = antena.Altura;
+                formato3A.txtAnguloElevacionAntena.Text = antena.Angulo;
+                formato3A.txtAzimutAntena.Text = antena.Azimut;
+                formato3A.txtCodigoAntena.Text = antena.Codigo;
+                formato3A.txtDiametroAntena.Text = antena.Diametro;
+                formato3A.txtImpedanciaAntena.Text = antena.Impedancia;
+                formato3A.txtNAntena.Text = antena.EanIdent;
 
                 // The combos are made editable so that saved text not present in their item lists
                 // can still be shown.
-                userControl2.txtGananciaAntena.IsEditable = true;
-                if (lss.Ganancia != "")
-                    userControl2.txtGananciaAntena.Text = lss.Ganancia;
+                formato3A.txtGananciaAntena.IsEditable = true;
+                if (antena.Ganancia != "")
+                    formato3A.txtGananciaAntena.Text = antena.Ganancia;
 
-                userControl2.cmbMarcaAntena.IsEditable = true;
-                userControl2.cmbMarcaAntena.Text = lss.Marca;
+                formato3A.cmbMarcaAntena.IsEditable = true;
+                formato3A.cmbMarcaAntena.Text = antena.Marca;
 
-                userControl2.cmbModeloAntena.IsEditable = true;
-                userControl2.cmbModeloAntena.Text = lss.Modelo;
+                formato3A.cmbModeloAntena.IsEditable = true;
+                formato3A.cmbModeloAntena.Text = antena.Modelo;
 
-                userControl2.lblIdMarca.Content = lss.IdMarca;
+                formato3A.lblIdMarca.Content = antena.IdMarca;
 
                 // In MT mode the saved range goes into the MT combo. The common combo receives the
                 // MT combo's earlier text, and Guarda later overwrites it anyway.
                 if (Persistencia.mt) // MT
                 {
-                    userControl2.cmbFrecuenciasAntena.Text = userControl2.cmbFrecuenciasAntenaMt.Text;
-                    userControl2.cmbFrecuenciasAntenaMt.Text = lss.RangoFrecuencias;
+                    formato3A.cmbFrecuenciasAntena.Text = formato3A.cmbFrecuenciasAntenaMt.Text;
+                    formato3A.cmbFrecuenciasAntenaMt.Text = antena.RangoFrecuencias;
                 }
                 else // MF
                 {
-                    userControl2.cmbFrecuenciasAntena.Text = lss.RangoFrecuencias;
+                    formato3A.cmbFrecuenciasAntena.Text = antena.RangoFrecuencias;
                 }
 
-                userControl2.cmbPolarizacionAntena.Text = lss.Polarizacion;
-                userControl2.cmbTipoAntena.Text = lss.Tipo;
+                formato3A.cmbPolarizacionAntena.Text = antena.Polarizacion;
+                formato3A.cmbTipoAntena.Text = antena.Tipo;
 
                 //Llenar lista auxiliar con la info de la antena que carga
                 _objeto3A = new Clase_3A(
@@ -434,9 +434,9 @@ namespace App_Escritorio
                 _hacambiado = false;
 
                 // A saved validated flag reopens the form locked, with only "Habilitar" available.
-                if (lss.Validar)
+                if (antena.Validar)
                 {
-                    userControl2.IsEnabled = false;
+                    formato3A.IsEnabled = false;
                     btnValidar.Content = "Habilitar";
                     btnGuardarAntenas.IsEnabled = false;
                     btnNuevaAntena.IsEnabled = false;
@@ -445,7 +445,7 @@ namespace App_Escritorio
                 }
                 else
                 {
-                    lss.Validar = false;
+                    antena.Validar = false;
                 }
 
                 // Once at least one antenna is loaded the validate button is shown. With an empty
@@ -472,33 +472,33 @@ namespace App_Escritorio
                     tbCtrlAntena.Items.Add(newTab);
 
                     newTab.Focus();
-                    Formato3A userControl2 = new Formato3A { MARCAS = _mensajeMa };
-                    newTab.Content = userControl2;
+                    Formato3A formato3A = new Formato3A { MARCAS = _mensajeMa };
+                    newTab.Content = formato3A;
                     // The copy gets a new code and number rather than the source's code, so codes
                     // stay unique.
-                    userControl2.txtCodigoAntena.Text = "A" + _contarTabItem;
+                    formato3A.txtCodigoAntena.Text = "A" + _contarTabItem;
 
                     ++_contarPestaña;
                     ++_contarTabItem;
 
                     //poner campos con la info del formulario duplicado
-                    userControl2.cmbMarcaAntena.IsEditable = true;
-                    userControl2.cmbModeloAntena.IsEditable = true;
-                    userControl2.txtGananciaAntena.IsEditable = true;
-                    userControl2.txtAlturaBaseAntena.Text = userControlDuplicar.txtAlturaBaseAntena.Text;
-                    userControl2.txtAnguloElevacionAntena.Text = userControlDuplicar.txtAnguloElevacionAntena.Text;
-                    userControl2.txtAzimutAntena.Text = userControlDuplicar.txtAzimutAntena.Text;
-                    userControl2.txtDiametroAntena.Text = userControlDuplicar.txtDiametroAntena.Text;
-                    userControl2.txtGananciaAntena.Text = userControlDuplicar.txtGananciaAntena.Text;
-                    userControl2.txtImpedanciaAntena.Text = userControlDuplicar.txtImpedanciaAntena.Text;
-                    userControl2.cmbMarcaAntena.Text = userControlDuplicar.cmbMarcaAntena.Text;
-                    userControl2.lblIdMarca.Content = userControlDuplicar.lblIdMarca.Content;
-                    userControl2.cmbModeloAntena.Text = userControlDuplicar.cmbModeloAntena.Text;
-                    userControl2.cmbFrecuenciasAntena.Text = userControlDuplicar.cmbFrecuenciasAntena.Text;
-                    userControl2.cmbFrecuenciasAntenaMt.Text = userControlDuplicar.cmbFrecuenciasAntenaMt.Text;
-                    userControl2.cmbPolarizacionAntena.Text = userControlDuplicar.cmbPolarizacionAntena.Text;
-                    userControl2.cmbTipoAntena.Text = userControlDuplicar.cmbTipoAntena.Text;
-                    userControl2.txtNAntena.Text = userControlDuplicar.txtNAntena.Text;
+                    formato3A.cmbMarcaAntena.IsEditable = true;
+                    formato3A.cmbModeloAntena.IsEditable = true;
+                    formato3A.txtGananciaAntena.IsEditable = true;
+                    formato3A.txtAlturaBaseAntena.Text = userControlDuplicar.txtAlturaBaseAntena.Text;
+                    formato3A.txtAnguloElevacionAntena.Text = userControlDuplicar.txtAnguloElevacionAntena.Text;
+                    formato3A.txtAzimutAntena.Text = userControlDuplicar.txtAzimutAntena.Text;
+                    formato3A.txtDiametroAntena.Text = userControlDuplicar.txtDiametroAntena.Text;
+                    formato3A.txtGananciaAntena.Text = userControlDuplicar.txtGananciaAntena.Text;
+                    formato3A.txtImpedanciaAntena.Text = userControlDuplicar.txtImpedanciaAntena.Text;
+                    formato3A.cmbMarcaAntena.Text = userControlDuplicar.cmbMarcaAntena.Text;
+                    formato3A.lblIdMarca.Content = userControlDuplicar.lblIdMarca.Content;
+                    formato3A.cmbModeloAntena.Text = userControlDuplicar.cmbModeloAntena.Text;
+                    formato3A.cmbFrecuenciasAntena.Text = userControlDuplicar.cmbFrecuenciasAntena.Text;
+                    formato3A.cmbFrecuenciasAntenaMt.Text = userControlDuplicar.cmbFrecuenciasAntenaMt.Text;
+                    formato3A.cmbPolarizacionAntena.Text = userControlDuplicar.cmbPolarizacionAntena.Text;
+                    formato3A.cmbTipoAntena.Text = userControlDuplicar.cmbTipoAntena.Text;
+                    formato3A.txtNAntena.Text = userControlDuplicar.txtNAntena.Text;
                 }
             }
             catch (Exception) //si no existe ninguna Antena da error que no existe una
@@ -524,20 +524,20 @@ namespace App_Escritorio
 
                         for (int counter = 0; counter < Persistencia.Lista3A.Count; counter++)
                         {
-                            Clase_3A lss = Persistencia.Lista3A[counter];
-                            Formato3A userControl2Validar = (Formato3A)((TabItem)tbCtrlAntena.Items[counter]).Content;
+                            Clase_3A antena = Persistencia.Lista3A[counter];
+                            Formato3A formato3AValidar = (Formato3A)((TabItem)tbCtrlAntena.Items[counter]).Content;
 
-                            if (lss.Marca == string.Empty)
+                            if (antena.Marca == string.Empty)
                             {
                                 string s = "La marca de la Antena " + (counter + 1);
                                 erroresLista9A9B.Add(s);
                             }
-                            if (lss.Modelo == string.Empty)
+                            if (antena.Modelo == string.Empty)
                             {
                                 string s = "El modelo de la Antena " + (counter + 1);
                                 erroresLista9A9B.Add(s);
                             }
-                            if (lss.RangoFrecuencias == string.Empty)
+                            if (antena.RangoFrecuencias == string.Empty)
                             {
                                 string s = "El rango de frecuencias de la Antena " + (counter + 1);
                                 erroresLista9A9B.Add(s);
@@ -548,32 +548,32 @@ namespace App_Escritorio
                             // below.
                             if (Persistencia.mt)
                                 if (Persistencia.Lista1A[0].TipoServicio == "MA-RU")
-                                    if (lss.RangoFrecuencias != "117.975-137")
+                                    if (antena.RangoFrecuencias != "117.975-137")
                                     {
                                         string s = "Un rango de frecuencias correcto para la Antena " + (counter + 1) + ", está fuera del rango para MOVIL AERONAUTICO";
                                         erroresLista9A9B.Add(s);
                                     }
-                            if (lss.Tipo == string.Empty)
+                            if (antena.Tipo == string.Empty)
                             {
                                 string s = "El tipo de la Antena " + (counter + 1);
                                 erroresLista9A9B.Add(s);
                             }
-                            if (lss.Polarizacion == string.Empty)
+                            if (antena.Polarizacion == string.Empty)
                             {
                                 string s = "La polarización de la Antena " + (counter + 1);
                                 erroresLista9A9B.Add(s);
                             }
-                            if (lss.Ganancia == string.Empty)
+                            if (antena.Ganancia == string.Empty)
                             {
                                 string s = "La ganancia de la Antena " + (counter + 1);
                                 erroresLista9A9B.Add(s);
-                                userControl2Validar.txtGananciaAntena.Background = Brushes.LightGoldenrodYellow;
+                                formato3AValidar.txtGananciaAntena.Background = Brushes.LightGoldenrodYellow;
                             }
-                            if (lss.Altura == string.Empty)
+                            if (antena.Altura == string.Empty)
                             {
                                 string s = "La altura de la Antena " + (counter + 1);
                                 erroresLista9A9B.Add(s);
-                                userControl2Validar.txtAlturaBaseAntena.Background = Brushes.LightGoldenrodYellow;
+                                formato3AValidar.txtAlturaBaseAntena.Background = Brushes.LightGoldenrodYellow;
                             }
 
                         }
@@ -586,8 +586,8 @@ namespace App_Escritorio
                             // Load reads this flag to reopen the form in the locked state.
                             for (int counter = 0; counter < Persistencia.Lista3A.Count; counter++)
                             {
-                                Formato3A userControl2Validado = (Formato3A)((TabItem)tbCtrlAntena.Items[counter]).Content;
-                                userControl2Validado.IsEnabled = false;
+                                Formato3A formato3AValidado = (Formato3A)((TabItem)tbCtrlAntena.Items[counter]).Content;
+                                formato3AValidado.IsEnabled = false;
 
                                 Persistencia.Lista3A[counter].Validar = true;
                             }
@@ -632,8 +632,8 @@ namespace App_Escritorio
                     for (int counter = 0; counter < Persistencia.Lista3A.Count; counter++)
                     {
                         Persistencia.Lista3A[counter].Validar = false;
-                        Formato3A userControl2Validar = (Formato3A)((TabItem)tbCtrlAntena.Items[counter]).Content;
-                        userControl2Validar.IsEnabled = true;
+                        Formato3A formato3AValidar = (Formato3A)((TabItem)tbCtrlAntena.Items[counter]).Content;
+                        formato3AValidar.IsEnabled = true;
                     }
 
                     // Desvalidar 9A o 9B si esta validado
