@@ -131,24 +131,24 @@ namespace App_Escritorio
             {
                 // Starts as true, meaning deletable. Any single match in the loops below blocks
                 // the delete.
-                var t = true;
+                var puedeEliminar = true;
                 var fp4a = (Formato4A)((TabItem)tbCtrlEquipo.SelectedItem).Content;
-                var varLocal = fp4a.txtNEquipo.Text;
+                var equipoSeleccionado = fp4a.txtNEquipo.Text;
                 // Deleting renumbers every later tab, so none of them may be in use either.
-                var equipos = new List<string> { varLocal };
+                var equipos = new List<string> { equipoSeleccionado };
                 for (var i = tbCtrlEquipo.SelectedIndex + 1; i < tbCtrlEquipo.Items.Count; i++)
                     equipos.Add(((Formato4A)((TabItem)tbCtrlEquipo.Items[i]).Content).txtNEquipo.Text);
-                if (varLocal != null)
+                if (equipoSeleccionado != null)
                 {
                     foreach (var f in App_Escritorio.Clases.Persistencia.Lista9A)
                     {
                         if (equipos.Contains(f.EquipoUtilizado1))
                         {
-                            t = false;
+                            puedeEliminar = false;
                         }
                         if (equipos.Contains(f.EquipoUtilizado2))
                         {
-                            t = false;
+                            puedeEliminar = false;
                         }
                     }
 
@@ -158,7 +158,7 @@ namespace App_Escritorio
                         {
                             if (equipos.Contains(f.EquipoUtilizado1))
                             {
-                                t = false;
+                                puedeEliminar = false;
                             }
                         }
 
@@ -166,7 +166,7 @@ namespace App_Escritorio
                         {
                             if (equipos.Contains(f.EquipoUtilizado2))
                             {
-                                t = false;
+                                puedeEliminar = false;
                             }
                         }
                     }
@@ -177,7 +177,7 @@ namespace App_Escritorio
                         {
                             if (equipos.Contains(f.EquipoUtilizadoRepetidora))
                             {
-                                t = false;
+                                puedeEliminar = false;
                             }
                         }
 
@@ -185,7 +185,7 @@ namespace App_Escritorio
                         {
                             if (equipos.Contains(f.EquipoUtilizadoFija))
                             {
-                                t = false;
+                                puedeEliminar = false;
                             }
                         }
 
@@ -193,7 +193,7 @@ namespace App_Escritorio
                         {
                             if (equipos.Contains(f.EquipoUtilizadoMovil))
                             {
-                                t = false;
+                                puedeEliminar = false;
                             }
                         }
 
@@ -201,7 +201,7 @@ namespace App_Escritorio
                         {
                             if (equipos.Contains(f.EquipoUtilizadoPortatil))
                             {
-                                t = false;
+                                puedeEliminar = false;
                             }
                         }
                     }
@@ -209,7 +209,7 @@ namespace App_Escritorio
 
 
                 // RenombrarPestañas must follow the removal so names and ids stay consecutive.
-                if (t)
+                if (puedeEliminar)
                 {
                     tbCtrlEquipo.Items.Remove(tbCtrlEquipo.SelectedItem);
                     RenombrarPestañas();
