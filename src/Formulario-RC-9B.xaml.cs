@@ -100,14 +100,14 @@ namespace App_Escritorio
 
             for (var i = 0; i < _contarPestaña; i++)
             {
-                var renombrar = i + 1;
-                ((TabItem)tbCtrlForma9B.Items[i]).Header = renombrar;
+                var numero = i + 1;
+                ((TabItem)tbCtrlForma9B.Items[i]).Header = numero;
 
                 //Obtener el formulario de cada pestaña
                 var pestañas = (Formato9B)((TabItem)tbCtrlForma9B.Items[i]).Content;
 
                 //Cambiar renombre a la predeterminada SM de la forma rc 9B
-                pestañas.txtnSistema.Text = ("SM" + renombrar);
+                pestañas.txtnSistema.Text = ("SM" + numero);
 
                 //Cambiar el ID
                 pestañas.lblEqpId1.Content = contador;
@@ -206,28 +206,28 @@ namespace App_Escritorio
                     // lblFijas, or the indexing below throws.
                     for (var ctrl = 0; ctrl < int.Parse(form9B.lblFijas.Content.ToString()); ctrl++)
                     {
-                        var estaciones1 = new EstacionesFijas9B();
+                        var estacionFija = new EstacionesFijas9B();
 
-                        var clase9B2 = Persistencia.Circuito9B[i].ListaEstacionesFijas9B[ctrl];
+                        var fija9B = Persistencia.Circuito9B[i].ListaEstacionesFijas9B[ctrl];
 
-                        estaciones1.EFC = clase9B2.EstructuraFc;
-                        estaciones1.AFC = clase9B2.AntenaFc;
+                        estacionFija.EFC = fija9B.EstructuraFc;
+                        estacionFija.AFC = fija9B.AntenaFc;
 
-                        estaciones1.lblLeqNum.Content = clase9B2.LeqNum;
-                        estaciones1.txtIndicativo.Text = clase9B2.Indicativo2;
-                        estaciones1.txtAC.Text = clase9B2.Ac2;
-                        estaciones1.txtEstrucAsociada.Text = clase9B2.EstructuraAsociada2;
-                        estaciones1.lblAdAdIdSi.Content = clase9B2.Ad_Id2;
-                        estaciones1.lblSidSidId.Content = clase9B2.Sid_Id2;
-                        estaciones1.lblTcsId.Content = clase9B2.Tcs_Id2;
-                        estaciones1.txtAntenaAsociada.Text = clase9B2.AntenaAsociada2;
-                        estaciones1.lblEanId.Content = clase9B2.Ean_Id2;
-                        estaciones1.txtPmax.Text = clase9B2.MaxPotenciaSalida2;
-                        estaciones1.txtEquipoUtilizado.Text = clase9B2.EquipoUtilizado2;
-                        estaciones1.lblEqpId.Content = clase9B2.Eqp_Id2;
-                        estaciones1.txtDistCentralFija.Text = clase9B2.DistanciaCentralFija;
+                        estacionFija.lblLeqNum.Content = fija9B.LeqNum;
+                        estacionFija.txtIndicativo.Text = fija9B.Indicativo2;
+                        estacionFija.txtAC.Text = fija9B.Ac2;
+                        estacionFija.txtEstrucAsociada.Text = fija9B.EstructuraAsociada2;
+                        estacionFija.lblAdAdIdSi.Content = fija9B.Ad_Id2;
+                        estacionFija.lblSidSidId.Content = fija9B.Sid_Id2;
+                        estacionFija.lblTcsId.Content = fija9B.Tcs_Id2;
+                        estacionFija.txtAntenaAsociada.Text = fija9B.AntenaAsociada2;
+                        estacionFija.lblEanId.Content = fija9B.Ean_Id2;
+                        estacionFija.txtPmax.Text = fija9B.MaxPotenciaSalida2;
+                        estacionFija.txtEquipoUtilizado.Text = fija9B.EquipoUtilizado2;
+                        estacionFija.lblEqpId.Content = fija9B.Eqp_Id2;
+                        estacionFija.txtDistCentralFija.Text = fija9B.DistanciaCentralFija;
 
-                        form9B.stakPanelEstaFijas.Children.Add(estaciones1);
+                        form9B.stakPanelEstaFijas.Children.Add(estacionFija);
 
                         _estacionesFijas9B = new ClaseEstacionesFijas_9B(
                             Persistencia.Circuito9B[i].ListaEstacionesFijas9B[ctrl].LeqNum,
@@ -355,29 +355,29 @@ namespace App_Escritorio
                     // label makes int.Parse throw here and stops the save part way through.
                     for (var ctrl = 0; ctrl < int.Parse(form9B.lblFijas.Content.ToString()); ctrl++)
                     {
-                        var estaciones1 = new EstacionesFijas9B();
-                        estaciones1 = (EstacionesFijas9B)form9B.stakPanelEstaFijas.Children[ctrl];
+                        var estacionFija = new EstacionesFijas9B();
+                        estacionFija = (EstacionesFijas9B)form9B.stakPanelEstaFijas.Children[ctrl];
                         //Valida que se deje singuiendo ruta
-                        if (estaciones1.lblTcsId.Content.ToString() == string.Empty)
+                        if (estacionFija.lblTcsId.Content.ToString() == string.Empty)
                         {
                             foreach (var obj2A in Persistencia.Lista2A)
                             {
-                                if (obj2A.RegistroEstructura == estaciones1.txtEstrucAsociada.Text)
+                                if (obj2A.RegistroEstructura == estacionFija.txtEstrucAsociada.Text)
                                 {
-                                    estaciones1.lblAdAdIdSi.Content = obj2A.IdEstructura;
-                                    estaciones1.lblSidSidId.Content = obj2A.SidId;
-                                    estaciones1.lblTcsId.Content = obj2A.TcsId;
+                                    estacionFija.lblAdAdIdSi.Content = obj2A.IdEstructura;
+                                    estacionFija.lblSidSidId.Content = obj2A.SidId;
+                                    estacionFija.lblTcsId.Content = obj2A.TcsId;
                                 }
                             }
                         }
 
-                        if (estaciones1.lblEanId.Content.ToString() == string.Empty)
+                        if (estacionFija.lblEanId.Content.ToString() == string.Empty)
                         {
                             foreach (var obj3A in Persistencia.Lista3A)
                             {
-                                if (estaciones1.txtAntenaAsociada.Text == obj3A.Codigo)
+                                if (estacionFija.txtAntenaAsociada.Text == obj3A.Codigo)
                                 {
-                                    estaciones1.lblEanId.Content = obj3A.IdMarca;
+                                    estacionFija.lblEanId.Content = obj3A.IdMarca;
                                 }
                             }
                         }
@@ -387,20 +387,20 @@ namespace App_Escritorio
                         // shown on the station.
                         var estacion = new ClaseEstacionesFijas_9B(
                             leqNum_aux.ToString(), 
-                            estaciones1.txtIndicativo.Text,
-                            estaciones1.txtAC.Text, 
-                            estaciones1.txtEstrucAsociada.Text, 
-                            estaciones1.lblAdAdIdSi.Content.ToString(),
-                            estaciones1.lblSidSidId.Content.ToString(),
-                            estaciones1.lblTcsId.Content.ToString(),
-                            estaciones1.txtAntenaAsociada.Text, 
-                            estaciones1.lblEanId.Content.ToString(),
-                            estaciones1.txtPmax.Text, 
-                            estaciones1.txtEquipoUtilizado.Text,
+                            estacionFija.txtIndicativo.Text,
+                            estacionFija.txtAC.Text, 
+                            estacionFija.txtEstrucAsociada.Text, 
+                            estacionFija.lblAdAdIdSi.Content.ToString(),
+                            estacionFija.lblSidSidId.Content.ToString(),
+                            estacionFija.lblTcsId.Content.ToString(),
+                            estacionFija.txtAntenaAsociada.Text, 
+                            estacionFija.lblEanId.Content.ToString(),
+                            estacionFija.txtPmax.Text, 
+                            estacionFija.txtEquipoUtilizado.Text,
                             eqp_id_aux.ToString(),
-                            estaciones1.txtDistCentralFija.Text,
-                            estaciones1.EFC, 
-                            estaciones1.AFC);
+                            estacionFija.txtDistCentralFija.Text,
+                            estacionFija.EFC, 
+                            estacionFija.AFC);
 
                         circuito9B.ListaEstacionesFijas9B.Add(estacion);
 
@@ -499,15 +499,15 @@ namespace App_Escritorio
                         for (var ctrl = 0; ctrl < _auxCircuito9B[contador].ListaEstacionesFijas9B.Count; ctrl++)
                         {
                             //Controles para guardar las estaciones fijas
-                            var estaciones1 = (EstacionesFijas9B)form9B.stakPanelEstaFijas.Children[ctrl];
-                            _auxCircuito9B[contador].ListaEstacionesFijas9B[ctrl].Ac2 = estaciones1.txtAC.Text;
-                            _auxCircuito9B[contador].ListaEstacionesFijas9B[ctrl].Indicativo2 = estaciones1.txtIndicativo.Text;
-                            _auxCircuito9B[contador].ListaEstacionesFijas9B[ctrl].EstructuraAsociada2 = estaciones1.txtEstrucAsociada.Text;
-                            _auxCircuito9B[contador].ListaEstacionesFijas9B[ctrl].Tcs_Id2 = estaciones1.lblTcsId.Content.ToString();
-                            _auxCircuito9B[contador].ListaEstacionesFijas9B[ctrl].AntenaAsociada2 = estaciones1.txtAntenaAsociada.Text;
-                            _auxCircuito9B[contador].ListaEstacionesFijas9B[ctrl].EquipoUtilizado2 = estaciones1.txtEquipoUtilizado.Text;
-                            _auxCircuito9B[contador].ListaEstacionesFijas9B[ctrl].DistanciaCentralFija = estaciones1.txtDistCentralFija.Text;
-                            _auxCircuito9B[contador].ListaEstacionesFijas9B[ctrl].MaxPotenciaSalida2 = estaciones1.txtPmax.Text;
+                            var estacionFija = (EstacionesFijas9B)form9B.stakPanelEstaFijas.Children[ctrl];
+                            _auxCircuito9B[contador].ListaEstacionesFijas9B[ctrl].Ac2 = estacionFija.txtAC.Text;
+                            _auxCircuito9B[contador].ListaEstacionesFijas9B[ctrl].Indicativo2 = estacionFija.txtIndicativo.Text;
+                            _auxCircuito9B[contador].ListaEstacionesFijas9B[ctrl].EstructuraAsociada2 = estacionFija.txtEstrucAsociada.Text;
+                            _auxCircuito9B[contador].ListaEstacionesFijas9B[ctrl].Tcs_Id2 = estacionFija.lblTcsId.Content.ToString();
+                            _auxCircuito9B[contador].ListaEstacionesFijas9B[ctrl].AntenaAsociada2 = estacionFija.txtAntenaAsociada.Text;
+                            _auxCircuito9B[contador].ListaEstacionesFijas9B[ctrl].EquipoUtilizado2 = estacionFija.txtEquipoUtilizado.Text;
+                            _auxCircuito9B[contador].ListaEstacionesFijas9B[ctrl].DistanciaCentralFija = estacionFija.txtDistCentralFija.Text;
+                            _auxCircuito9B[contador].ListaEstacionesFijas9B[ctrl].MaxPotenciaSalida2 = estacionFija.txtPmax.Text;
 
                             if (_auxCircuito9B[contador].ListaEstacionesFijas9B[ctrl].HaCambiado) _hacambiado = true;
                         }

@@ -587,7 +587,7 @@ namespace App_Escritorio
             // fixed, mobiles, portables, tab by tab. Example: circuit 1 with 2 repeaters and 1
             // fixed gives 10431, 10432 and 10433; the next station, in any list, gets 10434. Ids
             // therefore change whenever stations are added, removed or reordered.
-            var auxidsirc5 = 10431;
+            var eqpId = 10431;
             if (Persistencia.Circuitos5A == null) Persistencia.Circuitos5A = new List<Circuito5A>();
             // Clearing before the loop means an exception part way leaves only the circuits built
             // so far.
@@ -640,10 +640,10 @@ namespace App_Escritorio
                                                                 estacionesRepetidoras.txtAntenaAsociadaRepetidoras2.Text,
                                                                 estacionesRepetidoras.txtAlturaEfectivaRepetidoras.Text,
                                                                 estacionesRepetidoras.cmbEquipoAsociadaRepetidoras.Text,
-                                                                auxidsirc5.ToString());
+                                                                eqpId.ToString());
                         ocircuito5A.ListaRepetidoras5A.Add(estRepetidoras);
 
-                        auxidsirc5++;
+                        eqpId++;
                     }
                 }
                 #endregion
@@ -667,10 +667,10 @@ namespace App_Escritorio
                                                     estacionesFijas.lblEanId.Content.ToString(),
                                                     estacionesFijas.txtAntenaAsociadaFijas2.Text,
                                                     estacionesFijas.cmbEquipoUtilizadoFijas.Text,
-                                                    auxidsirc5.ToString());
+                                                    eqpId.ToString());
                         ocircuito5A.ListaFijas5A.Add(estFijas);
 
-                        auxidsirc5++;
+                        eqpId++;
                     }
                 }
                 #endregion
@@ -691,11 +691,11 @@ namespace App_Escritorio
                             var estMoviles = new Moviles_5A(estacionesMoviles.txtIndicativoMoviles.Text,
                                                             estacionesMoviles.txtAC1Moviles.Text,
                                                             estacionesMoviles.cmbEquipoUtilizadoMoviles.Text,
-                                                            auxidsirc5.ToString(),
+                                                            eqpId.ToString(),
                                                             string.Empty,
                                                             string.Empty);
                             ocircuito5A.ListaMoviles5A.Add(estMoviles);
-                            auxidsirc5++;
+                            eqpId++;
                         }
                     }
                     #endregion
@@ -712,9 +712,9 @@ namespace App_Escritorio
                             var estPortatiles = new Portatiles_5A(estacionesPortatiles.txtIndicativoPortatiles.Text,
                                                                   estacionesPortatiles.txtAC1portatiles.Text,
                                                                   estacionesPortatiles.cmbEquipoUtilizadoPortatiles.Text,
-                                                                  auxidsirc5.ToString());
+                                                                  eqpId.ToString());
                             ocircuito5A.ListaPortatiles5A.Add(estPortatiles);
-                            auxidsirc5++;
+                            eqpId++;
                         }
                     }
                     #endregion
@@ -730,11 +730,11 @@ namespace App_Escritorio
                     ocircuito5A.ListaMoviles5A = moviles5A;
 
                     var estMoviles = new Moviles_5A("M1", "A", "G",
-                                                    auxidsirc5.ToString(),
+                                                    eqpId.ToString(),
                                                     string.Empty,
                                                     string.Empty);
                     ocircuito5A.ListaMoviles5A.Add(estMoviles);
-                    auxidsirc5++;
+                    eqpId++;
                     #endregion
                 }
 

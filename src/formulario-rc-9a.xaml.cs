@@ -430,31 +430,31 @@ namespace App_Escritorio
         /// </summary>
         public string Validarfreq(string antena)
         {
-            string Fre = "";
+            string rango = "";
             foreach (Clase_3A elemento in Persistencia.Lista3A)
             {
                 if (antena == elemento.Codigo)
                 {
-                    Fre = elemento.RangoFrecuencias;
+                    rango = elemento.RangoFrecuencias;
                 }
 
             }
-            return Fre;
+            return rango;
         }
 
         private void BtnValidarClick(object sender, RoutedEventArgs e)
         {
-            bool aconfirmar = true;
-            bool actmet = true;
+            bool antenasValidas = true;
+            bool validando = true;
             try //Habilitar: btn
             {
                 // The button caption doubles as the mode. "Habilitar" unlocks the form and skips
-                // every check below by clearing actmet.
+                // every check below by clearing validando.
                 if (btnValidar.Content.ToString() == "Habilitar")
                 {
                     // Every entry's Validar flag is cleared, in the loop below from the first on.
                     Persistencia.Lista9A[0].Validar = false;
-                    actmet = false;
+                    validando = false;
                     btnValidar.Content = "Validar";
                     btnValidar.Visibility = Visibility.Hidden;
                     btnGuadar.IsEnabled = true;
@@ -470,16 +470,15 @@ namespace App_Escritorio
                         form.cmbAntenaUtilizada1.IsEnabled = true;
                     }
                 }
-                if (actmet) //si esta deshabilitado el boton
+                if (validando) //si esta deshabilitado el boton
                 {
                     if (Persistencia.Lista9A.Count != 0) //para cada registro 9A 
                     {
-                        var errorvalidar = new List<string>();
                         // Tabs are looked up by the index of the saved list, so these checks
                         // assume the saved list and the tabs have the same count and order.
                         for (var i = 0; i < Persistencia.Lista9A.Count; i++)
                         {
-                            Clase_9A pcp9A = Persistencia.Lista9A[i];
+                            Clase_9A enlace9A = Persistencia.Lista9A[i];
 
                             var form = (Formato9A)((TabItem)tbCtrlForma9A.Items[i]).Content;
 
@@ -490,7 +489,7 @@ namespace App_Escritorio
                             {
                                 MessageBox.Show("Asegúrese de ingresar las polarizaciones de las Antenas, y que estás sean las mismas para las antenas escogidas en el Circuito" + (i + 1), "ERROR POLARIZACIÓN", MessageBoxButton.OK, MessageBoxImage.Error);
                                 form.cmbAntenaUtilizada1.Text = "";
-                                aconfirmar = false;
+                                antenasValidas = false;
                             }
                             // The frequency band text must equal the antenna's range text exactly
                             // for both ends.
@@ -498,98 +497,98 @@ namespace App_Escritorio
                             {
                                 MessageBox.Show("Asegúrese que el rango de frecuencias de la antena (FO-DRE-02) seleccionada coincida con el rango del sistema (FO-DRE-10) en el Circuito" + (i + 1), "ERROR FRECUENCIAS", MessageBoxButton.OK, MessageBoxImage.Error);
                                 form.cmbAntenaUtilizada.Text = "";
-                                aconfirmar = false;
+                                antenasValidas = false;
                             }
 
                             if (form.cmbFrecuencias.Text != Validarfreq(form.cmbAntenaUtilizada1.Text))
                             {
                                 MessageBox.Show("Asegúrese que el rango de frecuencias de la antena (FO-DRE-02) seleccionada coincida con el rango del sistema (FO-DRE-10) en el Circuito" + (i + 1), "ERROR FRECUENCIAS", MessageBoxButton.OK, MessageBoxImage.Error);
                                 form.cmbAntenaUtilizada1.Text = "";
-                                aconfirmar = false;
+                                antenasValidas = false;
                             } 
                         }
                     }
                 }
-                if ((aconfirmar) && (actmet))//SI PASO LA PRIMERA VALIDACÓN
+                if ((antenasValidas) && (validando))//SI PASO LA PRIMERA VALIDACÓN
                 {
                     #region
                     //si NO cumple alguna de las propiedades demuestra error y sale
                     if (Persistencia.Lista9A.Count != 0)
                     {
-                        var errorvalidar1 = new List<string>();
+                        var errorvalidar = new List<string>();
                         for (var i = 0; i < Persistencia.Lista9A.Count; i++)
                         {
-                            Clase_9A pcp9A = Persistencia.Lista9A[i];
+                            Clase_9A enlace9A = Persistencia.Lista9A[i];
 
                             var form = (Formato9A)((TabItem)tbCtrlForma9A.Items[i]).Content;
 
                             #region
                             // formulario 9A
-                            if (pcp9A.BandaFrecuencia == string.Empty)
+                            if (enlace9A.BandaFrecuencia == string.Empty)
                             {
                                 string msg = "El rango de frecuencias del Sistema " + (i + 1);
-                                errorvalidar1.Add(msg);
+                                errorvalidar.Add(msg);
                             }
-                            if (pcp9A.TipoOperacion == string.Empty)
+                            if (enlace9A.TipoOperacion == string.Empty)
                             {
                                 string msg = "El tipo de operación del Sistema " + (i + 1);
-                                errorvalidar1.Add(msg);
+                                errorvalidar.Add(msg);
                             }
-                            if (pcp9A.NDistanciaEnlace == string.Empty)
+                            if (enlace9A.NDistanciaEnlace == string.Empty)
                             {
                                 string msg = "La distancia del enlace del Sistema " + (i + 1);
-                                errorvalidar1.Add(msg);
+                                errorvalidar.Add(msg);
                                 form.txtDistanciaEnlace.Background = Brushes.LightGoldenrodYellow;
                             }
 
-                            if (pcp9A.MaxPotenciaSalida1 == string.Empty)
+                            if (enlace9A.MaxPotenciaSalida1 == string.Empty)
                             {
                                 string msg = "La potencia F1 del Sistema " + (i + 1);
-                                errorvalidar1.Add(msg);
+                                errorvalidar.Add(msg);
                                 form.txtPmaxima1.Background = Brushes.LightGoldenrodYellow;
                             }
-                            if (pcp9A.EstructuraAsociada1 == string.Empty)
+                            if (enlace9A.EstructuraAsociada1 == string.Empty)
                             {
                                 string msg = "La estructura asociada F1 del Sistema " + (i + 1);
-                                errorvalidar1.Add(msg);
+                                errorvalidar.Add(msg);
                             }
-                            if (pcp9A.AntenaAsociada1 == string.Empty)
+                            if (enlace9A.AntenaAsociada1 == string.Empty)
                             {
                                 string msg = "La antena asociada F1 del Sistema " + (i + 1);
-                                errorvalidar1.Add(msg);
+                                errorvalidar.Add(msg);
                             }
-                            if (pcp9A.EquipoUtilizado1 == string.Empty)
+                            if (enlace9A.EquipoUtilizado1 == string.Empty)
                             {
                                 string msg = "El equipo asociado F1 del Sistema " + (i + 1);
-                                errorvalidar1.Add(msg);
+                                errorvalidar.Add(msg);
                             }
-                            if (pcp9A.MaxPotenciaSalida2 == string.Empty)
+                            if (enlace9A.MaxPotenciaSalida2 == string.Empty)
                             {
                                 string msg = "La potencia F2 del Sistema " + (i + 1);
-                                errorvalidar1.Add(msg);
+                                errorvalidar.Add(msg);
                                 form.txtPmaxima2.Background = Brushes.LightGoldenrodYellow;
                             }
-                            if (pcp9A.EstructuraAsociada2 == string.Empty)
+                            if (enlace9A.EstructuraAsociada2 == string.Empty)
                             {
                                 string msg = "La estructura asociada F2 del Sistema " + (i + 1);
-                                errorvalidar1.Add(msg);
+                                errorvalidar.Add(msg);
                             }
-                            if (pcp9A.AntenaAsociada2 == string.Empty)
+                            if (enlace9A.AntenaAsociada2 == string.Empty)
                             {
                                 string msg = "La antena asociada F2 del Sistema " + (i + 1);
-                                errorvalidar1.Add(msg);
+                                errorvalidar.Add(msg);
                             }
-                            if (pcp9A.EquipoUtilizado2 == string.Empty)
+                            if (enlace9A.EquipoUtilizado2 == string.Empty)
                             {
                                 string msg = "El equipo asociado F2 del Sistema " + (i + 1);
-                                errorvalidar1.Add(msg);
+                                errorvalidar.Add(msg);
                             }
 
                             #endregion
                         }
                         // The form is locked only when every tab passes. Each saved entry is then
                         // marked validated, so a later Load reopens the window locked.
-                        if (errorvalidar1.Count == 0)//si no hay errrores
+                        if (errorvalidar.Count == 0)//si no hay errrores
                         {
                             for (var i = 0; i < Persistencia.Lista9A.Count; i++)
                             {
@@ -610,14 +609,14 @@ namespace App_Escritorio
 
                             // All missing fields from all tabs are collected and shown together in
                             // one message.
-                            string mensajeFinal = string.Join(Environment.NewLine, errorvalidar1.ToArray());
+                            string mensajeFinal = string.Join(Environment.NewLine, errorvalidar.ToArray());
 
                             MessageBox.Show("Por favor ingrese:" + Environment.NewLine + mensajeFinal + Environment.NewLine + "Si ya lo hizo asegúrese de haber guardado el Formulario", "Error de Validación", MessageBoxButton.OK, MessageBoxImage.Stop);
                         }
                     }
                     #endregion
                 }
-                else if (actmet) //si no paso la primera validación
+                else if (validando) //si no paso la primera validación
                 {
                     // Any failure in the first round of checks gives this general message, after
                     // the specific ones shown above.

@@ -63,14 +63,14 @@ namespace App_Escritorio.Formularios
         {
             foreach (var item in Persistencia.Circuitos5A)
             {
-                var nMovil = 0;
+                var nRepetidoras = 0;
                 var nFija = 0;
                 var nMoviles = 0;
                 var nPortatil = 0;
-                var obj = new IdsCircuitos5A();
+                var idsCircuito = new IdsCircuitos5A();
                 if (item.Lista5A[0].NRepetidoras != string.Empty)
                 {
-                    nMovil = Convert.ToInt16(item.Lista5A[0].NRepetidoras);
+                    nRepetidoras = Convert.ToInt16(item.Lista5A[0].NRepetidoras);
                 }
                 if (item.Lista5A[0].NFijas != string.Empty)
                 {
@@ -86,8 +86,8 @@ namespace App_Escritorio.Formularios
                 }
 
 
-                obj.ListaDatosPorEstacion = _ayuda.CrearEstructuraVaciaMt(nMovil, nFija, nPortatil, nMoviles);
-                Persistencia.CircuitosIds5A.Add(obj);
+                idsCircuito.ListaDatosPorEstacion = _ayuda.CrearEstructuraVaciaMt(nRepetidoras, nFija, nPortatil, nMoviles);
+                Persistencia.CircuitosIds5A.Add(idsCircuito);
             }
         }
 
