@@ -268,33 +268,33 @@ namespace App_Escritorio
             // controls here.
             if (Persistencia.Lista1A.Count != 0)
             {
-                var textItem = Persistencia.Lista1A[0];
-                lblidConsecionario.Content = textItem.IdConsecionario;
-                lbladManNumber.Content = textItem.AdManNumber;
-                txtTomoFojas.Text = textItem.TomoFojas;
-                cmbObjeto.Text = textItem.ObjetoSolicitud;
-                cmbFrecuencias.Text = textItem.TipoUsoFreq;
-                cmbServicio.Text = textItem.TipoServicio ;
-                cmbTipoSistema.Text = textItem.TipoSistema;
-                txtRuc.Text = textItem.Ruc;
-                txtNombreEmpresa.Text = textItem.NombreEmpresa;
-                txtActividadEmpresa.Text = textItem.ActividadEmpresa;
-                txtProvinciaEmpresa.Text = textItem.ProvinciaEmpresa;
-                txtCiudad.Text = textItem.CiudadEmpresa;
-                txtDireccion.Text = textItem.DireccionEmpresa;
-                txtTelefono.Text = textItem.TelefonoEmpresa;
-                txtMailEmpresa.Text = textItem.CorreoEmpresa;
-                txtNombreRepresentanteLegal.Text = textItem.NombresRepresentanteLegal;
-                txtApellidoPaternoRepresentanteLegal.Text = textItem.ApellidoPaternoRepresentanteLegal;
-                txtApellidoMaternoRepresentanteLegal.Text = textItem.ApellidoMaternoRepresentanteLegal;
+                var objeto = Persistencia.Lista1A[0];
+                lblidConsecionario.Content = objeto.IdConsecionario;
+                lbladManNumber.Content = objeto.AdManNumber;
+                txtTomoFojas.Text = objeto.TomoFojas;
+                cmbObjeto.Text = objeto.ObjetoSolicitud;
+                cmbFrecuencias.Text = objeto.TipoUsoFreq;
+                cmbServicio.Text = objeto.TipoServicio ;
+                cmbTipoSistema.Text = objeto.TipoSistema;
+                txtRuc.Text = objeto.Ruc;
+                txtNombreEmpresa.Text = objeto.NombreEmpresa;
+                txtActividadEmpresa.Text = objeto.ActividadEmpresa;
+                txtProvinciaEmpresa.Text = objeto.ProvinciaEmpresa;
+                txtCiudad.Text = objeto.CiudadEmpresa;
+                txtDireccion.Text = objeto.DireccionEmpresa;
+                txtTelefono.Text = objeto.TelefonoEmpresa;
+                txtMailEmpresa.Text = objeto.CorreoEmpresa;
+                txtNombreRepresentanteLegal.Text = objeto.NombresRepresentanteLegal;
+                txtApellidoPaternoRepresentanteLegal.Text = objeto.ApellidoPaternoRepresentanteLegal;
+                txtApellidoMaternoRepresentanteLegal.Text = objeto.ApellidoMaternoRepresentanteLegal;
                 
-                txtCIRepresentanteLegal.Text = textItem.CedulaRepresentanteLegal;
-                txtCargoRepresentanteLegal.Text = textItem.CargoRepresentante;
-                txtMailRepresentanteLegal.Text = textItem.MailRepresentante;
-                txtMailEmpresa.Text = textItem.CorreoEmpresa;
-                txtNumeroTramite.Text = textItem.NumeroTramite;
-                txtFechaTramite.Text = textItem.FechaTramite;
-                txtCodigoSolicitud.Text = textItem.CodigoSolicitud;
+                txtCIRepresentanteLegal.Text = objeto.CedulaRepresentanteLegal;
+                txtCargoRepresentanteLegal.Text = objeto.CargoRepresentante;
+                txtMailRepresentanteLegal.Text = objeto.MailRepresentante;
+                txtMailEmpresa.Text = objeto.CorreoEmpresa;
+                txtNumeroTramite.Text = objeto.NumeroTramite;
+                txtFechaTramite.Text = objeto.FechaTramite;
+                txtCodigoSolicitud.Text = objeto.CodigoSolicitud;
                 // A separate copy is built from the stored entry, so editing the screen does not
                 // change the saved entry until it is saved again.
                 _objeto1A = new Clase_1A(
@@ -328,7 +328,7 @@ namespace App_Escritorio
                 btnValidar.Visibility = Visibility.Visible;
                 // A form already validated in this session reopens locked, with the button set to
                 // Habilitar to unlock it.
-                if (textItem.Validar)
+                if (objeto.Validar)
                 {
                     cvEmpresa.IsEnabled = false;
                     cvSolicitud.IsEnabled = false;
@@ -338,7 +338,7 @@ namespace App_Escritorio
                 }
                 else
                 {
-                    textItem.Validar = false;
+                    objeto.Validar = false;
                 }
                 
                 // A 10-character number is treated as an identity card and a 13-character one as a
@@ -388,7 +388,7 @@ namespace App_Escritorio
         /// </summary>
         private void BtnRucClick(object sender, RoutedEventArgs e)
         {
-            int lenght = txtRuc.Text.Length;
+            int length = txtRuc.Text.Length;
 
             if (txtRuc.Text == string.Empty)
             {
@@ -397,14 +397,14 @@ namespace App_Escritorio
             }
             else
             {
-                if (lenght == 10 || lenght == 13)
+                if (length == 10 || length == 13)
                 {
 
 
                     // A 13-character number queries the company service and unlocks the
                     // representative block. A 10-character number queries the person service and
                     // keeps that block and the activity locked.
-                    if (lenght == 13)
+                    if (length == 13)
                     {
                        
 
@@ -890,101 +890,101 @@ namespace App_Escritorio
             {
                 var errorLista = new List<string>();
 
-                var textItem = Persistencia.Lista1A[0];
+                var objeto = Persistencia.Lista1A[0];
 
-                if(textItem.TipoServicio == string.Empty)
+                if(objeto.TipoServicio == string.Empty)
                     errorLista.Add("El tipo de servicio");
 
-                if(textItem.TipoSistema == string.Empty)
+                if(objeto.TipoSistema == string.Empty)
                     errorLista.Add("El tipo de sistema");
 
-                if(textItem.TipoUsoFreq == string.Empty)
+                if(objeto.TipoUsoFreq == string.Empty)
                     errorLista.Add("El tipo de uso de frecuencias");
 
-                if(textItem.ObjetoSolicitud == string.Empty)
+                if(objeto.ObjetoSolicitud == string.Empty)
                     errorLista.Add("El objeto de la solicitud");
 
                 // Missing fields are marked yellow. Each box's TextChanged handler restores white
                 // as soon as it is edited.
-                if (textItem.Ruc == string.Empty)
+                if (objeto.Ruc == string.Empty)
                 {
                     txtRuc.Background = Brushes.LightGoldenrodYellow;
                     errorLista.Add("El RUC");
                 }
 
-                if (textItem.NombreEmpresa == string.Empty)
+                if (objeto.NombreEmpresa == string.Empty)
                 {
                     txtNombreEmpresa.Background = Brushes.LightGoldenrodYellow;
                     errorLista.Add("El nombre de la Empresa");
                 }
 
-                if(textItem.ProvinciaEmpresa == string.Empty)
+                if(objeto.ProvinciaEmpresa == string.Empty)
                 {
                     txtProvinciaEmpresa.Background = Brushes.LightGoldenrodYellow;
                     errorLista.Add("La provincia");
                 }
 
-                if(textItem.CiudadEmpresa == string.Empty)
+                if(objeto.CiudadEmpresa == string.Empty)
                 {
                     txtCiudad.Background = Brushes.LightGoldenrodYellow;
                     errorLista.Add("La ciudad");
                 }
 
-                if(textItem.DireccionEmpresa == string.Empty)
+                if(objeto.DireccionEmpresa == string.Empty)
                 {
                     txtDireccion.Background = Brushes.LightGoldenrodYellow;
                     errorLista.Add("La dirección de la empresa");
                 }
 
-                if(textItem.ActividadEmpresa == string.Empty)
+                if(objeto.ActividadEmpresa == string.Empty)
                 {
                     errorLista.Add("La actividad de la empresa");
                     txtActividadEmpresa.Background = Brushes.LightGoldenrodYellow;
                 }
 
-                if(textItem.CorreoEmpresa == string.Empty)
+                if(objeto.CorreoEmpresa == string.Empty)
                 {
                     errorLista.Add("El correo de la empresa");
                     txtMailEmpresa.Background = Brushes.LightGoldenrodYellow;
                 }
 
-                if (textItem.ApellidoPaternoRepresentanteLegal == string.Empty)
+                if (objeto.ApellidoPaternoRepresentanteLegal == string.Empty)
                 {
                     txtApellidoPaternoRepresentanteLegal.Background = Brushes.LightGoldenrodYellow;
                     errorLista.Add("El apellido paterno del Represente Legal");
                 }
 
-                if (textItem.NombresRepresentanteLegal == string.Empty)
+                if (objeto.NombresRepresentanteLegal == string.Empty)
                 {
                     txtNombreRepresentanteLegal.Background = Brushes.LightGoldenrodYellow;
                     errorLista.Add("El nombre del Represntante Legal");
                 }
 
-                if(textItem.CargoRepresentante == string.Empty)
+                if(objeto.CargoRepresentante == string.Empty)
                 {
                     errorLista.Add("El cargo del Representante Legal");
                     txtCargoRepresentanteLegal.Background = Brushes.LightGoldenrodYellow;
                 }
 
-                if (textItem.CedulaRepresentanteLegal == string.Empty)
+                if (objeto.CedulaRepresentanteLegal == string.Empty)
                 {
                     errorLista.Add("La CI del Representante Legal");
                     txtCIRepresentanteLegal.Background = Brushes.LightGoldenrodYellow;
                 }
 
-                if (textItem.ApellidoMaternoRepresentanteLegal == string.Empty)
+                if (objeto.ApellidoMaternoRepresentanteLegal == string.Empty)
                 {
                     txtApellidoMaternoRepresentanteLegal.Background = Brushes.LightGoldenrodYellow;
                     errorLista.Add("El apellido materno del Representante Legal");
                 }
 
-                if(textItem.MailRepresentante == string.Empty)
+                if(objeto.MailRepresentante == string.Empty)
                 {
                     errorLista.Add("El mail del Representante Legal");
                     txtMailRepresentanteLegal.Background = Brushes.LightGoldenrodYellow;
                 }
 
-                if (textItem.TelefonoEmpresa == string.Empty)
+                if (objeto.TelefonoEmpresa == string.Empty)
                 {
                     errorLista.Add("El teléfono de la empresa");
                     txtTelefono.Background = Brushes.LightGoldenrodYellow;
@@ -995,7 +995,7 @@ namespace App_Escritorio
                 // and saving is disabled until Habilitar is pressed.
                 if (errorLista.Count == 0)
                 {
-                    textItem.Validar = true;
+                    objeto.Validar = true;
                     cvEmpresa.IsEnabled = false;
                     cvSolicitud.IsEnabled = false;
                     cvRepresentante.IsEnabled = false;
@@ -1012,7 +1012,7 @@ namespace App_Escritorio
                 // single message.
                 if (errorLista.Count != 0)
                 {
-                    textItem.Validar = false;
+                    objeto.Validar = false;
                     string result = string.Join(Environment.NewLine, errorLista.ToArray());
                     MessageBox.Show("Por favor ingrese:" + Environment.NewLine + result +
                                     Environment.NewLine + "Si ya lo hizo asegúrese de haber guardado el Formulario",
@@ -1045,57 +1045,57 @@ namespace App_Escritorio
             {
                 var errorLista = new List<string>();
 
-                var textItem = Persistencia.Lista1A[0];
+                var objeto = Persistencia.Lista1A[0];
 
-                if (textItem.TipoServicio == string.Empty)
+                if (objeto.TipoServicio == string.Empty)
                     errorLista.Add("El tipo de servicio");
 
-                if (textItem.TipoSistema == string.Empty)
+                if (objeto.TipoSistema == string.Empty)
                     errorLista.Add("El tipo de sistema");
 
-                if (textItem.TipoUsoFreq == string.Empty)
+                if (objeto.TipoUsoFreq == string.Empty)
                     errorLista.Add("El tipo de uso de frecuencias");
 
-                if (textItem.ObjetoSolicitud == string.Empty)
+                if (objeto.ObjetoSolicitud == string.Empty)
                     errorLista.Add("El objeto de la solicitud");
 
-                if (textItem.Ruc == string.Empty)
+                if (objeto.Ruc == string.Empty)
                 {
                     txtRuc.Background = Brushes.LightGoldenrodYellow;
                     errorLista.Add("El RUC");
                 }
 
-                if (textItem.NombreEmpresa == string.Empty)
+                if (objeto.NombreEmpresa == string.Empty)
                 {
                     txtNombreEmpresa.Background = Brushes.LightGoldenrodYellow;
                     errorLista.Add("El nombre de la Empresa");
                 }
 
-                if (textItem.ProvinciaEmpresa == string.Empty)
+                if (objeto.ProvinciaEmpresa == string.Empty)
                 {
                     txtProvinciaEmpresa.Background = Brushes.LightGoldenrodYellow;
                     errorLista.Add("La provincia");
                 }
 
-                if (textItem.CiudadEmpresa == string.Empty)
+                if (objeto.CiudadEmpresa == string.Empty)
                 {
                     txtCiudad.Background = Brushes.LightGoldenrodYellow;
                     errorLista.Add("La ciudad");
                 }
 
-                if (textItem.DireccionEmpresa == string.Empty)
+                if (objeto.DireccionEmpresa == string.Empty)
                 {
                     txtDireccion.Background = Brushes.LightGoldenrodYellow;
                     errorLista.Add("La dirección de la empresa");
                 }
 
-                if (textItem.TelefonoEmpresa == string.Empty)
+                if (objeto.TelefonoEmpresa == string.Empty)
                 {
                     errorLista.Add("El teléfono de la empresa");
                     txtTelefono.Background = Brushes.LightGoldenrodYellow;
                 }
 
-                if (textItem.CorreoEmpresa == string.Empty)
+                if (objeto.CorreoEmpresa == string.Empty)
                 {
                     errorLista.Add("El correo de la empresa");
                     txtMailEmpresa.Background = Brushes.LightGoldenrodYellow;
@@ -1103,7 +1103,7 @@ namespace App_Escritorio
 
                 if (errorLista.Count == 0)
                 {
-                    textItem.Validar = true;
+                    objeto.Validar = true;
                     cvEmpresa.IsEnabled = false;
                     cvSolicitud.IsEnabled = false;
                     cvRepresentante.IsEnabled = false;
@@ -1118,7 +1118,7 @@ namespace App_Escritorio
 
                 if (errorLista.Count != 0)
                 {
-                    textItem.Validar = false;
+                    objeto.Validar = false;
                     string result = string.Join(Environment.NewLine, errorLista.ToArray());
                     MessageBox.Show("Por favor ingrese:" + Environment.NewLine + result +
                                     Environment.NewLine + "Si ya lo hizo asegúrese de haber guardado el Formulario",

@@ -186,15 +186,14 @@ namespace App_Escritorio
                     // Split then throws into the catch. By that point the cursor has already been
                     // restored.
                     _readerRuc = new StreamReader(new MemoryStream(e.Result));
-                    string model = string.Empty;
-                    model = _readerRuc.ReadLine();
-                    if (model != string.Empty)
+                    string texto = _readerRuc.ReadLine();
+                    if (texto != string.Empty)
                     {
                         // Fields come back quoted and comma separated, so the separator is the
                         // three characters quote-comma-quote. The first and last pieces still
                         // carry their outer quote, which is why every value goes through
                         // RemoverCaracteres.
-                        string[] datos = model.Split(new[] { "\",\"" }, StringSplitOptions.None); //Separar datos del Ruc por comillas
+                        string[] datos = texto.Split(new[] { "\",\"" }, StringSplitOptions.None); //Separar datos del Ruc por comillas
                         // Only more than one piece is checked here, yet indices up to 12 are read
                         // below. A shorter row throws IndexOutOfRangeException, which the catch at
                         // the end of this method reports and follows by clearing txtRuc.
@@ -319,11 +318,10 @@ namespace App_Escritorio
                     LimpiarEmpresa(); //Limpiar campos de la empresa para que contenga los datos de la CI Actual
                     Cursor = Cursors.Arrow; //Cambiar Icono del Mouse
                     _readerPersonaNatural = new StreamReader(new MemoryStream(e.Result));
-                    string model = string.Empty;
-                    model = _readerPersonaNatural.ReadLine();
-                    if (model != string.Empty)
+                    string texto = _readerPersonaNatural.ReadLine();
+                    if (texto != string.Empty)
                     {
-                        string[] datos = model.Split(new[] { "\",\"" }, StringSplitOptions.None); //Separar datos de la CI por comillas
+                        string[] datos = texto.Split(new[] { "\",\"" }, StringSplitOptions.None); //Separar datos de la CI por comillas
                         if (datos.Length > 1)
                         {
                             lblidConsecionario.Content = _ayudas.RemoverCaracteres(string.Format("{0}", datos[0])); //Identificador del contribuyente jallevik
@@ -381,14 +379,13 @@ namespace App_Escritorio
                 {
                     Cursor = Cursors.Arrow; //Cambiar Icono del Mouse
                     _readernumeroFechaTramite = new StreamReader(new MemoryStream(e.Result));
-                    string model = string.Empty;
-                    model = _readernumeroFechaTramite.ReadLine();
-                    if (model != string.Empty)
+                    string texto = _readernumeroFechaTramite.ReadLine();
+                    if (texto != string.Empty)
                     {
                         // Unlike the RUC and CI replies, this reply is split on a bare comma. A
                         // comma inside the case number would therefore shift the date into the
                         // wrong piece.
-                        string[] datos = model.Split(new[] { "," }, StringSplitOptions.None); //Separar datos del trámite por comas
+                        string[] datos = texto.Split(new[] { "," }, StringSplitOptions.None); //Separar datos del trámite por comas
                         if (datos.Length > 1)
                         {
                             txtNumeroTramite.Text = _ayudas.RemoverCaracteres(string.Format("{0}", datos[0])); //Número del trámite
