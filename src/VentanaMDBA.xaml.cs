@@ -34,7 +34,7 @@ namespace App_Escritorio
             InitializeComponent();
         }
 
-        private void WindowLoaded1(object sender, RoutedEventArgs e)
+        private void WindowLoaded(object sender, RoutedEventArgs e)
         {
             delegadoTiempo.Tick += SalvarBinMdba;
             delegadoTiempo.Interval = new TimeSpan(0, 10, 0);

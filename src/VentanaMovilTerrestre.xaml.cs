@@ -45,7 +45,7 @@ namespace App_Escritorio
         private Random num = new Random();
         private DispatcherTimer delegadoTiempo = new DispatcherTimer();
 
-        private void WindowLoaded1(object sender, RoutedEventArgs e)
+        private void WindowLoaded(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -223,8 +223,8 @@ namespace App_Escritorio
 
         private void Guarda()
         {
-            var c3 = new Clase_3A("G", "2391", "ANID0005", "NACIONAL", "S.M.", "", "MONOPOLO", "", "V", "3 dbd", "", "", "", "1");
-            Persistencia.Lista3A.Add(c3);
+            var antena = new Clase_3A("G", "2391", "ANID0005", "NACIONAL", "S.M.", "", "MONOPOLO", "", "V", "3 dbd", "", "", "", "1");
+            Persistencia.Lista3A.Add(antena);
         }
 
         private void GuardaEquipo()
@@ -297,11 +297,11 @@ namespace App_Escritorio
             ayuda.AsignarPortatiles();
             for (var i = 0; i < Persistencia.CircuitosIds5A.Count; i++)
             {              
-               var z = i + 1;
+               var numeroCircuito = i + 1;
                 try
                 {
                     var guardar = new SaveFileDialog();
-                    guardar.FileName = "Aeronautico-circuito-" + z + "-" + aleatorio;
+                    guardar.FileName = "Aeronautico-circuito-" + numeroCircuito + "-" + aleatorio;
                     guardar.DefaultExt = ".xml";
                     guardar.Filter = "Text documents (.xml)|*.xml";
                     var result = guardar.ShowDialog();
@@ -402,12 +402,12 @@ namespace App_Escritorio
             for (var i = 0; i < Persistencia.CircuitosIds5A.Count; i++)
             {
                 
-                var z = i + 1;
+                var numeroCircuito = i + 1;
 
                 try
                 {
                     var guardar = new SaveFileDialog();
-                    guardar.FileName = "MT-circuito-" + z + "-" + aleatorio;
+                    guardar.FileName = "MT-circuito-" + numeroCircuito + "-" + aleatorio;
                     guardar.DefaultExt = ".xml";
                     guardar.Filter = "Text documents (.xml)|*.xml";
 
@@ -527,7 +527,7 @@ namespace App_Escritorio
         }
 
         // Método para la salvar la variables en formato binario con mecanismo de tiempo      
-        public static void SalvarBinMovTerr(object pathBin, EventArgs etime)
+        public static void SalvarBinMovTerr(object sender, EventArgs e)
         {
             try
             {
@@ -539,7 +539,7 @@ namespace App_Escritorio
                 pb.Lista4A = Persistencia.Lista4A;
                 pb.Circuitos5A = Persistencia.Circuitos5A;
                 pb.Lista15A = Persistencia.Lista15A;
-                var fileStream = File.Create("" + Convert.ToString(Environment.CurrentDirectory + @"\Temporal\MT_temporal.rd"));
+                var fileStream = File.Create(Environment.CurrentDirectory + @"\Temporal\MT_temporal.rd");
                 var serializer = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                 serializer.Serialize(fileStream, pb);
                 fileStream.Close();
@@ -825,8 +825,8 @@ namespace App_Escritorio
 
         private void ClickExcell(object sender, RoutedEventArgs e)
         {
-            var Excel = new ExcelMT();
-            Excel.ShowDialog();
+            var excel = new ExcelMT();
+            excel.ShowDialog();
         }
 
         #endregion
