@@ -1,8 +1,4 @@
-#region
-
 using System.Windows;
-
-#endregion
 
 namespace App_Escritorio
 {

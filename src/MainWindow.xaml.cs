@@ -1,5 +1,3 @@
-#region
-
 using System;
 using System.Configuration;
 using System.Globalization;
@@ -9,8 +7,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using App_Escritorio.Clases;
-
-#endregion
 
 namespace App_Escritorio
 {
@@ -43,11 +39,11 @@ namespace App_Escritorio
             InitializeComponent();
             _clienteVersion.DownloadDataCompleted += MostrarVersion; //evento de comprobacion de versión
             txtVersion.Visibility = Visibility.Hidden;
-            var c = new CultureInfo("es-EC",true);
+            var cultura = new CultureInfo("es-EC",true);
 
-            c.NumberFormat.CurrencyDecimalSeparator = ",";
-            c.NumberFormat.NumberDecimalSeparator = ",";
-            Thread.CurrentThread.CurrentCulture = c;
+            cultura.NumberFormat.CurrencyDecimalSeparator = ",";
+            cultura.NumberFormat.NumberDecimalSeparator = ",";
+            Thread.CurrentThread.CurrentCulture = cultura;
         }
 
         #endregion
@@ -62,8 +58,7 @@ namespace App_Escritorio
                 {
                     Cursor = Cursors.Arrow;
                     _readerVersion = new StreamReader(new MemoryStream(e.Result));
-                    var lineRead = string.Empty;
-                    lineRead = _readerVersion.ReadLine();
+                    var lineRead = _readerVersion.ReadLine();
 
                     lineRead = _ayuda.RemoverCaracteres(lineRead);
 
@@ -124,8 +119,8 @@ namespace App_Escritorio
                     MessageBoxButton.OK, MessageBoxImage.Error);
             }
             Persistencia.LimpiarMdba();
-            App_Escritorio.Clases.Persistencia.mt = false;
-            App_Escritorio.Clases.Persistencia.mdba = true;
+            Persistencia.mt = false;
+            Persistencia.mdba = true;
             _mdba = new VentanaMDBA();
             _mdba.Show();
             Close();
@@ -148,8 +143,8 @@ namespace App_Escritorio
 
 
             Persistencia.LimpiarMt();
-            App_Escritorio.Clases.Persistencia.mt = true;
-            App_Escritorio.Clases.Persistencia.mdba = false;
+            Persistencia.mt = true;
+            Persistencia.mdba = false;
             _movilTerrestre = new VentanaMovilTerrestre();
             _movilTerrestre.Show();
             Close();

@@ -1,9 +1,5 @@
-#region
-
 using System.Windows;
 using App_Escritorio.Clases;
-
-#endregion
 
 namespace App_Escritorio
 {
@@ -13,19 +9,17 @@ namespace App_Escritorio
     public partial class Window1
     {
         private readonly Funciones _ayuda = new Funciones();
-        private int _num9A;
         public Window1()
         {
             InitializeComponent();
         }
 
-        private void Window_Loaded_1(object sender, RoutedEventArgs e)
+        private void Window_Loaded(object sender, RoutedEventArgs e)
         {
      
             if (Persistencia.Lista9A.Count != 0)
             {
-                _num9A = Persistencia.Lista9A.Count;
-                _ayuda.CrearEstructuraVaciaMdba(_num9A);
+                _ayuda.CrearEstructuraVaciaMdba(Persistencia.Lista9A.Count);
             }
             if (Persistencia.Circuito9B.Count != 0)
             {
