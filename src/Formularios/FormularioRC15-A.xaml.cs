@@ -1,10 +1,6 @@
-#region
-
 using System;
 using System.Windows;
 using App_Escritorio.Clases;
-
-#endregion
 
 namespace App_Escritorio.Formularios
 {
