@@ -1,5 +1,3 @@
-#region
-
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,8 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using App_Escritorio.Clases;
-
-#endregion
 
 namespace App_Escritorio
 {

@@ -315,7 +315,7 @@ namespace App_Escritorio
         /// The equipment id label starts hidden. The certificate callback is installed on load,
         /// before any station type can be chosen and any request can be sent.
         /// </summary>
-        private void UserControlLoaded1(object sender, RoutedEventArgs e)
+        private void UserControlLoaded(object sender, RoutedEventArgs e)
         {
             lblEqpId.Visibility = Visibility.Hidden;
 

@@ -38,7 +38,7 @@ namespace App_Escritorio
             _clienteDatos.DownloadDataCompleted += MostrarDatos;
         }
 
-        private void UserControlLoaded1(object sender, RoutedEventArgs e)
+        private void UserControlLoaded(object sender, RoutedEventArgs e)
         {
             if (MARCAS != null && MARCAS.Count != 0 && cmbMarcaAntena.ItemsSource == null)
                 cmbMarcaAntena.ItemsSource = MARCAS;

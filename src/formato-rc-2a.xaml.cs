@@ -509,7 +509,7 @@ namespace App_Escritorio
 
       
 
-        private void UserControlLoaded1(object sender, RoutedEventArgs e)
+        private void UserControlLoaded(object sender, RoutedEventArgs e)
         {
             btnConsultarEstructura.Visibility = Visibility.Hidden;
             lblIdSitio.Visibility = Visibility.Hidden;

@@ -197,7 +197,7 @@ namespace App_Escritorio.Controles_Personalizados
             }
         }
 
-        private void UserControlLoaded1(object sender, RoutedEventArgs e)
+        private void UserControlLoaded(object sender, RoutedEventArgs e)
         {
             SeleccionarEstructuras();
             SeleccionarAntenas();
