@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using App_Escritorio.Clases;
 using App_Escritorio.Controles_Personalizados;
-using Formato9B = App_Escritorio.Controles_Personalizados.Formato9B;
 
 namespace App_Escritorio
 {
