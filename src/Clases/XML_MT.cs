@@ -526,23 +526,23 @@ namespace App_Escritorio.Clases
 
 
             #region CLASES_DE_EMISION
-            string Id_Eqess_Temp = "";
+            string Id_Eqe_Temp = "";
             foreach (IdsMT id in Persistencia.CircuitosIds5A[cir].ListaDatosPorEstacion)
             {
                 foreach (Clase_4A emi in Persistencia.Lista4A)
                 {
                     // One emission record per station with an Eqe_id matched in Lista4A.
-                    // Id_Eqess_Temp stops a repeat when a station matches several Lista4A rows or
+                    // Id_Eqe_Temp stops a repeat when a station matches several Lista4A rows or
                     // consecutive stations share the Eqe_id. EQE_EMI is always the emission class
                     // of the circuit's first 5A entry.
                     if (id.Eqe_id != null && id.Equipo == emi.NEquipo)
                     {
-                        if (Id_Eqess_Temp != id.Eqe_id)
+                        if (Id_Eqe_Temp != id.Eqe_id)
                         {
-                            Id_Eqess_Temp = id.Eqe_id;
+                            Id_Eqe_Temp = id.Eqe_id;
                             Escritor.WriteStartElement("", "EQUIP_EMI", "");
                             Escritor.WriteStartElement("", "EQE_ID", "");
-                            Escritor.WriteString(Id_Eqess_Temp);
+                            Escritor.WriteString(Id_Eqe_Temp);
                             Escritor.WriteEndElement();
                             Escritor.WriteStartElement("", "EQ_EQ_ID", "");
                             Escritor.WriteString(id.Eq_id);
@@ -1309,7 +1309,7 @@ namespace App_Escritorio.Clases
             #region IDS_ID (IDS_NAME   MUNICIPALITY    AREA)
 
 
-            string Id_Sitess = "";
+            string Id_Sitio_Temp = "";
             // Name counters start at 1 for each export: contT for repeaters, contP for fixed
             // stations, contMove for mobiles, contPort for portables. contSiti stays 1 until some
             // site has written TCS_AREA_DESC.
@@ -1325,11 +1325,11 @@ namespace App_Escritorio.Clases
                 foreach (Clase_2A estrucs in Persistencia.Lista2A)
                 {
                     // A fixed or repeater site is written when its Tcs_id matches a Lista2A TcsId
-                    // and differs from the last site written. Id_Sitess carries on into the mobile
+                    // and differs from the last site written. Id_Sitio_Temp carries on into the mobile
                     // and service-class loops.
-                    if (id.Tcs_id == estrucs.TcsId && id.Tcs_id != Id_Sitess)
+                    if (id.Tcs_id == estrucs.TcsId && id.Tcs_id != Id_Sitio_Temp)
                     {
-                        Id_Sitess = id.Tcs_id;
+                        Id_Sitio_Temp = id.Tcs_id;
                         Escritor.WriteStartElement("", "TEC_COMP_SITE", "");
                         Escritor.WriteStartElement("", "TCS_ID", "");
                         Escritor.WriteString(id.Tcs_id);
@@ -1404,9 +1404,9 @@ namespace App_Escritorio.Clases
                 // A mobile or portable site is written when its Tcs_id is non-null and differs
                 // from the last site written, starting from the last fixed Tcs_id. TCS_NUM is 2
                 // here and 1 for fixed sites.
-                if (id.Tcs_id != null && id.Tcs_id != Id_Sitess)
+                if (id.Tcs_id != null && id.Tcs_id != Id_Sitio_Temp)
                 {
-                    Id_Sitess = id.Tcs_id;
+                    Id_Sitio_Temp = id.Tcs_id;
                     Escritor.WriteStartElement("", "TEC_COMP_SITE", "");
                     Escritor.WriteStartElement("", "TCS_ID", "");
                     Escritor.WriteString(id.Tcs_id);
@@ -1507,16 +1507,16 @@ namespace App_Escritorio.Clases
             #region TEC_COMP_SERVICE_CLS
 
             // TCSC_ID numbers from 123 in write order, mobiles (ML) before fixed (FB). Two mobiles
-            // and one fixed site give 123, 124 and 125. Id_Sitess starts again here, so the last
+            // and one fixed site give 123, 124 and 125. Id_Sitio_Temp starts again here, so the last
             // site written above still gets its service class.
             int id_Serv = 123;
-            Id_Sitess = "";
+            Id_Sitio_Temp = "";
             foreach (IdsMT id in ListIdsMovil)
             {
 
-                if (id.Tcs_id != null && id.Tcs_id != Id_Sitess)
+                if (id.Tcs_id != null && id.Tcs_id != Id_Sitio_Temp)
                 {
-                    Id_Sitess = id.Tcs_id;
+                    Id_Sitio_Temp = id.Tcs_id;
                     Escritor.WriteStartElement("", "TEC_COMP_SRV_CLS", "");
                     Escritor.WriteStartElement("", "TCSC_ID", "");
                     Escritor.WriteString(id_Serv.ToString());
@@ -1542,9 +1542,9 @@ namespace App_Escritorio.Clases
             }
             foreach (IdsMT id in ListIdsFija)
             {
-                if (id.Tcs_id != null && id.Tcs_id != Id_Sitess)
+                if (id.Tcs_id != null && id.Tcs_id != Id_Sitio_Temp)
                 {
-                    Id_Sitess = id.Tcs_id;
+                    Id_Sitio_Temp = id.Tcs_id;
                     Escritor.WriteStartElement("", "TEC_COMP_SRV_CLS", "");
                     Escritor.WriteStartElement("", "TCSC_ID", "");
                     Escritor.WriteString(id_Serv.ToString());
