@@ -42,7 +42,7 @@ namespace App_Escritorio
         }
 
         // Guarda el trámite cada 10 minutos en Temporal\MDBA_temporal.mdba.
-        private static void SalvarBinMdba(object sender, EventArgs etime)
+        private static void SalvarBinMdba(object sender, EventArgs e)
         {
             Persistencia.GuardarBinMdba(Environment.CurrentDirectory + @"\Temporal\MDBA_temporal.mdba");
         }
